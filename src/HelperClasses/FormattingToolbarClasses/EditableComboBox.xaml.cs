@@ -47,7 +47,7 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
             // The "as" casts leave the properties null when a part is missing or of another type,
             // so callers must check before use.
             this.ValueSelectorComboBox = GetTemplateChild("ValueSelectorComboBox") as System.Windows.Controls.ComboBox;
-            this.ValueEditTextBox = GetTemplateChild("ValueEditorTextBox") as System.Windows.Controls.TextBox;
+            this.ValueEditTextBox = GetTemplateChild("ValueEditTextBox") as System.Windows.Controls.TextBox;
         }
 
         public bool StealFocusFromEditBox

@@ -1,0 +1,41 @@
+// Stand-in for Silverlight's System.ComponentModel.CurrentChangingEventArgs and CurrentChangingEventHandler.
+namespace System.ComponentModel
+{
+    /// <summary>
+    /// Raised before a collection view's current item changes; a handler may cancel when IsCancelable.
+    /// </summary>
+    public class CurrentChangingEventArgs : EventArgs
+    {
+        private bool _cancel;
+        private bool _isCancelable;
+
+        public CurrentChangingEventArgs() : this(true)
+        {
+        }
+
+        public CurrentChangingEventArgs(bool isCancelable)
+        {
+            _isCancelable = isCancelable;
+        }
+
+        public bool Cancel
+        {
+            get { return _cancel; }
+            set
+            {
+                if (value && !_isCancelable)
+                {
+                    throw new InvalidOperationException("CurrentChanging cannot be canceled.");
+                }
+                _cancel = value;
+            }
+        }
+
+        public bool IsCancelable
+        {
+            get { return _isCancelable; }
+        }
+    }
+
+    public delegate void CurrentChangingEventHandler(object sender, CurrentChangingEventArgs e);
+}

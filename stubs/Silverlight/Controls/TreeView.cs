@@ -1,0 +1,206 @@
+// Stand-in for Silverlight's HeaderedItemsControl, TreeView and TreeViewItem: headers, nested items, expansion and one selected item; nothing is drawn.
+using System.Collections.Generic;
+
+namespace System.Windows.Controls
+{
+    public class HeaderedItemsControl : ItemsControl
+    {
+        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(HeaderedItemsControl),
+            new PropertyMetadata(null, OnHeaderChanged));
+        public static readonly DependencyProperty HeaderTemplateProperty = DependencyProperty.Register("HeaderTemplate", typeof(DataTemplate), typeof(HeaderedItemsControl),
+            new PropertyMetadata(null));
+
+        public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
+        public DataTemplate HeaderTemplate { get { return (DataTemplate)GetValue(HeaderTemplateProperty); } set { SetValue(HeaderTemplateProperty, value); } }
+
+        internal override IEnumerable<UIElement> GetVisualChildren()
+        {
+            List<UIElement> children = new List<UIElement>();
+            UIElement header = Header as UIElement;
+            if (header != null && header.VisualParent == this)
+            {
+                children.Add(header);
+            }
+            foreach (UIElement child in base.GetVisualChildren())
+            {
+                if (child != header)
+                {
+                    children.Add(child);
+                }
+            }
+            return children;
+        }
+
+        static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            HeaderedItemsControl control = (HeaderedItemsControl)d;
+            UIElement oldHeader = e.OldValue as UIElement;
+            UIElement newHeader = e.NewValue as UIElement;
+            if (oldHeader != null && oldHeader.VisualParent == control)
+            {
+                control.RemoveVisualChild(oldHeader);
+            }
+            if (newHeader != null)
+            {
+                control.AddVisualChild(newHeader);
+            }
+        }
+    }
+
+    public class TreeView : ItemsControl
+    {
+        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register("SelectedItem", typeof(object), typeof(TreeView),
+            new PropertyMetadata(null));
+
+        TreeViewItem selectedContainer;
+        bool selecting;
+
+        public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged;
+
+        public object SelectedItem
+        {
+            get { return GetValue(SelectedItemProperty); }
+        }
+
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new TreeViewItem();
+        }
+
+        protected override bool IsItemItsOwnContainerOverride(object item)
+        {
+            return item is TreeViewItem;
+        }
+
+        /// <summary>
+        /// What the driver's <c>select</c> does: selects the first item (at any depth) whose header shows <paramref name="shown"/>.
+        /// </summary>
+        internal bool SelectByText(string shown)
+        {
+            TreeViewItem found = Find(this, shown);
+            if (found == null)
+            {
+                return false;
+            }
+            found.IsSelected = true;
+            return true;
+        }
+
+        static TreeViewItem Find(ItemsControl parent, string shown)
+        {
+            foreach (DependencyObject container in parent.Containers)
+            {
+                TreeViewItem item = container as TreeViewItem;
+                if (item == null)
+                {
+                    continue;
+                }
+                if (ShownText(item.Header) == shown)
+                {
+                    return item;
+                }
+                TreeViewItem inner = Find(item, shown);
+                if (inner != null)
+                {
+                    return inner;
+                }
+            }
+            return null;
+        }
+
+        internal void OnContainerSelectionChanged(TreeViewItem container, bool isSelected)
+        {
+            if (selecting)
+            {
+                return;
+            }
+            object oldItem = SelectedItem;
+            TreeViewItem oldContainer = selectedContainer;
+            if (isSelected)
+            {
+                selectedContainer = container;
+            }
+            else if (container == selectedContainer)
+            {
+                selectedContainer = null;
+            }
+            else
+            {
+                return;
+            }
+            selecting = true;
+            try
+            {
+                if (isSelected && oldContainer != null && oldContainer != container)
+                {
+                    oldContainer.IsSelected = false;
+                }
+            }
+            finally
+            {
+                selecting = false;
+            }
+            object newItem = null;
+            if (selectedContainer != null)
+            {
+                ItemsControl owner = selectedContainer.VisualParent as ItemsControl;
+                int index = owner == null ? -1 : owner.IndexFromContainer(selectedContainer);
+                newItem = index >= 0 ? owner.Items[index] : selectedContainer;
+            }
+            SetValueInternal(SelectedItemProperty, newItem);
+            RoutedPropertyChangedEventHandler<object> handler = SelectedItemChanged;
+            if (handler != null && !Equals(oldItem, newItem))
+            {
+                handler(this, new RoutedPropertyChangedEventArgs<object>(oldItem, newItem) { OriginalSource = this });
+            }
+        }
+    }
+
+    public class TreeViewItem : HeaderedItemsControl
+    {
+        public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register("IsExpanded", typeof(bool), typeof(TreeViewItem),
+            new PropertyMetadata(false, OnIsExpandedChanged));
+        public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(TreeViewItem),
+            new PropertyMetadata(false, OnIsSelectedChanged));
+
+        public event RoutedEventHandler Expanded;
+        public event RoutedEventHandler Collapsed;
+
+        public bool IsExpanded { get { return (bool)GetValue(IsExpandedProperty); } set { SetValue(IsExpandedProperty, value); } }
+        public bool IsSelected { get { return (bool)GetValue(IsSelectedProperty); } set { SetValue(IsSelectedProperty, value); } }
+
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new TreeViewItem();
+        }
+
+        protected override bool IsItemItsOwnContainerOverride(object item)
+        {
+            return item is TreeViewItem;
+        }
+
+        static void OnIsExpandedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            TreeViewItem item = (TreeViewItem)d;
+            RoutedEventHandler handler = (bool)e.NewValue ? item.Expanded : item.Collapsed;
+            if (handler != null)
+            {
+                handler(item, new RoutedEventArgs { OriginalSource = item });
+            }
+        }
+
+        static void OnIsSelectedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            TreeViewItem item = (TreeViewItem)d;
+            for (UIElement parent = item.VisualParent as UIElement; parent != null; parent = parent.VisualParent as UIElement)
+            {
+                TreeView tree = parent as TreeView;
+                if (tree != null)
+                {
+                    tree.OnContainerSelectionChanged(item, (bool)e.NewValue);
+                    return;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,848 @@
+// Stand-in for Silverlight's System.Windows.Media.Animation (Storyboard, timelines, key frames, KeyTime, RepeatBehavior) and System.Windows.PropertyPath: an animation sets its final values at once, then completes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Windows.Markup;
+using System.Windows.Media.Animation;
+
+namespace System.Windows
+{
+    /// <summary>
+    /// A property path: a DependencyProperty, or text such as "Opacity", "(Fill).Color",
+    /// "(UIElement.RenderTransform).(ScaleTransform.ScaleX)" or "(Canvas.Left)".
+    /// </summary>
+    public sealed class PropertyPath : DependencyObject
+    {
+        private static Dictionary<string, Type> typesByName;
+
+        private readonly string path;
+        private readonly DependencyProperty property;
+
+        public PropertyPath(object parameter)
+        {
+            property = parameter as DependencyProperty;
+            path = property != null ? property.Name : Convert.ToString(parameter, CultureInfo.InvariantCulture);
+        }
+
+        public PropertyPath(string path, params object[] pathParameters)
+        {
+            this.path = path;
+            if (pathParameters != null && pathParameters.Length > 0)
+            {
+                property = pathParameters[0] as DependencyProperty;
+            }
+        }
+
+        public string Path
+        {
+            get { return path; }
+        }
+
+        /// <summary>
+        /// Walks the path from root to the object owning the last property. False when a step
+        /// cannot be found or an intermediate value is not a DependencyObject.
+        /// </summary>
+        internal bool Resolve(DependencyObject root, out DependencyObject target, out DependencyProperty dp)
+        {
+            target = root;
+            dp = null;
+            if (root == null)
+            {
+                return false;
+            }
+            if (property != null && (string.IsNullOrEmpty(path) || path == property.Name || path == "(0)"))
+            {
+                dp = property;
+                return true;
+            }
+            List<string> steps = Split(path ?? "");
+            for (int i = 0; i < steps.Count; i++)
+            {
+                string step = steps[i];
+                int index = -1;
+                int bracket = step.LastIndexOf('[');
+                if (bracket > 0 && step.EndsWith("]", StringComparison.Ordinal))
+                {
+                    index = int.Parse(step.Substring(bracket + 1, step.Length - bracket - 2), CultureInfo.InvariantCulture);
+                    step = step.Substring(0, bracket).Trim();
+                }
+                if (step.StartsWith("(", StringComparison.Ordinal) && step.EndsWith(")", StringComparison.Ordinal))
+                {
+                    step = step.Substring(1, step.Length - 2).Trim();
+                }
+                dp = Find(target, step);
+                if (dp == null)
+                {
+                    return false;
+                }
+                if (i == steps.Count - 1 && index < 0)
+                {
+                    return true;
+                }
+                object value = target.GetValue(dp);
+                if (index >= 0)
+                {
+                    IList list = value as IList;
+                    value = list != null && index < list.Count ? list[index] : null;
+                }
+                target = value as DependencyObject;
+                if (target == null)
+                {
+                    return false;
+                }
+            }
+            return false;
+        }
+
+        private static List<string> Split(string text)
+        {
+            List<string> steps = new List<string>();
+            int depth = 0;
+            int start = 0;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (c == '(' || c == '[')
+                {
+                    depth++;
+                }
+                else if (c == ')' || c == ']')
+                {
+                    depth--;
+                }
+                else if (c == '.' && depth == 0)
+                {
+                    steps.Add(text.Substring(start, i - start).Trim());
+                    start = i + 1;
+                }
+            }
+            steps.Add(text.Substring(start).Trim());
+            return steps;
+        }
+
+        /// <summary>"Prop" on the target's type, or "Owner.Prop" (attached or qualified).</summary>
+        private static DependencyProperty Find(DependencyObject target, string name)
+        {
+            int dot = name.LastIndexOf('.');
+            if (dot < 0)
+            {
+                return DependencyProperty.Lookup(target.GetType(), name);
+            }
+            string ownerName = name.Substring(0, dot).Trim();
+            string propertyName = name.Substring(dot + 1).Trim();
+            int colon = ownerName.IndexOf(':');
+            if (colon >= 0)
+            {
+                ownerName = ownerName.Substring(colon + 1);
+            }
+            DependencyProperty dp = DependencyProperty.Lookup(target.GetType(), propertyName);
+            if (dp == null)
+            {
+                Type owner = FindType(ownerName, target.GetType());
+                if (owner != null)
+                {
+                    dp = DependencyProperty.Lookup(owner, propertyName);
+                }
+            }
+            return dp;
+        }
+
+        private static Type FindType(string name, Type hint)
+        {
+            for (Type t = hint; t != null; t = t.BaseType)
+            {
+                if (t.Name == name)
+                {
+                    return t;
+                }
+            }
+            if (typesByName == null)
+            {
+                Dictionary<string, Type> types = new Dictionary<string, Type>();
+                foreach (Type t in typeof(DependencyObject).Assembly.GetTypes())
+                {
+                    if (t.IsPublic && !types.ContainsKey(t.Name))
+                    {
+                        types.Add(t.Name, t);
+                    }
+                }
+                typesByName = types;
+            }
+            Type found;
+            if (typesByName.TryGetValue(name, out found))
+            {
+                return found;
+            }
+            foreach (Type t in hint.Assembly.GetTypes())
+            {
+                if (t.Name == name)
+                {
+                    return t;
+                }
+            }
+            return null;
+        }
+    }
+}
+
+namespace System.Windows.Media.Animation
+{
+    public enum FillBehavior
+    {
+        HoldEnd,
+        Stop
+    }
+
+    public struct KeyTime
+    {
+        private readonly TimeSpan timeSpan;
+
+        private KeyTime(TimeSpan timeSpan)
+        {
+            this.timeSpan = timeSpan;
+        }
+
+        public TimeSpan TimeSpan
+        {
+            get { return timeSpan; }
+        }
+
+        public static KeyTime FromTimeSpan(TimeSpan timeSpan)
+        {
+            return new KeyTime(timeSpan);
+        }
+
+        public static implicit operator KeyTime(TimeSpan timeSpan)
+        {
+            return new KeyTime(timeSpan);
+        }
+
+        public static bool operator ==(KeyTime a, KeyTime b)
+        {
+            return a.timeSpan == b.timeSpan;
+        }
+
+        public static bool operator !=(KeyTime a, KeyTime b)
+        {
+            return a.timeSpan != b.timeSpan;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is KeyTime && this == (KeyTime)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return timeSpan.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return timeSpan.ToString();
+        }
+
+        internal static KeyTime Parse(string text)
+        {
+            return new KeyTime(TimeSpan.Parse((text ?? "").Trim(), CultureInfo.InvariantCulture));
+        }
+    }
+
+    public struct RepeatBehavior
+    {
+        private enum Kind
+        {
+            Count,
+            Duration,
+            Forever
+        }
+
+        private readonly Kind kind;
+        private readonly double count;
+        private readonly TimeSpan duration;
+
+        public RepeatBehavior(double count)
+        {
+            kind = Kind.Count;
+            this.count = count;
+            duration = TimeSpan.Zero;
+        }
+
+        public RepeatBehavior(TimeSpan duration)
+        {
+            kind = Kind.Duration;
+            count = 0;
+            this.duration = duration;
+        }
+
+        private RepeatBehavior(Kind kind)
+        {
+            this.kind = kind;
+            count = 0;
+            duration = TimeSpan.Zero;
+        }
+
+        public static RepeatBehavior Forever
+        {
+            get { return new RepeatBehavior(Kind.Forever); }
+        }
+
+        public bool HasCount
+        {
+            get { return kind == Kind.Count; }
+        }
+
+        public bool HasDuration
+        {
+            get { return kind == Kind.Duration; }
+        }
+
+        public double Count
+        {
+            get { return count; }
+        }
+
+        public TimeSpan Duration
+        {
+            get { return duration; }
+        }
+
+        internal bool IsForever
+        {
+            get { return kind == Kind.Forever; }
+        }
+
+        public static bool operator ==(RepeatBehavior a, RepeatBehavior b)
+        {
+            return a.kind == b.kind && a.count == b.count && a.duration == b.duration;
+        }
+
+        public static bool operator !=(RepeatBehavior a, RepeatBehavior b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is RepeatBehavior && this == (RepeatBehavior)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(kind, count, duration);
+        }
+
+        public override string ToString()
+        {
+            switch (kind)
+            {
+                case Kind.Forever: return "Forever";
+                case Kind.Duration: return duration.ToString();
+                default: return count.ToString(CultureInfo.InvariantCulture) + "x";
+            }
+        }
+
+        internal static RepeatBehavior Parse(string text)
+        {
+            string t = (text ?? "").Trim();
+            if (t == "Forever")
+            {
+                return Forever;
+            }
+            if (t.EndsWith("x", StringComparison.OrdinalIgnoreCase))
+            {
+                return new RepeatBehavior(double.Parse(t.Substring(0, t.Length - 1), NumberStyles.Float, CultureInfo.InvariantCulture));
+            }
+            return new RepeatBehavior(TimeSpan.Parse(t, CultureInfo.InvariantCulture));
+        }
+    }
+
+    public abstract class Timeline : DependencyObject
+    {
+        public static readonly DependencyProperty AutoReverseProperty =
+            DependencyProperty.Register("AutoReverse", typeof(bool), typeof(Timeline), new PropertyMetadata(false));
+        public static readonly DependencyProperty BeginTimeProperty =
+            DependencyProperty.Register("BeginTime", typeof(TimeSpan?), typeof(Timeline), new PropertyMetadata((TimeSpan?)TimeSpan.Zero));
+        public static readonly DependencyProperty DurationProperty =
+            DependencyProperty.Register("Duration", typeof(Duration), typeof(Timeline), new PropertyMetadata(Duration.Automatic));
+        public static readonly DependencyProperty FillBehaviorProperty =
+            DependencyProperty.Register("FillBehavior", typeof(FillBehavior), typeof(Timeline), new PropertyMetadata(FillBehavior.HoldEnd));
+        public static readonly DependencyProperty RepeatBehaviorProperty =
+            DependencyProperty.Register("RepeatBehavior", typeof(RepeatBehavior), typeof(Timeline), new PropertyMetadata(new RepeatBehavior(1.0)));
+        public static readonly DependencyProperty SpeedRatioProperty =
+            DependencyProperty.Register("SpeedRatio", typeof(double), typeof(Timeline), new PropertyMetadata(1.0));
+
+        /// <summary>The object given to Storyboard.SetTarget.</summary>
+        internal DependencyObject TargetObject;
+
+        public event EventHandler Completed;
+
+        public bool AutoReverse
+        {
+            get { return (bool)GetValue(AutoReverseProperty); }
+            set { SetValue(AutoReverseProperty, value); }
+        }
+
+        public TimeSpan? BeginTime
+        {
+            get { return (TimeSpan?)GetValue(BeginTimeProperty); }
+            set { SetValue(BeginTimeProperty, value); }
+        }
+
+        public Duration Duration
+        {
+            get { return (Duration)GetValue(DurationProperty); }
+            set { SetValue(DurationProperty, value); }
+        }
+
+        public FillBehavior FillBehavior
+        {
+            get { return (FillBehavior)GetValue(FillBehaviorProperty); }
+            set { SetValue(FillBehaviorProperty, value); }
+        }
+
+        public RepeatBehavior RepeatBehavior
+        {
+            get { return (RepeatBehavior)GetValue(RepeatBehaviorProperty); }
+            set { SetValue(RepeatBehaviorProperty, value); }
+        }
+
+        public double SpeedRatio
+        {
+            get { return (double)GetValue(SpeedRatioProperty); }
+            set { SetValue(SpeedRatioProperty, value); }
+        }
+
+        /// <summary>
+        /// The value the animation leaves on the property: its end value, or its start value when it
+        /// auto-reverses a finite number of times. False when it changes nothing.
+        /// </summary>
+        internal bool TryGetFinalValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            if (AutoReverse && !RepeatBehavior.IsForever)
+            {
+                return TryGetStartValue(dp, baseValue, out value);
+            }
+            return TryGetEndValue(dp, baseValue, out value);
+        }
+
+        internal virtual bool TryGetEndValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            value = null;
+            return false;
+        }
+
+        internal virtual bool TryGetStartValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            value = null;
+            return false;
+        }
+
+        internal void RaiseCompleted()
+        {
+            EventHandler handler = Completed;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+    }
+
+    public sealed class TimelineCollection : PresentationFrameworkCollection<Timeline>
+    {
+    }
+
+    /// <summary>
+    /// Begin sets every child's target property to its final value at once and queues Completed on
+    /// the dispatcher (never for RepeatBehavior Forever); Stop puts back the values it changed.
+    /// Targets: Storyboard.SetTarget, else Storyboard.TargetName looked up with FindName from the
+    /// storyboard's scope element (the element whose Resources hold it, or the template root for a
+    /// VisualState).
+    /// </summary>
+    [ContentProperty("Children")]
+    public sealed class Storyboard : Timeline
+    {
+        public static readonly DependencyProperty TargetNameProperty =
+            DependencyProperty.RegisterAttached("TargetName", typeof(string), typeof(Storyboard), new PropertyMetadata(null));
+        public static readonly DependencyProperty TargetPropertyProperty =
+            DependencyProperty.RegisterAttached("TargetProperty", typeof(PropertyPath), typeof(Storyboard), new PropertyMetadata(null));
+
+        private readonly TimelineCollection children = new TimelineCollection();
+        private readonly List<Change> changes = new List<Change>();
+        private int generation;
+
+        /// <summary>Element from which TargetName is looked up; found from the live trees when unset.</summary>
+        internal FrameworkElement ScopeElement;
+
+        private sealed class Change
+        {
+            public DependencyObject Target;
+            public DependencyProperty Property;
+            public object OldLocalValue;
+        }
+
+        public TimelineCollection Children
+        {
+            get { return children; }
+        }
+
+        public static void SetTarget(Timeline timeline, DependencyObject target)
+        {
+            timeline.TargetObject = target;
+        }
+
+        public static DependencyObject GetTarget(Timeline timeline)
+        {
+            return timeline.TargetObject;
+        }
+
+        public static void SetTargetName(Timeline element, string name)
+        {
+            element.SetValue(TargetNameProperty, name);
+        }
+
+        public static string GetTargetName(Timeline element)
+        {
+            return (string)element.GetValue(TargetNameProperty);
+        }
+
+        public static void SetTargetProperty(Timeline element, PropertyPath path)
+        {
+            element.SetValue(TargetPropertyProperty, path);
+        }
+
+        public static PropertyPath GetTargetProperty(Timeline element)
+        {
+            return (PropertyPath)element.GetValue(TargetPropertyProperty);
+        }
+
+        public void Begin()
+        {
+            Begin(ScopeElement);
+        }
+
+        /// <summary>Begins with TargetName looked up from scope (found from the live trees when null).</summary>
+        internal void Begin(FrameworkElement scope)
+        {
+            generation++;
+            bool forever = RepeatBehavior.IsForever;
+            bool searched = scope != null;
+            Apply(this, ref scope, ref searched, null, null, null, ref forever);
+            if (!forever)
+            {
+                int started = generation;
+                Dispatcher.BeginInvoke(new Action(delegate
+                {
+                    if (started == generation)
+                    {
+                        Complete(this);
+                    }
+                }));
+            }
+        }
+
+        public void Stop()
+        {
+            generation++;
+            Restore();
+        }
+
+        public void Pause()
+        {
+        }
+
+        public void Resume()
+        {
+        }
+
+        public void Seek(TimeSpan offset)
+        {
+        }
+
+        public void SkipToFill()
+        {
+        }
+
+        private void Complete(Timeline timeline)
+        {
+            Storyboard storyboard = timeline as Storyboard;
+            if (storyboard != null)
+            {
+                foreach (Timeline child in storyboard.Children)
+                {
+                    Complete(child);
+                }
+            }
+            if (timeline == this && FillBehavior == FillBehavior.Stop)
+            {
+                Restore();
+            }
+            timeline.RaiseCompleted();
+        }
+
+        private void Restore()
+        {
+            for (int i = changes.Count - 1; i >= 0; i--)
+            {
+                Change change = changes[i];
+                if (change.OldLocalValue == DependencyProperty.UnsetValue)
+                {
+                    change.Target.ClearValue(change.Property);
+                }
+                else
+                {
+                    change.Target.SetValueInternal(change.Property, change.OldLocalValue);
+                }
+            }
+            changes.Clear();
+        }
+
+        private void Apply(Storyboard storyboard, ref FrameworkElement scope, ref bool searched, DependencyObject inheritedTarget,
+            string inheritedName, PropertyPath inheritedPath, ref bool forever)
+        {
+            foreach (Timeline child in storyboard.Children)
+            {
+                if (child.RepeatBehavior.IsForever)
+                {
+                    forever = true;
+                }
+                DependencyObject target = child.TargetObject;
+                string name = GetTargetName(child);
+                if (target == null && name == null)
+                {
+                    target = inheritedTarget;
+                    name = inheritedName;
+                }
+                PropertyPath path = GetTargetProperty(child) ?? inheritedPath;
+                Storyboard nested = child as Storyboard;
+                if (nested != null)
+                {
+                    Apply(nested, ref scope, ref searched, target, name, path, ref forever);
+                    continue;
+                }
+                if (target == null && name != null)
+                {
+                    if (!searched)
+                    {
+                        scope = FindScope();
+                        searched = true;
+                    }
+                    target = scope == null ? null : scope.FindName(name) as DependencyObject;
+                }
+                DependencyObject owner;
+                DependencyProperty dp;
+                if (path == null || !path.Resolve(target, out owner, out dp))
+                {
+                    continue;
+                }
+                object value;
+                if (child.TryGetFinalValue(dp, owner.GetValue(dp), out value))
+                {
+                    Remember(owner, dp);
+                    owner.SetValueInternal(dp, value);
+                }
+            }
+        }
+
+        private void Remember(DependencyObject target, DependencyProperty dp)
+        {
+            foreach (Change change in changes)
+            {
+                if (change.Target == target && change.Property == dp)
+                {
+                    return;
+                }
+            }
+            object local = target.ReadLocalValue(dp);
+            if (local is System.Windows.Data.BindingExpression)
+            {
+                local = target.GetValue(dp);
+            }
+            changes.Add(new Change { Target = target, Property = dp, OldLocalValue = local });
+        }
+
+        /// <summary>The live element whose Resources hold this storyboard (the root for Application resources).</summary>
+        private FrameworkElement FindScope()
+        {
+            foreach (UIElement root in PluginServices.LiveRoots)
+            {
+                FrameworkElement found = FindOwner(root);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            Application app = Application.Current;
+            if (app != null && app.Resources != null && app.Resources.Values.Contains(this))
+            {
+                return app.RootVisual as FrameworkElement;
+            }
+            return null;
+        }
+
+        private FrameworkElement FindOwner(UIElement element)
+        {
+            FrameworkElement fe = element as FrameworkElement;
+            if (fe != null && fe.HasResources && fe.Resources.Values.Contains(this))
+            {
+                return fe;
+            }
+            foreach (UIElement child in element.GetVisualChildren())
+            {
+                FrameworkElement found = FindOwner(child);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    public sealed class DoubleAnimation : Timeline
+    {
+        public static readonly DependencyProperty FromProperty =
+            DependencyProperty.Register("From", typeof(double?), typeof(DoubleAnimation), new PropertyMetadata(null));
+        public static readonly DependencyProperty ToProperty =
+            DependencyProperty.Register("To", typeof(double?), typeof(DoubleAnimation), new PropertyMetadata(null));
+        public static readonly DependencyProperty ByProperty =
+            DependencyProperty.Register("By", typeof(double?), typeof(DoubleAnimation), new PropertyMetadata(null));
+
+        public double? From
+        {
+            get { return (double?)GetValue(FromProperty); }
+            set { SetValue(FromProperty, value); }
+        }
+
+        public double? To
+        {
+            get { return (double?)GetValue(ToProperty); }
+            set { SetValue(ToProperty, value); }
+        }
+
+        public double? By
+        {
+            get { return (double?)GetValue(ByProperty); }
+            set { SetValue(ByProperty, value); }
+        }
+
+        internal override bool TryGetEndValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            value = null;
+            if (To.HasValue)
+            {
+                value = To.Value;
+            }
+            else if (By.HasValue && baseValue is double)
+            {
+                value = (From ?? (double)baseValue) + By.Value;
+            }
+            return value != null;
+        }
+
+        internal override bool TryGetStartValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            value = From;
+            return value != null;
+        }
+    }
+
+    public sealed class ColorAnimation : Timeline
+    {
+        public static readonly DependencyProperty FromProperty =
+            DependencyProperty.Register("From", typeof(Color?), typeof(ColorAnimation), new PropertyMetadata(null));
+        public static readonly DependencyProperty ToProperty =
+            DependencyProperty.Register("To", typeof(Color?), typeof(ColorAnimation), new PropertyMetadata(null));
+
+        public Color? From
+        {
+            get { return (Color?)GetValue(FromProperty); }
+            set { SetValue(FromProperty, value); }
+        }
+
+        public Color? To
+        {
+            get { return (Color?)GetValue(ToProperty); }
+            set { SetValue(ToProperty, value); }
+        }
+
+        internal override bool TryGetEndValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            value = To;
+            return value != null;
+        }
+
+        internal override bool TryGetStartValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            value = From;
+            return value != null;
+        }
+    }
+
+    public abstract class ObjectKeyFrame : DependencyObject
+    {
+        public static readonly DependencyProperty KeyTimeProperty =
+            DependencyProperty.Register("KeyTime", typeof(KeyTime), typeof(ObjectKeyFrame), new PropertyMetadata(KeyTime.FromTimeSpan(TimeSpan.Zero)));
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register("Value", typeof(object), typeof(ObjectKeyFrame), new PropertyMetadata(null));
+
+        public KeyTime KeyTime
+        {
+            get { return (KeyTime)GetValue(KeyTimeProperty); }
+            set { SetValue(KeyTimeProperty, value); }
+        }
+
+        public object Value
+        {
+            get { return GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+    }
+
+    public sealed class DiscreteObjectKeyFrame : ObjectKeyFrame
+    {
+    }
+
+    public sealed class ObjectKeyFrameCollection : PresentationFrameworkCollection<ObjectKeyFrame>
+    {
+    }
+
+    [ContentProperty("KeyFrames")]
+    public sealed class ObjectAnimationUsingKeyFrames : Timeline
+    {
+        private readonly ObjectKeyFrameCollection keyFrames = new ObjectKeyFrameCollection();
+
+        public ObjectKeyFrameCollection KeyFrames
+        {
+            get { return keyFrames; }
+        }
+
+        internal override bool TryGetEndValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            return TryGetFrame(dp, true, out value);
+        }
+
+        internal override bool TryGetStartValue(DependencyProperty dp, object baseValue, out object value)
+        {
+            return TryGetFrame(dp, false, out value);
+        }
+
+        /// <summary>The value of the latest (or earliest) key frame (text is converted when it is set).</summary>
+        private bool TryGetFrame(DependencyProperty dp, bool last, out object value)
+        {
+            ObjectKeyFrame chosen = null;
+            foreach (ObjectKeyFrame frame in keyFrames)
+            {
+                if (chosen == null
+                    || (last && frame.KeyTime.TimeSpan >= chosen.KeyTime.TimeSpan)
+                    || (!last && frame.KeyTime.TimeSpan < chosen.KeyTime.TimeSpan))
+                {
+                    chosen = frame;
+                }
+            }
+            value = chosen == null ? null : chosen.Value;
+            return chosen != null;
+        }
+    }
+}
