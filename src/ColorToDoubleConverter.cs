@@ -19,7 +19,7 @@ namespace SilverlightControlDemoPage
 			// whose pattern fits.
 			if (sourceColor.R == 255 && sourceColor.G == 255) 
 			{ 
-				if(sourceColor.B == 1)
+				if(sourceColor.B == 255)
 				{
 					return 1.000; 
 				}
@@ -40,7 +40,7 @@ namespace SilverlightControlDemoPage
 			} 
 			else if (sourceColor.G == 0 && sourceColor.B == 0) 
 			{ 
-                // Pure red maps to [0, 0.143); for example R = 255 gives about 0.142.
+                // Reds map to [0, 0.143); for example R = 128 gives about 0.071 (R = 255 is caught above).
                 return Math.Round((sourceColor.R * 0.143 / 256), 3); 
 			} 
 			else if (sourceColor.B == 255) 

@@ -547,7 +547,7 @@ namespace SilverlightControlDemoPage
 
         private void btnAddOrRemoveTextBlockStyle_Click(object sender, RoutedEventArgs e)
         {
-            AddOrRemoveStyle(panelLeftInside.Resources, typeof(TextBlock), sender, new SolidColorBrush(Colors.Blue), "Add TextBlock Style", "Remove TextBlock Style");
+            AddOrRemoveStyle(panelLeft.Resources, typeof(TextBlock), sender, new SolidColorBrush(Colors.Blue), "Add TextBlock Style", "Remove TextBlock Style");
         }
 
         private void btnAddOrRemoveButtonStyle_Click(object sender, RoutedEventArgs e)

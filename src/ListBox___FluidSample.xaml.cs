@@ -25,6 +25,8 @@ namespace SilverlightControlDemoPage
             // Parts declared in XAML are moved into static lists and the controls emptied, so the
             // timers can add them back with animation. The lists are static so PerformAction and
             // NavigationCommand can reach them without an instance.
+            ContactElements.Clear();
+            PortfolioElements.Clear();
             ContactElements.AddRange(contactLayout.Items.ToList());
             contactLayout.Items.Clear();
             PortfolioElements.AddRange(lm.Items.ToList());

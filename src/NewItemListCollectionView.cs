@@ -10,12 +10,12 @@ using System.Linq;
 namespace SilverlightControlDemoPage
 {
     /// <summary>
-    /// Collection view over an IList that sorts, groups and filters the items, keeps a current
+    /// Collection view over an IList that sorts and groups the items (it does not filter), keeps a current
     /// item, and adds new items through a new-item placeholder row. The placeholder is a plain
     /// object, so a grid can recognise its row by an exact type match on object.
     /// The view's order is: placeholder (AtBeginning), the item being added (AtBeginning), the
     /// items, the item being added (otherwise), placeholder (AtEnd).
-    /// Changing the sort, grouping, filter, culture or placeholder position commits a pending
+    /// Changing the sort, grouping, culture or placeholder position commits a pending
     /// edit or new item first.
     /// </summary>
     public class NewItemListCollectionView : ICollectionView, IEditableCollectionView, INotifyCollectionChanged
@@ -36,7 +36,6 @@ namespace SilverlightControlDemoPage
         private ReadOnlyObservableCollection<object> _readOnlyGroups;
         private NewItemGroup _rootGroup;
         private CultureInfo _culture;
-        private Predicate<object> _filter;
         private object _currentItem;
         private int _currentPosition = -1;
         private object _newItem;
@@ -148,11 +147,11 @@ namespace SilverlightControlDemoPage
 
         #endregion View contents
 
-        #region Sorting, grouping, filtering
+        #region Sorting and grouping
 
         public bool CanFilter
         {
-            get { return true; }
+            get { return false; }
         }
 
         public bool CanGroup
@@ -182,14 +181,13 @@ namespace SilverlightControlDemoPage
             }
         }
 
+        /// <summary>
+        /// Always null: the view does not filter, so setting it throws.
+        /// </summary>
         public Predicate<object> Filter
         {
-            get { return _filter; }
-            set
-            {
-                _filter = value;
-                Refresh();
-            }
+            get { return null; }
+            set { throw new NotSupportedException("This view does not filter."); }
         }
 
         public SortDescriptionCollection SortDescriptions
@@ -217,7 +215,7 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Rebuilds the view from the source list: filter, stable sort, groups. Raises Reset.
+        /// Rebuilds the view from the source list: stable sort, groups. Raises Reset.
         /// The current item stays current if it is still in view, otherwise the first item is.
         /// </summary>
         public void Refresh()
@@ -233,10 +231,6 @@ namespace SilverlightControlDemoPage
             _refreshPending = false;
 
             IEnumerable<object> items = _sourceList.Cast<object>();
-            if (_filter != null)
-            {
-                items = items.Where(item => _filter(item));
-            }
             if (_sortDescriptions.Count > 0)
             {
                 // OrderBy keeps equal items in source order.
@@ -249,7 +243,7 @@ namespace SilverlightControlDemoPage
             if (_groupDescriptions.Count > 0)
             {
                 // Groups appear in the order of their first item, so within a group the sort holds.
-                _rootGroup = CreateGroup(null, 0);
+                _rootGroup = new NewItemGroup(null, false);
                 foreach (object item in _items)
                 {
                     AddToGroup(_rootGroup, item, 0, false);
@@ -271,15 +265,11 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Puts an item that passes the filter into the view: at its sorted place, within its group
+        /// Puts an item into the view: at its sorted place, within its group
         /// when grouped, else at the end.
         /// </summary>
         private void InsertIntoView(object item)
         {
-            if (_filter != null && !_filter(item))
-            {
-                return;
-            }
             if (_rootGroup != null)
             {
                 AddToGroup(_rootGroup, item, 0, true);
@@ -320,22 +310,6 @@ namespace SilverlightControlDemoPage
             return new NewItemSortFieldComparer(this).FindInsertIndex(item, list);
         }
 
-        private NewItemGroup CreateGroup(object name, int level)
-        {
-            NewItemGroup group = new NewItemGroup(name, level == _groupDescriptions.Count);
-            if (!group.IsBottomLevel)
-            {
-                // Names listed in GroupNames give groups that exist even while empty.
-                foreach (object groupName in _groupDescriptions[level].GroupNames)
-                {
-                    NewItemGroup named = CreateGroup(groupName, level + 1);
-                    named.IsNamedInAdvance = true;
-                    group.Insert(group.Items.Count, named);
-                }
-            }
-            return group;
-        }
-
         private void AddToGroup(NewItemGroup group, object item, int level, bool sorted)
         {
             if (group.IsBottomLevel)
@@ -348,7 +322,7 @@ namespace SilverlightControlDemoPage
             NewItemGroup subgroup = group.Items.Cast<NewItemGroup>().FirstOrDefault(g => description.NamesMatch(g.Name, name));
             if (subgroup == null)
             {
-                subgroup = CreateGroup(name, level + 1);
+                subgroup = new NewItemGroup(name, level + 1 == _groupDescriptions.Count);
                 group.Insert(group.Items.Count, subgroup);
             }
             AddToGroup(subgroup, item, level + 1, sorted);
@@ -364,7 +338,7 @@ namespace SilverlightControlDemoPage
             return group.Items.Cast<NewItemGroup>().SelectMany(g => Flatten(g)).ToList();
         }
 
-        #endregion Sorting, grouping, filtering
+        #endregion Sorting and grouping
 
         #region Currency
 
@@ -631,8 +605,8 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Ends the edit (IEditableObject.EndEdit). When sorted, grouped or filtered the item is
-        /// placed again: Remove at the old index, Add at the new one (none if filtered out).
+        /// Ends the edit (IEditableObject.EndEdit). When sorted or grouped the item is
+        /// placed again: Remove at the old index, Add at the new one.
         /// </summary>
         public void CommitEdit()
         {
@@ -647,7 +621,7 @@ namespace SilverlightControlDemoPage
             {
                 editable.EndEdit();
             }
-            if (_sortDescriptions.Count > 0 || _rootGroup != null || _filter != null)
+            if (_sortDescriptions.Count > 0 || _rootGroup != null)
             {
                 int oldIndex = IndexOf(item);
                 RemoveFromView(item);
@@ -732,11 +706,8 @@ namespace SilverlightControlDemoPage
                 return;
             }
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, oldIndex));
-            if (newIndex >= 0)
-            {
-                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, newIndex));
-            }
-            FixCurrency(newIndex >= 0 ? null : item, Math.Max(oldIndex, 0));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, newIndex));
+            FixCurrency(null, Math.Max(oldIndex, 0));
         }
 
         private void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
@@ -764,11 +735,6 @@ namespace SilverlightControlDemoPage
                 get { return _isBottomLevel; }
             }
 
-            /// <summary>
-            /// True for a group made from GroupDescription.GroupNames; it stays when empty.
-            /// </summary>
-            internal bool IsNamedInAdvance { get; set; }
-
             internal void Insert(int index, object entry)
             {
                 ProtectedItems.Insert(index, entry);
@@ -781,8 +747,7 @@ namespace SilverlightControlDemoPage
             }
 
             /// <summary>
-            /// Removes the item from this group or its subgroups; subgroups left empty go too,
-            /// unless named in GroupNames (those were made before any item).
+            /// Removes the item from this group or its subgroups; subgroups left empty go too.
             /// </summary>
             internal bool RemoveItem(object item)
             {
@@ -795,7 +760,7 @@ namespace SilverlightControlDemoPage
                 {
                     NewItemGroup owner = ProtectedItems.Cast<NewItemGroup>().FirstOrDefault(g => g.RemoveItem(item));
                     removed = owner != null;
-                    if (removed && owner.ItemCount == 0 && !owner.IsNamedInAdvance)
+                    if (removed && owner.ItemCount == 0)
                     {
                         ProtectedItems.Remove(owner);
                     }

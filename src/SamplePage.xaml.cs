@@ -69,10 +69,10 @@ namespace SilverlightControlDemoPage
                 {
                     ShowError(string.Format(CultureInfo.InvariantCulture, "Failed to load {0}! ({1}: {2})", sampleTypeString, e.GetType().Name, e.Message));
                 }
-
-                // The title is set even when loading failed.
-                demoTitle.Text = sampleName + " Demonstration";
             }
+
+            // The title is set even when finding or loading the sample failed.
+            demoTitle.Text = sampleName + " Demonstration";
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace SilverlightControlDemoPage
    public class TextAlignmentIcon : Grid
    {
       public static readonly DependencyProperty ColorProperty =
-    DependencyProperty.Register("ColorProperty", typeof(Color), typeof(TextAlignmentIcon), new PropertyMetadata(Colors.Black));
+    DependencyProperty.Register("Color", typeof(Color), typeof(TextAlignmentIcon), new PropertyMetadata(Colors.Black));
       public Color Color
       {
          get { return (Color)GetValue(ColorProperty); }

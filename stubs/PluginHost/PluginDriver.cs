@@ -109,18 +109,20 @@ namespace PluginHost
             {
                 action();
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is DriverException))
             {
                 PluginServices.ReportUnhandled(e);
             }
         }
 
         /// <summary>
-        /// Runs queued work and Loaded until nothing is left, then lets layout-updated handlers run once.
+        /// Runs queued work and Loaded until nothing is left, then two layout passes (sizes set in the first are laid out
+        /// in the second).
         /// </summary>
         void Pump()
         {
             Dispatcher.UI.RunQueued();
+            PluginServices.RaiseLayoutUpdated();
             PluginServices.RaiseLayoutUpdated();
             Dispatcher.UI.RunQueued();
         }
@@ -158,7 +160,7 @@ namespace PluginHost
                     Show(args.Length > 0 ? Find(args[0]) : null);
                     break;
                 case "click":
-                    UserAction(() => Click(Find(Arg(args, 0))));
+                    UserAction(() => Click(Find(Tail(rest, 0))));
                     break;
                 case "type":
                     UserAction(() => Type(Find(Arg(args, 0)), Tail(rest, 1)));
@@ -174,6 +176,12 @@ namespace PluginHost
                     break;
                 case "drag":
                     UserAction(() => Drag(Find(Arg(args, 0)), Number(Arg(args, 1)), Number(Arg(args, 2))));
+                    break;
+                case "hold":
+                    UserAction(() => Hold(Find(Arg(args, 0)), (int)Number(Arg(args, 1))));
+                    break;
+                case "hover":
+                    Hover(Find(Arg(args, 0)));
                     break;
                 case "nav":
                     RunGuarded(() => app.Host.SetNavigationState(rest.Trim().TrimStart('#')));
@@ -261,25 +269,36 @@ namespace PluginHost
         // ---- finding elements ----
 
         /// <summary>
-        /// The first element named so in the live trees, in tree order (template parts included).
+        /// The first element named so in the live trees, in tree order (template parts included); else the first
+        /// unnamed one whose type name, else shown text (Content, Text), is NAME, e.g. `DataGrid`, `Print column summary`;
+        /// else `OUTER/NAME` is NAME inside OUTER, e.g. `FontSizeSelector/ValueSelectorComboBox`.
         /// </summary>
         public FrameworkElement Find(string name)
         {
-            foreach (UIElement root in PluginServices.LiveRoots)
+            for (int by = 0; by < 3; by++)
             {
-                FrameworkElement found = Find(root, name);
-                if (found != null)
+                foreach (UIElement root in PluginServices.LiveRoots)
                 {
-                    return found;
+                    FrameworkElement found = Find(root, name, by);
+                    if (found != null)
+                    {
+                        return found;
+                    }
                 }
+            }
+            int slash = name.LastIndexOf('/');
+            FrameworkElement inner = slash > 0 ? Find(Find(name.Substring(0, slash)), name.Substring(slash + 1), 0) : null;
+            if (inner != null)
+            {
+                return inner;
             }
             throw new DriverException("no element named '" + name + "'");
         }
 
-        static FrameworkElement Find(UIElement element, string name)
+        static FrameworkElement Find(UIElement element, string name, int by)
         {
             FrameworkElement fe = element as FrameworkElement;
-            if (fe != null && fe.Name == name)
+            if (fe != null && (by == 0 ? fe.Name == name : string.IsNullOrEmpty(fe.Name) && (by == 1 ? fe.GetType().Name : Format(fe)) == name))
             {
                 return fe;
             }
@@ -293,7 +312,7 @@ namespace PluginHost
                 {
                     continue;
                 }
-                FrameworkElement found = Find(child, name);
+                FrameworkElement found = Find(child, name, by);
                 if (found != null)
                 {
                     return found;
@@ -332,6 +351,15 @@ namespace PluginHost
             else if (element is RichTextBox)
             {
                 ((RichTextBox)element).TypeText(text);
+            }
+            else if (element is DataGrid && text.IndexOf('=') > 0)
+            {
+                // `type GRID COLUMN=TEXT` edits that cell (COLUMN: header or bound property) of the selected row.
+                DataGrid grid = (DataGrid)element;
+                if (!grid.EditCell(grid.SelectedIndex, text.Substring(0, text.IndexOf('=')), text.Substring(text.IndexOf('=') + 1)) && grid.ValidationErrors.Count == 0)
+                {
+                    throw new DriverException("cannot edit " + text + " in " + element.Name);
+                }
             }
             else
             {
@@ -385,8 +413,15 @@ namespace PluginHost
                 ((RichTextBox)element).PressKey(key, modifiers);
                 return;
             }
+            // The key goes to the focused element when it is inside NAME (e.g. a grid's current row), else NAME takes focus.
+            UIElement target = FocusManager.Focused;
+            while (target != null && target != element)
+            {
+                target = target.VisualParent as UIElement;
+            }
+            target = target == null ? element : FocusManager.Focused;
             Control control = element as Control;
-            if (control != null)
+            if (control != null && target == element)
             {
                 control.Focus();
             }
@@ -394,8 +429,8 @@ namespace PluginHost
             Keyboard.Modifiers = modifiers;
             try
             {
-                element.RaiseEvent(UIElement.KeyDownEvent, new KeyEventArgs(key));
-                element.RaiseEvent(UIElement.KeyUpEvent, new KeyEventArgs(key));
+                target.RaiseEvent(UIElement.KeyDownEvent, new KeyEventArgs(key));
+                target.RaiseEvent(UIElement.KeyUpEvent, new KeyEventArgs(key));
             }
             finally
             {
@@ -476,6 +511,35 @@ namespace PluginHost
                 return DateTime.Parse(text, CultureInfo.InvariantCulture);
             }
             return XamlConverter.FromString(text, type);
+        }
+
+        static void Hold(FrameworkElement element, int milliseconds)
+        {
+            if (!(element is RepeatButton))
+            {
+                throw new DriverException(element.Name + " is not a repeat button");
+            }
+            ((RepeatButton)element).Hold(milliseconds);
+        }
+
+        /// <summary>
+        /// The pointer rests on the element: its validation errors, then its tooltip (text, or the tooltip's elements).
+        /// </summary>
+        void Hover(FrameworkElement element)
+        {
+            foreach (ValidationError error in Validation.GetErrors(element))
+            {
+                Write("[tooltip] " + Format(error.ErrorContent));
+            }
+            object tip = ToolTipService.GetToolTip(element);
+            if (tip is FrameworkElement)
+            {
+                Show((FrameworkElement)tip);
+            }
+            else if (tip != null)
+            {
+                Write("[tooltip] " + Format(tip));
+            }
         }
 
         static void Drag(FrameworkElement element, double dx, double dy)
@@ -636,12 +700,29 @@ namespace PluginHost
             {
                 text.Append(" IsEnabled=\"False\"");
             }
+            List<UIElement> children = element.GetVisualChildren().ToList();
+            if (element is DataGrid && ((DataGrid)element).ValidationErrors.Count > 0)
+            {
+                text.Append(" Errors=\"").Append(string.Join(" | ", ((DataGrid)element).ValidationErrors)).Append('"');
+            }
+            if (element is DataGridRow)
+            {
+                // A row is one line: its shown cells' values, then its other children (template, details).
+                List<DataGridCell> cells = children.OfType<DataGridCell>().Where(c => c.Visibility == Visibility.Visible).ToList();
+                text.Append(" Cells=\"").Append(string.Join(" | ", cells.Select(c => Format(c.Content is ToggleButton ? ((ToggleButton)c.Content).IsChecked : c.Content)))).Append('"');
+                children = children.Where(c => !(c is DataGridCell)).ToList();
+            }
             text.Append('\n');
-            foreach (UIElement child in element.GetVisualChildren())
+            foreach (UIElement child in children)
             {
                 if (element is Popup && !((Popup)element).IsOpen)
                 {
                     continue;
+                }
+                TreeViewItem item = element as TreeViewItem;
+                if (item != null && !item.IsExpanded && child != item.Header)
+                {
+                    continue; // a collapsed item's children are not on screen
                 }
                 Print(child, depth + 1, text);
             }

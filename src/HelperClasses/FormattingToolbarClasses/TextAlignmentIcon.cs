@@ -15,7 +15,7 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
     {
         #region Color
         public static readonly DependencyProperty ColorProperty =
-            DependencyProperty.Register("ColorProperty", typeof(Color), typeof(TextAlignmentIcon), new PropertyMetadata(Colors.Black));
+            DependencyProperty.Register("Color", typeof(Color), typeof(TextAlignmentIcon), new PropertyMetadata(Colors.Black));
         public Color Color
         {
             get

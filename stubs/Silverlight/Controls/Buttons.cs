@@ -1,4 +1,4 @@
-// Stand-in for Silverlight's ButtonBase, Button, HyperlinkButton, RepeatButton, ToggleButton, CheckBox, RadioButton, ClickMode and INavigate: clicks, checks, commands and links; no pointer input, no repeat while held, nothing is drawn.
+// Stand-in for Silverlight's ButtonBase, Button, HyperlinkButton, RepeatButton, ToggleButton, CheckBox, RadioButton, ClickMode and INavigate: clicks, checks, commands and links; no pointer input (a RepeatButton's hold repeats at once, without time passing), nothing is drawn.
 using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
@@ -232,6 +232,18 @@ namespace System.Windows.Controls.Primitives
 
         public int Delay { get { return (int)GetValue(DelayProperty); } set { SetValue(DelayProperty, value); } }
         public int Interval { get { return (int)GetValue(IntervalProperty); } set { SetValue(IntervalProperty, value); } }
+
+        /// <summary>
+        /// What holding the button down for a time does (the driver's <c>hold</c>): Click at once, then after Delay every Interval.
+        /// </summary>
+        internal void Hold(int milliseconds)
+        {
+            PerformClick();
+            for (long t = Delay; t <= milliseconds; t += Math.Max(1, Interval))
+            {
+                PerformClick();
+            }
+        }
     }
 
     public class ToggleButton : ButtonBase

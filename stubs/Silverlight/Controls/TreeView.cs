@@ -1,5 +1,6 @@
 // Stand-in for Silverlight's HeaderedItemsControl, TreeView and TreeViewItem: headers, nested items, expansion and one selected item; nothing is drawn.
 using System.Collections.Generic;
+using System.Windows.Input;
 
 namespace System.Windows.Controls
 {
@@ -56,6 +57,20 @@ namespace System.Windows.Controls
         bool selecting;
 
         public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged;
+
+        /// <summary>
+        /// The keyboard expands (Right, Add) or collapses (Left, Subtract) the selected item.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            bool expand = e.Key == Key.Right || e.Key == Key.Add;
+            if (selectedContainer != null && !e.Handled && (expand || e.Key == Key.Left || e.Key == Key.Subtract))
+            {
+                selectedContainer.IsExpanded = expand;
+                e.Handled = true;
+            }
+        }
 
         public object SelectedItem
         {

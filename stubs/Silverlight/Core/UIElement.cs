@@ -289,9 +289,29 @@ namespace System.Windows
         {
         }
 
+        /// <summary>
+        /// No layout: only a Grid moves its children right, each column as wide as its set Width, else its widest child.
+        /// </summary>
         public GeneralTransform TransformToVisual(UIElement visual)
         {
-            return new TranslateTransform();
+            double x = 0;
+            for (UIElement e = this; e != null && e != visual; e = e.VisualParent as UIElement)
+            {
+                Grid grid = e.VisualParent as Grid;
+                for (int column = 0; grid != null && column < (int)e.GetValue(Grid.ColumnProperty) && column < grid.ColumnDefinitions.Count; column++)
+                {
+                    double width = grid.ColumnDefinitions[column].ActualWidth;
+                    foreach (UIElement child in grid.Children)
+                    {
+                        if (!grid.ColumnDefinitions[column].Width.IsAbsolute && (int)child.GetValue(Grid.ColumnProperty) == column)
+                        {
+                            width = Math.Max(width, ((FrameworkElement)child).ActualWidth);
+                        }
+                    }
+                    x += width;
+                }
+            }
+            return new TranslateTransform { X = x };
         }
 
         // ---- the tree ----

@@ -27,7 +27,7 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(DataGrid),
             new PropertyMetadata(null, OnItemsSourceChanged));
         public static readonly DependencyProperty AutoGenerateColumnsProperty = DependencyProperty.Register("AutoGenerateColumns", typeof(bool), typeof(DataGrid),
-            new PropertyMetadata(true, OnAutoGenerateColumnsChanged));
+            new PropertyMetadata(true));
         public static readonly DependencyProperty ColumnWidthProperty = DependencyProperty.Register("ColumnWidth", typeof(DataGridLength), typeof(DataGrid),
             new PropertyMetadata(DataGridLength.Auto));
         public static readonly DependencyProperty MinColumnWidthProperty = DependencyProperty.Register("MinColumnWidth", typeof(double), typeof(DataGrid),
@@ -49,22 +49,18 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(DataGrid),
             new PropertyMetadata(false));
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register("SelectedItem", typeof(object), typeof(DataGrid),
-            new PropertyMetadata(null, OnSelectedItemChanged));
+            null);
         public static readonly DependencyProperty SelectedIndexProperty = DependencyProperty.Register("SelectedIndex", typeof(int), typeof(DataGrid),
-            new PropertyMetadata(-1, OnSelectedIndexChanged));
+            new PropertyMetadata(-1));
         public static readonly DependencyProperty VerticalScrollBarVisibilityProperty = DependencyProperty.Register("VerticalScrollBarVisibility", typeof(ScrollBarVisibility), typeof(DataGrid),
-            new PropertyMetadata(ScrollBarVisibility.Auto));
-        public static readonly DependencyProperty HorizontalScrollBarVisibilityProperty = DependencyProperty.Register("HorizontalScrollBarVisibility", typeof(ScrollBarVisibility), typeof(DataGrid),
             new PropertyMetadata(ScrollBarVisibility.Auto));
 
         private readonly DataGridColumnCollection columns;
         private readonly List<object> items = new List<object>();
         private readonly List<DataGridRow> rows = new List<DataGridRow>();
-        private readonly List<object> selectedItems = new List<object>();
         private INotifyCollectionChanged observedSource;
         private DataGridColumn currentColumn;
         private object currentItem;
-        private bool selecting;
         private object editingItem;
         private bool editingNew;
         private string conversionError;
@@ -83,7 +79,6 @@ namespace System.Windows.Controls
         public event EventHandler<DataGridRowEventArgs> UnloadingRow;
         public event EventHandler<DataGridRowDetailsEventArgs> LoadingRowDetails;
         public event EventHandler<EventArgs> CurrentCellChanged;
-        public event SelectionChangedEventHandler SelectionChanged;
 
         public ObservableCollection<DataGridColumn> Columns { get { return columns; } }
 
@@ -99,13 +94,10 @@ namespace System.Windows.Controls
         public DataTemplate RowDetailsTemplate { get { return (DataTemplate)GetValue(RowDetailsTemplateProperty); } set { SetValue(RowDetailsTemplateProperty, value); } }
         public DataGridRowDetailsVisibilityMode RowDetailsVisibilityMode { get { return (DataGridRowDetailsVisibilityMode)GetValue(RowDetailsVisibilityModeProperty); } set { SetValue(RowDetailsVisibilityModeProperty, value); } }
         public bool IsReadOnly { get { return (bool)GetValue(IsReadOnlyProperty); } set { SetValue(IsReadOnlyProperty, value); } }
-        public object SelectedItem { get { return GetValue(SelectedItemProperty); } set { SetValue(SelectedItemProperty, value); } }
-        public int SelectedIndex { get { return (int)GetValue(SelectedIndexProperty); } set { SetValue(SelectedIndexProperty, value); } }
-
-        public IList SelectedItems { get { return selectedItems; } }
+        public object SelectedItem { get { return GetValue(SelectedItemProperty); } }
+        public int SelectedIndex { get { return (int)GetValue(SelectedIndexProperty); } }
 
         public ScrollBarVisibility VerticalScrollBarVisibility { get { return (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); } set { SetValue(VerticalScrollBarVisibilityProperty, value); } }
-        public ScrollBarVisibility HorizontalScrollBarVisibility { get { return (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); } set { SetValue(HorizontalScrollBarVisibilityProperty, value); } }
 
         /// <summary>
         /// The column of the current cell, null when there is none.
@@ -113,17 +105,6 @@ namespace System.Windows.Controls
         public DataGridColumn CurrentColumn
         {
             get { return currentColumn; }
-            set { SetCurrentCell(currentItem, value != null && value.OwningGrid == this ? value : null); }
-        }
-
-        /// <summary>
-        /// The realized rows in view order (for the driver).
-        /// </summary>
-        internal IList<DataGridRow> Rows { get { return rows.AsReadOnly(); } }
-
-        internal int IndexOfRow(DataGridRow row)
-        {
-            return rows.IndexOf(row);
         }
 
         internal DataGridRow FindRow(object item)
@@ -222,7 +203,7 @@ namespace System.Windows.Controls
         /// </summary>
         private void SyncSelection()
         {
-            object selected = selectedItems.Count > 0 ? selectedItems[0] : null;
+            object selected = SelectedItem;
             if (selected != null && (IndexOfItem(selected) >= 0 || !ItemsSource.Cast<object>().Contains(selected)))
             {
                 Select(selected);
@@ -266,33 +247,16 @@ namespace System.Windows.Controls
 
         // ---- columns ----
 
-        private static void OnAutoGenerateColumnsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            DataGrid grid = (DataGrid)d;
-            if ((bool)e.NewValue)
-            {
-                grid.GenerateColumns();
-            }
-            else
-            {
-                grid.RemoveGeneratedColumns();
-            }
-        }
-
-        private void RemoveGeneratedColumns()
+        /// <summary>
+        /// A column per public property of the item type (after dropping the ones made before): a check box column for
+        /// bool, else a text column.
+        /// </summary>
+        private void GenerateColumns()
         {
             foreach (DataGridColumn column in columns.Where(c => c.IsAutoGenerated).ToList())
             {
                 columns.Remove(column);
             }
-        }
-
-        /// <summary>
-        /// A column per public property of the item type: a check box column for bool, else a text column.
-        /// </summary>
-        private void GenerateColumns()
-        {
-            RemoveGeneratedColumns();
             Type type = ItemType(ItemsSource);
             if (type == null)
             {
@@ -456,63 +420,20 @@ namespace System.Windows.Controls
 
         // ---- selection and current cell ----
 
-        private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            DataGrid grid = (DataGrid)d;
-            if (!grid.selecting)
-            {
-                grid.Select(e.NewValue);
-            }
-        }
-
-        private static void OnSelectedIndexChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            DataGrid grid = (DataGrid)d;
-            int index = (int)e.NewValue;
-            if (!grid.selecting)
-            {
-                grid.Select(index >= 0 && index < grid.items.Count ? grid.items[index] : null);
-            }
-        }
-
         /// <summary>
-        /// Selects the one item (null: none), shows or hides details and raises SelectionChanged when it changed.
+        /// Selects the one item (null: none) and shows or hides details when it changed.
         /// </summary>
         private void Select(object item)
         {
-            int index = item == null ? -1 : IndexOfItem(item);
-            if (index < 0)
+            int index = IndexOfItem(item);
+            object old = SelectedItem;
+            SetValue(SelectedItemProperty, index < 0 ? null : item);
+            SetValue(SelectedIndexProperty, index);
+            if (!ReferenceEquals(old, SelectedItem))
             {
-                item = null;
+                UpdateDetails(FindRow(old));
+                UpdateDetails(FindRow(SelectedItem));
             }
-            object old = selectedItems.Count > 0 ? selectedItems[0] : null;
-            bool changed = !ReferenceEquals(old, item) || selectedItems.Count > 1;
-            List<object> removed = selectedItems.Where(o => !ReferenceEquals(o, item)).ToList();
-            selectedItems.Clear();
-            if (item != null)
-            {
-                selectedItems.Add(item);
-            }
-            selecting = true;
-            try
-            {
-                SetValue(SelectedItemProperty, item);
-                SetValue(SelectedIndexProperty, index);
-            }
-            finally
-            {
-                selecting = false;
-            }
-            if (!changed)
-            {
-                return;
-            }
-            foreach (object o in removed)
-            {
-                UpdateDetails(FindRow(o));
-            }
-            UpdateDetails(FindRow(item));
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(removed, item == null ? new List<object>() : new List<object> { item }));
         }
 
         private void SetCurrentCell(object item, DataGridColumn column)
@@ -557,11 +478,6 @@ namespace System.Windows.Controls
             return true;
         }
 
-        internal bool SelectCell(int rowIndex, string columnHeader)
-        {
-            return SelectCell(rowIndex, FindColumn(columnHeader));
-        }
-
         /// <summary>
         /// The driver's `select GRID TEXT`: "#N" picks row N; else the first cell showing TEXT (its column becomes
         /// current), else the first item whose ToString() is TEXT.
@@ -594,12 +510,6 @@ namespace System.Windows.Controls
             return false;
         }
 
-        internal string GetCellText(int rowIndex, string columnHeader)
-        {
-            DataGridColumn column = FindColumn(columnHeader);
-            return column == null || rowIndex < 0 || rowIndex >= items.Count ? null : column.GetCellText(items[rowIndex]);
-        }
-
         // ---- row details ----
 
         private static void OnRowDetailsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -619,7 +529,7 @@ namespace System.Windows.Controls
             }
             DataGridRowDetailsVisibilityMode mode = RowDetailsVisibilityMode;
             bool visible = RowDetailsTemplate != null && !IsPlaceholder(row.DataContext) && (mode == DataGridRowDetailsVisibilityMode.Visible
-                || (mode == DataGridRowDetailsVisibilityMode.VisibleWhenSelected && selectedItems.Contains(row.DataContext)));
+                || (mode == DataGridRowDetailsVisibilityMode.VisibleWhenSelected && ReferenceEquals(SelectedItem, row.DataContext)));
             row.DetailsVisibility = visible ? Visibility.Visible : Visibility.Collapsed;
         }
 
@@ -800,29 +710,6 @@ namespace System.Windows.Controls
             return true;
         }
 
-        /// <summary>
-        /// A header click: sorts the collection view by the column's binding path (ascending, then descending).
-        /// A plain list is shown as it is.
-        /// </summary>
-        internal bool SortByColumn(string columnHeader)
-        {
-            DataGridBoundColumn column = FindColumn(columnHeader) as DataGridBoundColumn;
-            string path = column == null ? null : column.BindingPath;
-            ICollectionView view = ItemsSource as ICollectionView;
-            if (string.IsNullOrEmpty(path) || view == null || !view.CanSort || !CommitEdit())
-            {
-                return false;
-            }
-            ListSortDirection direction = view.SortDescriptions.Any(s => s.PropertyName == path && s.Direction == ListSortDirection.Ascending)
-                ? ListSortDirection.Descending : ListSortDirection.Ascending;
-            using (view.DeferRefresh())
-            {
-                view.SortDescriptions.Clear();
-                view.SortDescriptions.Add(new SortDescription(path, direction));
-            }
-            return true;
-        }
-
         // ---- keys and clipboard ----
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -849,13 +736,14 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Puts the selected rows on the clipboard: shown columns in display order, tab-separated, one line a row,
+        /// Puts the selected row on the clipboard: shown columns in display order, tab-separated,
         /// the header line first for IncludeHeader; cell text through each column's ClipboardContentBinding.
         /// </summary>
         internal bool CopySelection()
         {
             DataGridClipboardCopyMode mode = ClipboardCopyMode;
-            if (mode == DataGridClipboardCopyMode.None || selectedItems.Count == 0)
+            object item = SelectedItem;
+            if (mode == DataGridClipboardCopyMode.None || item == null || IsPlaceholder(item))
             {
                 return false;
             }
@@ -865,10 +753,7 @@ namespace System.Windows.Controls
             {
                 text.Append(string.Join("\t", shown.Select(c => DataGridItemValues.Text(c.Header)))).Append("\r\n");
             }
-            foreach (object item in items.Where(o => selectedItems.Contains(o) && !IsPlaceholder(o)))
-            {
-                text.Append(string.Join("\t", shown.Select(c => DataGridItemValues.Text(DataGridItemValues.Read(item, c.ClipboardContentBinding))))).Append("\r\n");
-            }
+            text.Append(string.Join("\t", shown.Select(c => DataGridItemValues.Text(DataGridItemValues.Read(item, c.ClipboardContentBinding))))).Append("\r\n");
             Clipboard.SetText(text.ToString());
             return true;
         }

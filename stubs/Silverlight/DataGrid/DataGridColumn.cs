@@ -128,12 +128,8 @@ namespace System.Windows.Controls
         /// </summary>
         public FrameworkElement GetCellContent(object dataItem)
         {
-            return OwningGrid == null ? null : GetCellContent(OwningGrid.FindRow(dataItem));
-        }
-
-        public FrameworkElement GetCellContent(DataGridRow dataGridRow)
-        {
-            DataGridCell cell = dataGridRow == null ? null : dataGridRow.GetCell(this);
+            DataGridRow row = OwningGrid == null ? null : OwningGrid.FindRow(dataItem);
+            DataGridCell cell = row == null ? null : row.GetCell(this);
             return cell == null ? null : cell.Content as FrameworkElement;
         }
 
@@ -210,8 +206,6 @@ namespace System.Windows.Controls
 
     public class DataGridCheckBoxColumn : DataGridBoundColumn
     {
-        public bool IsThreeState { get; set; }
-
         internal override FrameworkElement GenerateElement(object dataItem)
         {
             CheckBox checkBox = new CheckBox();

@@ -32,14 +32,6 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// The row's position among the grid's rows, -1 when it is not shown.
-        /// </summary>
-        public int GetIndex()
-        {
-            return OwningGrid == null ? -1 : OwningGrid.IndexOfRow(this);
-        }
-
-        /// <summary>
         /// The row the element is in (walking up the element tree), or null.
         /// </summary>
         public static DataGridRow GetRowContainingElement(FrameworkElement element)

@@ -14,8 +14,6 @@ namespace System.Windows
     /// </summary>
     public sealed class PropertyPath : DependencyObject
     {
-        private static Dictionary<string, Type> typesByName;
-
         private readonly string path;
         private readonly DependencyProperty property;
 
@@ -157,43 +155,13 @@ namespace System.Windows
                     return t;
                 }
             }
-            if (typesByName == null)
-            {
-                Dictionary<string, Type> types = new Dictionary<string, Type>();
-                foreach (Type t in typeof(DependencyObject).Assembly.GetTypes())
-                {
-                    if (t.IsPublic && !types.ContainsKey(t.Name))
-                    {
-                        types.Add(t.Name, t);
-                    }
-                }
-                typesByName = types;
-            }
-            Type found;
-            if (typesByName.TryGetValue(name, out found))
-            {
-                return found;
-            }
-            foreach (Type t in hint.Assembly.GetTypes())
-            {
-                if (t.Name == name)
-                {
-                    return t;
-                }
-            }
-            return null;
+            return XamlLoader.ResolveType(XamlLoader.PresentationNamespace, name, null);
         }
     }
 }
 
 namespace System.Windows.Media.Animation
 {
-    public enum FillBehavior
-    {
-        HoldEnd,
-        Stop
-    }
-
     public struct KeyTime
     {
         private readonly TimeSpan timeSpan;
@@ -218,26 +186,6 @@ namespace System.Windows.Media.Animation
             return new KeyTime(timeSpan);
         }
 
-        public static bool operator ==(KeyTime a, KeyTime b)
-        {
-            return a.timeSpan == b.timeSpan;
-        }
-
-        public static bool operator !=(KeyTime a, KeyTime b)
-        {
-            return a.timeSpan != b.timeSpan;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is KeyTime && this == (KeyTime)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return timeSpan.GetHashCode();
-        }
-
         public override string ToString()
         {
             return timeSpan.ToString();
@@ -245,57 +193,36 @@ namespace System.Windows.Media.Animation
 
         internal static KeyTime Parse(string text)
         {
-            return new KeyTime(TimeSpan.Parse((text ?? "").Trim(), CultureInfo.InvariantCulture));
+            return new KeyTime(TimeSpan.Parse(text.Trim(), CultureInfo.InvariantCulture));
         }
     }
 
+    /// <summary>A repeat count ("3x") or Forever.</summary>
     public struct RepeatBehavior
     {
-        private enum Kind
-        {
-            Count,
-            Duration,
-            Forever
-        }
-
-        private readonly Kind kind;
+        private readonly bool forever;
         private readonly double count;
-        private readonly TimeSpan duration;
 
         public RepeatBehavior(double count)
         {
-            kind = Kind.Count;
+            forever = false;
             this.count = count;
-            duration = TimeSpan.Zero;
         }
 
-        public RepeatBehavior(TimeSpan duration)
+        private RepeatBehavior(bool forever)
         {
-            kind = Kind.Duration;
+            this.forever = forever;
             count = 0;
-            this.duration = duration;
-        }
-
-        private RepeatBehavior(Kind kind)
-        {
-            this.kind = kind;
-            count = 0;
-            duration = TimeSpan.Zero;
         }
 
         public static RepeatBehavior Forever
         {
-            get { return new RepeatBehavior(Kind.Forever); }
+            get { return new RepeatBehavior(true); }
         }
 
         public bool HasCount
         {
-            get { return kind == Kind.Count; }
-        }
-
-        public bool HasDuration
-        {
-            get { return kind == Kind.Duration; }
+            get { return !forever; }
         }
 
         public double Count
@@ -303,58 +230,24 @@ namespace System.Windows.Media.Animation
             get { return count; }
         }
 
-        public TimeSpan Duration
-        {
-            get { return duration; }
-        }
-
         internal bool IsForever
         {
-            get { return kind == Kind.Forever; }
-        }
-
-        public static bool operator ==(RepeatBehavior a, RepeatBehavior b)
-        {
-            return a.kind == b.kind && a.count == b.count && a.duration == b.duration;
-        }
-
-        public static bool operator !=(RepeatBehavior a, RepeatBehavior b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is RepeatBehavior && this == (RepeatBehavior)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(kind, count, duration);
+            get { return forever; }
         }
 
         public override string ToString()
         {
-            switch (kind)
-            {
-                case Kind.Forever: return "Forever";
-                case Kind.Duration: return duration.ToString();
-                default: return count.ToString(CultureInfo.InvariantCulture) + "x";
-            }
+            return forever ? "Forever" : count.ToString(CultureInfo.InvariantCulture) + "x";
         }
 
         internal static RepeatBehavior Parse(string text)
         {
-            string t = (text ?? "").Trim();
+            string t = text.Trim();
             if (t == "Forever")
             {
                 return Forever;
             }
-            if (t.EndsWith("x", StringComparison.OrdinalIgnoreCase))
-            {
-                return new RepeatBehavior(double.Parse(t.Substring(0, t.Length - 1), NumberStyles.Float, CultureInfo.InvariantCulture));
-            }
-            return new RepeatBehavior(TimeSpan.Parse(t, CultureInfo.InvariantCulture));
+            return new RepeatBehavior(double.Parse(t.TrimEnd('x', 'X'), NumberStyles.Float, CultureInfo.InvariantCulture));
         }
     }
 
@@ -362,32 +255,21 @@ namespace System.Windows.Media.Animation
     {
         public static readonly DependencyProperty AutoReverseProperty =
             DependencyProperty.Register("AutoReverse", typeof(bool), typeof(Timeline), new PropertyMetadata(false));
-        public static readonly DependencyProperty BeginTimeProperty =
-            DependencyProperty.Register("BeginTime", typeof(TimeSpan?), typeof(Timeline), new PropertyMetadata((TimeSpan?)TimeSpan.Zero));
         public static readonly DependencyProperty DurationProperty =
             DependencyProperty.Register("Duration", typeof(Duration), typeof(Timeline), new PropertyMetadata(Duration.Automatic));
-        public static readonly DependencyProperty FillBehaviorProperty =
-            DependencyProperty.Register("FillBehavior", typeof(FillBehavior), typeof(Timeline), new PropertyMetadata(FillBehavior.HoldEnd));
         public static readonly DependencyProperty RepeatBehaviorProperty =
             DependencyProperty.Register("RepeatBehavior", typeof(RepeatBehavior), typeof(Timeline), new PropertyMetadata(new RepeatBehavior(1.0)));
-        public static readonly DependencyProperty SpeedRatioProperty =
-            DependencyProperty.Register("SpeedRatio", typeof(double), typeof(Timeline), new PropertyMetadata(1.0));
 
         /// <summary>The object given to Storyboard.SetTarget.</summary>
         internal DependencyObject TargetObject;
 
         public event EventHandler Completed;
 
+        /// <summary>Kept for XAML; the final value is the end value either way.</summary>
         public bool AutoReverse
         {
             get { return (bool)GetValue(AutoReverseProperty); }
             set { SetValue(AutoReverseProperty, value); }
-        }
-
-        public TimeSpan? BeginTime
-        {
-            get { return (TimeSpan?)GetValue(BeginTimeProperty); }
-            set { SetValue(BeginTimeProperty, value); }
         }
 
         public Duration Duration
@@ -396,44 +278,14 @@ namespace System.Windows.Media.Animation
             set { SetValue(DurationProperty, value); }
         }
 
-        public FillBehavior FillBehavior
-        {
-            get { return (FillBehavior)GetValue(FillBehaviorProperty); }
-            set { SetValue(FillBehaviorProperty, value); }
-        }
-
         public RepeatBehavior RepeatBehavior
         {
             get { return (RepeatBehavior)GetValue(RepeatBehaviorProperty); }
             set { SetValue(RepeatBehaviorProperty, value); }
         }
 
-        public double SpeedRatio
-        {
-            get { return (double)GetValue(SpeedRatioProperty); }
-            set { SetValue(SpeedRatioProperty, value); }
-        }
-
-        /// <summary>
-        /// The value the animation leaves on the property: its end value, or its start value when it
-        /// auto-reverses a finite number of times. False when it changes nothing.
-        /// </summary>
-        internal bool TryGetFinalValue(DependencyProperty dp, object baseValue, out object value)
-        {
-            if (AutoReverse && !RepeatBehavior.IsForever)
-            {
-                return TryGetStartValue(dp, baseValue, out value);
-            }
-            return TryGetEndValue(dp, baseValue, out value);
-        }
-
-        internal virtual bool TryGetEndValue(DependencyProperty dp, object baseValue, out object value)
-        {
-            value = null;
-            return false;
-        }
-
-        internal virtual bool TryGetStartValue(DependencyProperty dp, object baseValue, out object value)
+        /// <summary>The value the animation leaves on the property; false when it changes nothing.</summary>
+        internal virtual bool TryGetFinalValue(out object value)
         {
             value = null;
             return false;
@@ -472,9 +324,6 @@ namespace System.Windows.Media.Animation
         private readonly List<Change> changes = new List<Change>();
         private int generation;
 
-        /// <summary>Element from which TargetName is looked up; found from the live trees when unset.</summary>
-        internal FrameworkElement ScopeElement;
-
         private sealed class Change
         {
             public DependencyObject Target;
@@ -490,11 +339,6 @@ namespace System.Windows.Media.Animation
         public static void SetTarget(Timeline timeline, DependencyObject target)
         {
             timeline.TargetObject = target;
-        }
-
-        public static DependencyObject GetTarget(Timeline timeline)
-        {
-            return timeline.TargetObject;
         }
 
         public static void SetTargetName(Timeline element, string name)
@@ -519,7 +363,7 @@ namespace System.Windows.Media.Animation
 
         public void Begin()
         {
-            Begin(ScopeElement);
+            Begin(null);
         }
 
         /// <summary>Begins with TargetName looked up from scope (found from the live trees when null).</summary>
@@ -545,44 +389,6 @@ namespace System.Windows.Media.Animation
         public void Stop()
         {
             generation++;
-            Restore();
-        }
-
-        public void Pause()
-        {
-        }
-
-        public void Resume()
-        {
-        }
-
-        public void Seek(TimeSpan offset)
-        {
-        }
-
-        public void SkipToFill()
-        {
-        }
-
-        private void Complete(Timeline timeline)
-        {
-            Storyboard storyboard = timeline as Storyboard;
-            if (storyboard != null)
-            {
-                foreach (Timeline child in storyboard.Children)
-                {
-                    Complete(child);
-                }
-            }
-            if (timeline == this && FillBehavior == FillBehavior.Stop)
-            {
-                Restore();
-            }
-            timeline.RaiseCompleted();
-        }
-
-        private void Restore()
-        {
             for (int i = changes.Count - 1; i >= 0; i--)
             {
                 Change change = changes[i];
@@ -598,15 +404,25 @@ namespace System.Windows.Media.Animation
             changes.Clear();
         }
 
+        private static void Complete(Timeline timeline)
+        {
+            Storyboard storyboard = timeline as Storyboard;
+            if (storyboard != null)
+            {
+                foreach (Timeline child in storyboard.Children)
+                {
+                    Complete(child);
+                }
+            }
+            timeline.RaiseCompleted();
+        }
+
         private void Apply(Storyboard storyboard, ref FrameworkElement scope, ref bool searched, DependencyObject inheritedTarget,
             string inheritedName, PropertyPath inheritedPath, ref bool forever)
         {
             foreach (Timeline child in storyboard.Children)
             {
-                if (child.RepeatBehavior.IsForever)
-                {
-                    forever = true;
-                }
+                forever |= child.RepeatBehavior.IsForever;
                 DependencyObject target = child.TargetObject;
                 string name = GetTargetName(child);
                 if (target == null && name == null)
@@ -632,12 +448,8 @@ namespace System.Windows.Media.Animation
                 }
                 DependencyObject owner;
                 DependencyProperty dp;
-                if (path == null || !path.Resolve(target, out owner, out dp))
-                {
-                    continue;
-                }
                 object value;
-                if (child.TryGetFinalValue(dp, owner.GetValue(dp), out value))
+                if (path != null && path.Resolve(target, out owner, out dp) && child.TryGetFinalValue(out value))
                 {
                     Remember(owner, dp);
                     owner.SetValueInternal(dp, value);
@@ -674,11 +486,7 @@ namespace System.Windows.Media.Animation
                 }
             }
             Application app = Application.Current;
-            if (app != null && app.Resources != null && app.Resources.Values.Contains(this))
-            {
-                return app.RootVisual as FrameworkElement;
-            }
-            return null;
+            return app != null && app.Resources.Values.Contains(this) ? app.RootVisual as FrameworkElement : null;
         }
 
         private FrameworkElement FindOwner(UIElement element)
@@ -706,8 +514,6 @@ namespace System.Windows.Media.Animation
             DependencyProperty.Register("From", typeof(double?), typeof(DoubleAnimation), new PropertyMetadata(null));
         public static readonly DependencyProperty ToProperty =
             DependencyProperty.Register("To", typeof(double?), typeof(DoubleAnimation), new PropertyMetadata(null));
-        public static readonly DependencyProperty ByProperty =
-            DependencyProperty.Register("By", typeof(double?), typeof(DoubleAnimation), new PropertyMetadata(null));
 
         public double? From
         {
@@ -721,29 +527,9 @@ namespace System.Windows.Media.Animation
             set { SetValue(ToProperty, value); }
         }
 
-        public double? By
+        internal override bool TryGetFinalValue(out object value)
         {
-            get { return (double?)GetValue(ByProperty); }
-            set { SetValue(ByProperty, value); }
-        }
-
-        internal override bool TryGetEndValue(DependencyProperty dp, object baseValue, out object value)
-        {
-            value = null;
-            if (To.HasValue)
-            {
-                value = To.Value;
-            }
-            else if (By.HasValue && baseValue is double)
-            {
-                value = (From ?? (double)baseValue) + By.Value;
-            }
-            return value != null;
-        }
-
-        internal override bool TryGetStartValue(DependencyProperty dp, object baseValue, out object value)
-        {
-            value = From;
+            value = To;
             return value != null;
         }
     }
@@ -767,15 +553,9 @@ namespace System.Windows.Media.Animation
             set { SetValue(ToProperty, value); }
         }
 
-        internal override bool TryGetEndValue(DependencyProperty dp, object baseValue, out object value)
+        internal override bool TryGetFinalValue(out object value)
         {
             value = To;
-            return value != null;
-        }
-
-        internal override bool TryGetStartValue(DependencyProperty dp, object baseValue, out object value)
-        {
-            value = From;
             return value != null;
         }
     }
@@ -783,7 +563,7 @@ namespace System.Windows.Media.Animation
     public abstract class ObjectKeyFrame : DependencyObject
     {
         public static readonly DependencyProperty KeyTimeProperty =
-            DependencyProperty.Register("KeyTime", typeof(KeyTime), typeof(ObjectKeyFrame), new PropertyMetadata(KeyTime.FromTimeSpan(TimeSpan.Zero)));
+            DependencyProperty.Register("KeyTime", typeof(KeyTime), typeof(ObjectKeyFrame), new PropertyMetadata(null));
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register("Value", typeof(object), typeof(ObjectKeyFrame), new PropertyMetadata(null));
 
@@ -818,31 +598,19 @@ namespace System.Windows.Media.Animation
             get { return keyFrames; }
         }
 
-        internal override bool TryGetEndValue(DependencyProperty dp, object baseValue, out object value)
+        /// <summary>The value of the latest key frame (text is converted when it is set on the property).</summary>
+        internal override bool TryGetFinalValue(out object value)
         {
-            return TryGetFrame(dp, true, out value);
-        }
-
-        internal override bool TryGetStartValue(DependencyProperty dp, object baseValue, out object value)
-        {
-            return TryGetFrame(dp, false, out value);
-        }
-
-        /// <summary>The value of the latest (or earliest) key frame (text is converted when it is set).</summary>
-        private bool TryGetFrame(DependencyProperty dp, bool last, out object value)
-        {
-            ObjectKeyFrame chosen = null;
+            ObjectKeyFrame last = null;
             foreach (ObjectKeyFrame frame in keyFrames)
             {
-                if (chosen == null
-                    || (last && frame.KeyTime.TimeSpan >= chosen.KeyTime.TimeSpan)
-                    || (!last && frame.KeyTime.TimeSpan < chosen.KeyTime.TimeSpan))
+                if (last == null || frame.KeyTime.TimeSpan >= last.KeyTime.TimeSpan)
                 {
-                    chosen = frame;
+                    last = frame;
                 }
             }
-            value = chosen == null ? null : chosen.Value;
-            return chosen != null;
+            value = last == null ? null : last.Value;
+            return last != null;
         }
     }
 }

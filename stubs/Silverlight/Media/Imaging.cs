@@ -44,12 +44,6 @@ namespace System.Windows.Media.Imaging
     {
         private int[] pixels;
 
-        public WriteableBitmap(int pixelWidth, int pixelHeight)
-        {
-            PixelWidth = Math.Max(0, pixelWidth);
-            PixelHeight = Math.Max(0, pixelHeight);
-        }
-
         public WriteableBitmap(UIElement element, Transform transform)
         {
             if (element == null)
@@ -81,10 +75,6 @@ namespace System.Windows.Media.Imaging
         public int[] Pixels
         {
             get { return pixels ?? (pixels = new int[PixelWidth * PixelHeight]); }
-        }
-
-        public void Invalidate()
-        {
         }
     }
 }

@@ -123,22 +123,6 @@ namespace System.Windows.Media
 
     public sealed class LinearGradientBrush : GradientBrush
     {
-        public static readonly DependencyProperty StartPointProperty =
-            DependencyProperty.Register("StartPoint", typeof(Point), typeof(LinearGradientBrush), new PropertyMetadata(new Point(0, 0)));
-        public static readonly DependencyProperty EndPointProperty =
-            DependencyProperty.Register("EndPoint", typeof(Point), typeof(LinearGradientBrush), new PropertyMetadata(new Point(1, 1)));
-
-        public Point StartPoint
-        {
-            get { return (Point)GetValue(StartPointProperty); }
-            set { SetValue(StartPointProperty, value); }
-        }
-
-        public Point EndPoint
-        {
-            get { return (Point)GetValue(EndPointProperty); }
-            set { SetValue(EndPointProperty, value); }
-        }
     }
 
     public sealed class GradientStop : DependencyObject
@@ -163,18 +147,6 @@ namespace System.Windows.Media
 
     public sealed class GradientStopCollection : PresentationFrameworkCollection<GradientStop>
     {
-    }
-
-    public sealed class ImageBrush : Brush
-    {
-        public static readonly DependencyProperty ImageSourceProperty =
-            DependencyProperty.Register("ImageSource", typeof(ImageSource), typeof(ImageBrush), new PropertyMetadata(null));
-
-        public ImageSource ImageSource
-        {
-            get { return (ImageSource)GetValue(ImageSourceProperty); }
-            set { SetValue(ImageSourceProperty, value); }
-        }
     }
 
     /// <summary>A font is only its name: Source and ToString give it, equality compares it.</summary>
@@ -292,43 +264,6 @@ namespace System.Windows.Media
         public override bool TryTransform(Point inPoint, out Point outPoint)
         {
             outPoint = new Point(CenterX + (inPoint.X - CenterX) * ScaleX, CenterY + (inPoint.Y - CenterY) * ScaleY);
-            return true;
-        }
-    }
-
-    public sealed class RotateTransform : Transform
-    {
-        public static readonly DependencyProperty AngleProperty =
-            DependencyProperty.Register("Angle", typeof(double), typeof(RotateTransform), new PropertyMetadata(0.0));
-        public static readonly DependencyProperty CenterXProperty =
-            DependencyProperty.Register("CenterX", typeof(double), typeof(RotateTransform), new PropertyMetadata(0.0));
-        public static readonly DependencyProperty CenterYProperty =
-            DependencyProperty.Register("CenterY", typeof(double), typeof(RotateTransform), new PropertyMetadata(0.0));
-
-        public double Angle
-        {
-            get { return (double)GetValue(AngleProperty); }
-            set { SetValue(AngleProperty, value); }
-        }
-
-        public double CenterX
-        {
-            get { return (double)GetValue(CenterXProperty); }
-            set { SetValue(CenterXProperty, value); }
-        }
-
-        public double CenterY
-        {
-            get { return (double)GetValue(CenterYProperty); }
-            set { SetValue(CenterYProperty, value); }
-        }
-
-        public override bool TryTransform(Point inPoint, out Point outPoint)
-        {
-            double radians = Angle * Math.PI / 180.0;
-            double dx = inPoint.X - CenterX;
-            double dy = inPoint.Y - CenterY;
-            outPoint = new Point(CenterX + dx * Math.Cos(radians) - dy * Math.Sin(radians), CenterY + dx * Math.Sin(radians) + dy * Math.Cos(radians));
             return true;
         }
     }

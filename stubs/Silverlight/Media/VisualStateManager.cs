@@ -64,18 +64,12 @@ namespace System.Windows
     public sealed class VisualStateGroup : DependencyObject
     {
         private readonly Collection<VisualState> states = new Collection<VisualState>();
-        private readonly Collection<VisualTransition> transitions = new Collection<VisualTransition>();
 
         public string Name { get; set; }
 
         public IList States
         {
             get { return states; }
-        }
-
-        public IList Transitions
-        {
-            get { return transitions; }
         }
 
         public VisualState CurrentState { get; private set; }
@@ -114,19 +108,6 @@ namespace System.Windows
     public sealed class VisualState : DependencyObject
     {
         public string Name { get; set; }
-
-        public Storyboard Storyboard { get; set; }
-    }
-
-    /// <summary>Accepted in XAML; transitions take no time here, so it is never used.</summary>
-    [ContentProperty("Storyboard")]
-    public sealed class VisualTransition : DependencyObject
-    {
-        public string From { get; set; }
-
-        public string To { get; set; }
-
-        public Duration GeneratedDuration { get; set; }
 
         public Storyboard Storyboard { get; set; }
     }

@@ -48,26 +48,6 @@ namespace System.Windows
         public double Right { get; set; }
         public double Bottom { get; set; }
 
-        public static bool operator ==(Thickness a, Thickness b)
-        {
-            return a.Left == b.Left && a.Top == b.Top && a.Right == b.Right && a.Bottom == b.Bottom;
-        }
-
-        public static bool operator !=(Thickness a, Thickness b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Thickness && this == (Thickness)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(Left, Top, Right, Bottom);
-        }
-
         public override string ToString()
         {
             return ValueText.Join(Left, Top, Right, Bottom);
@@ -104,26 +84,6 @@ namespace System.Windows
         public double TopRight { get; set; }
         public double BottomRight { get; set; }
         public double BottomLeft { get; set; }
-
-        public static bool operator ==(CornerRadius a, CornerRadius b)
-        {
-            return a.TopLeft == b.TopLeft && a.TopRight == b.TopRight && a.BottomRight == b.BottomRight && a.BottomLeft == b.BottomLeft;
-        }
-
-        public static bool operator !=(CornerRadius a, CornerRadius b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is CornerRadius && this == (CornerRadius)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(TopLeft, TopRight, BottomRight, BottomLeft);
-        }
 
         public override string ToString()
         {
@@ -194,26 +154,6 @@ namespace System.Windows
             get { return unitType == GridUnitType.Star; }
         }
 
-        public static bool operator ==(GridLength a, GridLength b)
-        {
-            return a.unitType == b.unitType && a.value == b.value;
-        }
-
-        public static bool operator !=(GridLength a, GridLength b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is GridLength && this == (GridLength)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(value, unitType);
-        }
-
         public override string ToString()
         {
             switch (unitType)
@@ -252,26 +192,6 @@ namespace System.Windows
         public double X { get; set; }
         public double Y { get; set; }
 
-        public static bool operator ==(Point a, Point b)
-        {
-            return a.X == b.X && a.Y == b.Y;
-        }
-
-        public static bool operator !=(Point a, Point b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Point && this == (Point)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(X, Y);
-        }
-
         public override string ToString()
         {
             return ToString(null, CultureInfo.CurrentCulture);
@@ -304,39 +224,9 @@ namespace System.Windows
         public double Width { get; set; }
         public double Height { get; set; }
 
-        public static bool operator ==(Size a, Size b)
-        {
-            return a.Width == b.Width && a.Height == b.Height;
-        }
-
-        public static bool operator !=(Size a, Size b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Size && this == (Size)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(Width, Height);
-        }
-
         public override string ToString()
         {
             return ValueText.Join(Width, Height);
-        }
-
-        internal static Size Parse(string text)
-        {
-            double[] v = ValueText.Doubles(text);
-            if (v.Length != 2)
-            {
-                throw new FormatException("Invalid Size: '" + text + "'");
-            }
-            return new Size(v[0], v[1]);
         }
     }
 
@@ -359,39 +249,9 @@ namespace System.Windows
         public double Width { get; set; }
         public double Height { get; set; }
 
-        public static bool operator ==(Rect a, Rect b)
-        {
-            return a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height;
-        }
-
-        public static bool operator !=(Rect a, Rect b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Rect && this == (Rect)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(X, Y, Width, Height);
-        }
-
         public override string ToString()
         {
             return ValueText.Join(X, Y, Width, Height);
-        }
-
-        internal static Rect Parse(string text)
-        {
-            double[] v = ValueText.Doubles(text);
-            if (v.Length != 4)
-            {
-                throw new FormatException("Invalid Rect: '" + text + "'");
-            }
-            return new Rect(v[0], v[1], v[2], v[3]);
         }
     }
 
@@ -448,26 +308,6 @@ namespace System.Windows
             return new Duration(timeSpan);
         }
 
-        public static bool operator ==(Duration a, Duration b)
-        {
-            return a.kind == b.kind && a.timeSpan == b.timeSpan;
-        }
-
-        public static bool operator !=(Duration a, Duration b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Duration && this == (Duration)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(kind, timeSpan);
-        }
-
         public override string ToString()
         {
             return kind == Kind.TimeSpan ? timeSpan.ToString() : kind.ToString();
@@ -519,23 +359,7 @@ namespace System.Windows
 
         public override string ToString()
         {
-            switch (style)
-            {
-                case 1: return "Oblique";
-                case 2: return "Italic";
-                default: return "Normal";
-            }
-        }
-
-        internal static FontStyle Parse(string text)
-        {
-            switch ((text ?? "").Trim().ToLowerInvariant())
-            {
-                case "normal": return FontStyles.Normal;
-                case "oblique": return new FontStyle(1);
-                case "italic": return FontStyles.Italic;
-                default: throw new FormatException("Invalid FontStyle: '" + text + "'");
-            }
+            return style == 2 ? "Italic" : "Normal";
         }
     }
 
@@ -594,24 +418,6 @@ namespace System.Windows
         {
             int index = Array.IndexOf(Weights, Weight);
             return index >= 0 ? Names[index] : Weight.ToString(CultureInfo.InvariantCulture);
-        }
-
-        internal static FontWeight Parse(string text)
-        {
-            string t = (text ?? "").Trim();
-            for (int i = 0; i < Names.Length; i++)
-            {
-                if (string.Equals(Names[i], t, StringComparison.OrdinalIgnoreCase))
-                {
-                    return new FontWeight(Weights[i]);
-                }
-            }
-            int number;
-            if (int.TryParse(t, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) && number > 0 && number < 1000)
-            {
-                return new FontWeight(number);
-            }
-            throw new FormatException("Invalid FontWeight: '" + text + "'");
         }
     }
 
