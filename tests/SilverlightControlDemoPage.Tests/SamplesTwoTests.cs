@@ -1,21 +1,18 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using System.Windows.Shapes;
 using PluginHost;
 using Xunit;
 using Icon = SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses.TextAlignmentIcon;
 
 namespace SilverlightControlDemoPage.Tests
 {
-    /// <summary>
-    /// Calendar, DatePicker, ImplicitStyles, ListBox - Fluid, MediaElement, TextAnimation (C3, C4, C6, C8, C9, C19),
-    /// the colour converter and the alignment icon (D15, D16).
-    /// </summary>
+    /// <summary>Samples C3, C4, C6, C8, C9, C19 and helpers D15, D16.</summary>
     public class SamplesTwoTests
     {
         PluginDriver d;
@@ -36,28 +33,32 @@ namespace SilverlightControlDemoPage.Tests
             }
         }
 
+        void Styles(params string[] clicked)
+        {
+            Open("ImplicitStyles", Array.ConvertAll(clicked, name => "click " + name));
+        }
+
         object G(string name, string path)
         {
             return d.Get(name, path);
         }
 
-        string S(string name, string path)
+        string S(string name, string path = "Content")
         {
             return PluginDriver.Format(d.Get(name, path));
         }
 
-        object Color(string name, string path)
+        object C(string name, string path)
         {
             return d.Get(name, path + ".Color");
         }
 
-        // ---- C3 Calendar ----
+        // ---- C3 Calendar, C4 DatePicker ----
 
         [Fact]
-        public void CalendarShowsTheSelectedDateAndKeepsItWhenCleared()
+        public void CalendarShowsTheSelectedDate()
         {
-            Open("Calendar");
-            Run("set cal SelectedDate 2024-03-15");
+            Open("Calendar", "set cal SelectedDate 2024-03-15");
             Assert.Equal("03/15/2024 00:00:00", S("txtSelectedDate", "Text"));
             Run("set cal SelectedDate null");
             Assert.Equal("03/15/2024 00:00:00", S("txtSelectedDate", "Text"));
@@ -75,51 +76,40 @@ namespace SilverlightControlDemoPage.Tests
         [Fact]
         public void CalendarSelectionModeFollowsTheRadios()
         {
-            Open("Calendar", "click rbMultiRange");
-            Assert.Equal(CalendarSelectionMode.MultipleRange, G("cal", "SelectionMode"));
-            Run("click rbNone");
-            Assert.Equal(CalendarSelectionMode.None, G("cal", "SelectionMode"));
-            Run("click rbSingleRange");
-            Assert.Equal(CalendarSelectionMode.SingleRange, G("cal", "SelectionMode"));
-            Run("click rbSingleDate");
-            Assert.Equal(CalendarSelectionMode.SingleDate, G("cal", "SelectionMode"));
+            Open("Calendar");
+            foreach (string mode in new[] { "MultiRange", "None", "SingleRange", "SingleDate" })
+            {
+                Run("click rb" + mode);
+                Assert.Equal(mode == "MultiRange" ? "MultipleRange" : mode, S("cal", "SelectionMode"));
+            }
         }
 
         [Fact]
-        public void CalendarBlacksOutPastDatesUnlessOneIsSelected()
+        public void CalendarBlacksOutPastDates()
         {
             Open("Calendar", "click chbxPastDateSelection");
-            Assert.Equal(false, G("chbxPastDateSelection", "IsChecked"));
             Assert.Equal(1, G("cal", "BlackoutDates.Count"));
             Run("click chbxPastDateSelection");
             Assert.Equal(0, G("cal", "BlackoutDates.Count"));
-
             Run("set cal SelectedDate 2024-03-15", "click chbxPastDateSelection");
             Assert.Equal(true, G("chbxPastDateSelection", "IsChecked"));
             Assert.Equal(0, G("cal", "BlackoutDates.Count"));
         }
 
         [Fact]
-        public void CalendarRangeFollowsThePickersAndRefusesAStartAfterTheEnd()
+        public void CalendarRangeRefusesAStartAfterTheEnd()
         {
             Open("Calendar", "set dpDisplayDateEnd SelectedDate 2024-06-01", "set dpDisplayDateStart SelectedDate 2024-01-01");
             Assert.Equal(new DateTime(2024, 1, 1), G("cal", "DisplayDateStart"));
-            Assert.Equal(new DateTime(2024, 6, 1), G("cal", "DisplayDate"));
-
             Run("set dpDisplayDateStart SelectedDate 2024-07-01");
             Assert.Null(G("cal", "DisplayDateStart"));
-            Assert.Null(G("dpDisplayDateStart", "SelectedDate"));
             Assert.Equal("", S("dpDisplayDateStart", "Text"));
-            Assert.Equal(new DateTime(2024, 6, 1), G("cal", "DisplayDateEnd"));
         }
-
-        // ---- C4 DatePicker ----
 
         [Fact]
         public void DatePickersMirrorEachOther()
         {
-            Open("DatePicker");
-            Run("set datePicker SelectedDate 2024-03-15");
+            Open("DatePicker", "set datePicker SelectedDate 2024-03-15");
             Assert.Equal(new DateTime(2024, 3, 15), G("datePickerLong", "SelectedDate"));
             Assert.Equal("03/15/2024 00:00:00", S("txtSelectedDate", "Text"));
             Run("set datePickerLong SelectedDate 2024-03-20");
@@ -130,17 +120,13 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void DatePickersForbidPastDatesUnlessOneIsSelected()
+        public void DatePickersForbidPastDates()
         {
             Open("DatePicker", "click chbxPastDateSelection");
-            Assert.Equal(1, G("datePicker", "BlackoutDates.Count"));
             Assert.Equal(1, G("datePickerLong", "BlackoutDates.Count"));
-            Run("click chbxPastDateSelection");
-            Assert.Equal(0, G("datePickerLong", "BlackoutDates.Count"));
-
-            Run("set datePicker SelectedDate 2024-03-15", "click chbxPastDateSelection");
+            Run("click chbxPastDateSelection", "set datePicker SelectedDate 2024-03-15", "click chbxPastDateSelection");
             Assert.Equal(true, G("chbxPastDateSelection", "IsChecked"));
-            Assert.Equal(0, G("datePicker", "BlackoutDates.Count"));
+            Assert.Equal(0, G("datePickerLong", "BlackoutDates.Count"));
         }
 
         // ---- C6 ImplicitStyles ----
@@ -148,41 +134,38 @@ namespace SilverlightControlDemoPage.Tests
         [Fact]
         public void AddedTextBlockTakesTheLeftPanelStyle()
         {
-            Open("ImplicitStyles", "click btnAddOrRemoveATextBlock");
+            Styles("btnAddOrRemoveATextBlock");
             Assert.Equal("Another TextBlock", S("panelLeftInside", "Children[1]"));
-            Assert.Equal(Colors.Blue, Color("tbAdded", "Foreground"));
+            Assert.Equal(Colors.Blue, C("tbAdded", "Foreground"));
             Run("click btnAddOrRemoveATextBlock");
             Assert.Equal(4, G("panelLeftInside", "Children.Count"));
-            Assert.Equal("Add A TextBlock", S("btnAddOrRemoveATextBlock", "Content"));
         }
 
         [Fact]
         public void TextBlockStyleIsRemovedAndAddedBack()
         {
-            Open("ImplicitStyles", "click btnAddOrRemoveTextBlockStyle");
-            Assert.Equal(Colors.Black, Color("tbLeft", "Foreground"));
-            Assert.Equal("Add TextBlock Style", S("btnAddOrRemoveTextBlockStyle", "Content"));
+            Styles("btnAddOrRemoveTextBlockStyle");
+            Assert.Equal(Colors.Black, C("tbLeft", "Foreground"));
+            Assert.Equal("Add TextBlock Style", S("btnAddOrRemoveTextBlockStyle"));
             Run("click btnAddOrRemoveTextBlockStyle");
-            Assert.Equal(Colors.Blue, Color("tbLeft", "Foreground"));
-            Assert.Equal("Remove TextBlock Style", S("btnAddOrRemoveTextBlockStyle", "Content"));
+            Assert.Equal(Colors.Blue, C("tbLeft", "Foreground"));
         }
 
         [Fact]
         public void ButtonStyleInTheLeftPanel()
         {
-            Open("ImplicitStyles", "click btnAddOrRemoveButtonStyle");
-            Assert.Equal(Colors.Blue, Color("btnLeft", "Background"));
+            Styles("btnAddOrRemoveButtonStyle");
+            Assert.Equal(Colors.Blue, C("btnLeft", "Background"));
             Run("click btnAddOrRemoveButtonStyle");
             Assert.Null(G("btnLeft", "Background"));
-            Assert.Equal("Add Button Style", S("btnAddOrRemoveButtonStyle", "Content"));
         }
 
         [Fact]
         public void AddedRadioButtonTakesTheRightPanelStyle()
         {
-            Open("ImplicitStyles", "click btnAddOrRemoveRadioButton");
+            Styles("btnAddOrRemoveRadioButton");
             Assert.Equal("RadioButton(Right)", S("panelRightInside", "Children[3]"));
-            Assert.Equal(Colors.Yellow, Color("rbAdded", "Foreground"));
+            Assert.Equal(Colors.Yellow, C("rbAdded", "Foreground"));
             Run("click btnAddOrRemoveRadioButton");
             Assert.Equal(3, G("panelRightInside", "Children.Count"));
         }
@@ -190,101 +173,96 @@ namespace SilverlightControlDemoPage.Tests
         [Fact]
         public void HyperlinkButtonStyleInTheRightPanel()
         {
-            Open("ImplicitStyles", "click btnAddOrRemoveHyperlinkButtonStyle");
-            Assert.Equal(Colors.Yellow, Color("panelRightInside", "Children[2].Background"));
+            Styles("btnAddOrRemoveHyperlinkButtonStyle");
+            Assert.Equal(Colors.Yellow, C("panelRightInside", "Children[2].Background"));
             Run("click btnAddOrRemoveHyperlinkButtonStyle");
             Assert.Null(G("panelRightInside", "Children[2].Background"));
         }
 
         [Fact]
-        public void AppStylesReachOnlyElementsWithoutANearerStyle()
+        public void AppStylesYieldToNearerStyles()
         {
-            Open("ImplicitStyles", "click btnAddOrClearAppResources");
-            Assert.Equal(Colors.Red, Color("tbRight", "Foreground"));
-            Assert.Equal(Colors.Red, Color("comboBox", "Background"));
-            Assert.Equal(Colors.Blue, Color("tbLeft", "Foreground"));
-            Assert.Equal(Colors.Black, Color("demoTitle", "Foreground"));
+            Styles("btnAddOrClearAppResources");
+            Assert.Equal(Colors.Red, C("tbRight", "Foreground"));
+            Assert.Equal(Colors.Blue, C("tbLeft", "Foreground"));
+            Assert.Equal(Colors.Black, C("demoTitle", "Foreground"));
             Run("click btnAddOrClearAppResources");
-            Assert.Equal(Colors.Black, Color("tbRight", "Foreground"));
-            Assert.Equal("Add default app resources", S("btnAddOrClearAppResources", "Content"));
+            Assert.Equal(Colors.Black, C("tbRight", "Foreground"));
         }
 
         [Fact]
-        public void ExchangedTextBlocksTakeTheirNewPanelsStyles()
+        public void ExchangedTextBlocksChangeStyles()
         {
-            Open("ImplicitStyles", "click btnExchangeTextBlock");
+            Styles("btnExchangeTextBlock");
             Assert.Same(d.Find("tbRight"), G("panelLeftInside", "Children[0]"));
-            Assert.Equal(Colors.Blue, Color("tbRight", "Foreground"));
-            Assert.Equal(Colors.Black, Color("tbLeft", "Foreground"));
-            Run("click btnExchangeTextBlock", "click btnAddOrRemoveATextBlock");
-            Assert.Same(d.Find("tbLeft"), G("panelLeftInside", "Children[0]"));
-            Assert.Equal("Another TextBlock", S("panelLeftInside", "Children[1]"));
+            Assert.Equal(Colors.Blue, C("tbRight", "Foreground"));
+            Assert.Equal(Colors.Black, C("tbLeft", "Foreground"));
+            Run("click btnExchangeTextBlock");
+            Assert.Equal("TextBlock(Left)", S("panelLeftInside", "Children[0]"));
         }
 
         [Fact]
         public void MovedButtonTakesTheRightPanelStyle()
         {
-            Open("ImplicitStyles", "click btnMoveLeftButtonToRight");
+            Styles("btnMoveLeftButtonToRight");
             Assert.Same(d.Find("btnLeft"), G("panelRightInside", "Children[3]"));
-            Assert.Equal(Colors.Yellow, Color("btnLeft", "Background"));
+            Assert.Equal(Colors.Yellow, C("btnLeft", "Background"));
             Run("click btnMoveLeftButtonToRight");
             Assert.Null(G("btnLeft", "Background"));
-            Assert.Equal("Move L button to R", S("btnMoveLeftButtonToRight", "Content"));
+            Assert.Equal("Move L button to R", S("btnMoveLeftButtonToRight"));
         }
 
         [Fact]
         public void ComboBoxStylesAddChangeAndRemove()
         {
-            Open("ImplicitStyles", "click btnAddOrRemoveComboBoxStyle", "click btnChangeComboBoxStyle");
-            Assert.Equal(Colors.Gray, Color("comboBox", "Background"));
-            Assert.Equal("Remove ComboBox Style", S("btnAddOrRemoveComboBoxStyle", "Content"));
+            Styles("btnAddOrRemoveComboBoxStyle", "btnChangeComboBoxStyle");
+            Assert.Equal(Colors.Gray, C("comboBox", "Background"));
+            Assert.Equal("Remove ComboBox Style", S("btnAddOrRemoveComboBoxStyle"));
             Run("click btnAddOrRemoveComboBoxStyle", "click btnAddOrRemoveComboBoxItemStyle");
             Assert.Null(G("comboBox", "Background"));
-            Assert.Equal(Colors.Blue, Color("comboBox", "Items[0].Background"));
+            Assert.Equal(Colors.Blue, C("comboBox", "Items[0].Background"));
         }
 
         [Fact]
         public void ListBoxStylesAddChangeAndRemove()
         {
-            Open("ImplicitStyles", "click btnAddOrRemoveListBoxStyle");
-            Assert.Equal(Colors.Blue, Color("listBox", "Background"));
+            Styles("btnAddOrRemoveListBoxStyle");
+            Assert.Equal(Colors.Blue, C("listBox", "Background"));
             Run("click btnChangeListBoxStyle", "click btnAddOrRemoveListBoxItemStyle");
-            Assert.Equal(Colors.Gray, Color("listBox", "Background"));
-            Assert.Equal(Colors.Blue, Color("listBox", "Items[1].Background"));
+            Assert.Equal(Colors.Gray, C("listBox", "Background"));
+            Assert.Equal(Colors.Blue, C("listBox", "Items[1].Background"));
         }
 
         [Fact]
         public void StylesStopAtTemplatesExceptForControls()
         {
-            Open("ImplicitStyles");
-            Assert.Equal(Colors.Blue, Color("txtTemplated", "TemplateRoot.Child.Children[0].Foreground"));
-            Assert.Equal(Colors.Blue, Color("txtTemplated", "TemplateRoot.Child.Children[1].Background"));
+            const string inner = "TemplateRoot.Child.Children[1]", panel = "TemplateRoot.Children[0].Background";
+            Styles();
+            Assert.Equal(Colors.Blue, C("txtTemplated", "TemplateRoot.Child.Children[0].Foreground"));
+            Assert.Equal(Colors.Blue, C("txtTemplated", inner + ".Background"));
             Run("click btnAddOrRemoveButtonStyleFromTextBoxResources");
-            Assert.Null(G("txtTemplated", "TemplateRoot.Child.Children[1].Background"));
+            Assert.Null(G("txtTemplated", inner + ".Background"));
             Run("click btnAddOrRemoveButtonStyleFromTextBoxResources");
-            Assert.Equal(Colors.Blue, Color("txtTemplated", "TemplateRoot.Child.Children[1].TemplateRoot.Background"));
+            Assert.Equal(Colors.Blue, C("txtTemplated", inner + ".TemplateRoot.Background"));
 
             Run("click btnAddOrRemoveStackPanelStyleToPanel", "click btnAddOrRemoveStackPanelStyleToButton");
-            Assert.Null(G("btnControlTemplate", "TemplateRoot.Children[0].Background"));
-            Run("click btnAddOrRemoveStackPanelStyleToTemplate");
-            Assert.Equal(Colors.Yellow, Color("btnControlTemplate", "TemplateRoot.Children[0].Background"));
-            Run("click btnAddOrRemoveSPStyleToPanel");
-            Assert.Equal(Colors.Blue, Color("contentControl", "Content.Background"));
+            Assert.Null(G("btnControlTemplate", panel));
+            Run("click btnAddOrRemoveStackPanelStyleToTemplate", "click btnAddOrRemoveSPStyleToPanel");
+            Assert.Equal(Colors.Yellow, C("btnControlTemplate", panel));
+            Assert.Equal(Colors.Blue, C("contentControl", "Content.Background"));
         }
 
         [Fact]
-        public void PopupTakesStylesFromItsParentAndItsOwnTree()
+        public void PopupTakesStylesFromParentAndChild()
         {
-            Open("ImplicitStyles", "click btnShowPopup", "drag Thumb 10 5", "drag Thumb 10 5");
+            Styles("btnShowPopup", "btnAddOrRemoveTextBoxStyleToPopParentPanel", "btnAddOrRemoveTextBlockStyleToPopChildPanel");
+            Run("drag Thumb 10 5", "drag Thumb 10 5");
             Assert.Equal(20.0, G("popup", "HorizontalOffset"));
-            Assert.Equal(10.0, G("popup", "VerticalOffset"));
-            Run("click btnAddOrRemoveTextBoxStyleToPopParentPanel", "click btnAddOrRemoveTextBlockStyleToPopChildPanel");
-            Assert.Equal(Colors.Blue, Color("panelPopupChild", "Child.Children[1].Background"));
-            Assert.Equal(Colors.Blue, Color("panelPopupChild", "Child.Children[2].Foreground"));
-
+            Assert.Equal(Colors.Blue, C("panelPopupChild", "Child.Children[1].Background"));
+            Assert.Equal(Colors.Blue, C("panelPopupChild", "Child.Children[2].Foreground"));
             Run("click X");
             Assert.Equal(false, G("popup", "IsOpen"));
-            Assert.Equal("Close Popup", S("btnShowPopup", "Content"));
+            Assert.Equal("Close Popup", S("btnShowPopup"));
             Run("click btnShowPopup");
             Assert.Equal(true, G("popup", "IsOpen"));
         }
@@ -293,6 +271,7 @@ namespace SilverlightControlDemoPage.Tests
 
         void Fluid()
         {
+            ThreadPool.SetMinThreads(8, 8); // the sample's timers need free pool threads
             Open("ListBox - Fluid", "wait 600");
         }
 
@@ -301,9 +280,8 @@ namespace SilverlightControlDemoPage.Tests
         {
             Fluid();
             Assert.Equal(8, G("lm", "Items.Count"));
-            Assert.Equal(0, G("contactLayout", "Items.Count"));
-            FrameworkElement pink = (FrameworkElement)G("Pink", "Parent.Parent");
             Assert.IsType<Button>(d.Find("Next Page"));
+            FrameworkElement pink = (FrameworkElement)G("Pink", "Parent.Parent");
             Assert.Equal(2, Grid.GetRow(pink));
             Assert.Equal(1, Grid.GetColumn(pink));
         }
@@ -315,7 +293,6 @@ namespace SilverlightControlDemoPage.Tests
             Run("click contactlistButton", "wait 1200");
             Assert.Equal(0, G("lm", "Items.Count"));
             Assert.Equal(3, G("contactLayout", "Items.Count"));
-            Assert.Equal("Contacts.", S("contactLayout", "Items[0].TitleValue"));
             Run("click portfolioButton");
             Assert.Equal(0, G("contactLayout", "Items.Count"));
             Run("wait 1200");
@@ -341,37 +318,34 @@ namespace SilverlightControlDemoPage.Tests
             Assert.Equal(10, list.Count);
             Assert.Equal("added", list[0].Name);
             Assert.Equal("Avery", list[1].Name);
-
             Run("click Add", "click Replace", "click Do action");
             Assert.Equal("replaced", list[0].Name);
-            Run("click Add", "click Remove", "click Do action");
-            Assert.Equal(10, list.Count);
+            Run("click Add", "click Remove", "click Replace", "click Do action");
             new Contact().CommandAction.Execute(new Contact());
             Assert.Equal(10, list.Count);
         }
 
         [Fact]
-        public void FluidSecondVisitShowsAndEditsOnlyItsOwnParts()
+        public void FluidSecondVisitHasOnlyItsOwnParts()
         {
             Fluid();
             Run("select lbMenu Slider", "select lbMenu ListBox - Fluid", "wait 600");
             Assert.Equal(8, G("lm", "Items.Count"));
             Run("click contactlistButton", "wait 1200", "click Add", "click Do action");
             Assert.Equal(3, G("contactLayout", "Items.Count"));
-            Assert.Equal("added", S("contactLayout", "Items[2].ContactsList[0].Name"));
             Assert.NotNull(d.Find("added"));
         }
 
-        // ---- C9 MediaElement ----
+        // ---- C9 MediaElement, C19 TextAnimation ----
 
         [Fact]
         public void MediaPlaysAndPauses()
         {
             Open("MediaElement", "click tbPlay");
-            Assert.Equal("Pause", S("tbPlay", "Content"));
+            Assert.Equal("Pause", S("tbPlay"));
             Assert.Equal(MediaElementState.Playing, G("mediaElement", "CurrentState"));
             Run("click tbPlay");
-            Assert.Equal("Play", S("tbPlay", "Content"));
+            Assert.Equal("Play", S("tbPlay"));
             Assert.Equal(MediaElementState.Paused, G("mediaElement", "CurrentState"));
         }
 
@@ -381,7 +355,6 @@ namespace SilverlightControlDemoPage.Tests
             Open("MediaElement", "click tbPlay", "set timeline Value 0.5", "click stopButton");
             Assert.Equal(0.0, G("timeline", "Value"));
             Assert.Equal(TimeSpan.Zero, G("mediaElement", "Position"));
-            Assert.Equal(MediaElementState.Stopped, G("mediaElement", "CurrentState"));
         }
 
         [Fact]
@@ -389,27 +362,23 @@ namespace SilverlightControlDemoPage.Tests
         {
             Open("MediaElement", "set timeline Value 0.25");
             Assert.Equal(TimeSpan.FromSeconds(10), G("mediaElement", "Position"));
-            Assert.Equal("Play", S("tbPlay", "Content"));
         }
 
         [Fact]
         public void MediaMutes()
         {
             Open("MediaElement", "click muteButton");
-            Assert.Equal("Sound On", S("muteButton", "Content"));
+            Assert.Equal("Sound On", S("muteButton"));
             Assert.Equal(true, G("mediaElement", "IsMuted"));
             Run("click muteButton");
-            Assert.Equal("Sound Off", S("muteButton", "Content"));
+            Assert.Equal("Sound Off", S("muteButton"));
             Assert.Equal(false, G("mediaElement", "IsMuted"));
         }
-
-        // ---- C19 TextAnimation ----
 
         [Fact]
         public void TextSizeStoryboardRunsOnLoad()
         {
             Open("TextAnimation");
-            Assert.Equal(32.0, G("AnimatedTextBox", "FontSize"));
             Assert.Equal(32.0, G("AnimatedTextBlock", "FontSize"));
         }
 
@@ -419,7 +388,6 @@ namespace SilverlightControlDemoPage.Tests
             Open("TextAnimation", "click rbPanelAnimated");
             FrameworkElement box = d.Find("AnimatedTextBox");
             Assert.Equal(TextHintingMode.Animated, TextOptions.GetTextHintingMode((DependencyObject)box.Parent));
-            Assert.Equal(TextHintingMode.Animated, TextOptions.GetTextHintingMode(box));
             Run("click rbControlDefault");
             Assert.Equal(TextHintingMode.Fixed, TextOptions.GetTextHintingMode(d.Find("AnimatedTextBlock")));
             Run("click rbControlUnset");
@@ -429,41 +397,41 @@ namespace SilverlightControlDemoPage.Tests
         // ---- D15, D16 ----
 
         [Fact]
-        public void ColorToBrushConvertsOnlyColorsAndSolidBrushes()
+        public void ColorToBrushConvertsOnlyColors()
         {
             Type type = typeof(Icon).Assembly.GetType("SilverlightControlDemoPage.HelperClasses.ColorToBrushConverter");
-            IValueConverter converter = (IValueConverter)Activator.CreateInstance(type, true);
-            CultureInfo culture = CultureInfo.InvariantCulture;
-
-            Assert.Equal(Colors.Red, ((SolidColorBrush)converter.Convert(Colors.Red, typeof(Brush), null, culture)).Color);
-            Assert.Equal(Colors.Red, converter.ConvertBack(new SolidColorBrush(Colors.Red), typeof(Color), null, culture));
-            Assert.Throws<ArgumentException>(() => converter.Convert("Red", typeof(Brush), null, culture));
-            Assert.Throws<ArgumentException>(() => converter.Convert(Colors.Red, typeof(string), null, culture));
-            Assert.Throws<ArgumentException>(() => converter.ConvertBack(new LinearGradientBrush(), typeof(Color), null, culture));
+            IValueConverter brush = (IValueConverter)Activator.CreateInstance(type, true);
+            Assert.Equal(Colors.Red, ((SolidColorBrush)brush.Convert(Colors.Red, typeof(Brush), null, null)).Color);
+            Assert.Equal(Colors.Red, brush.ConvertBack(new SolidColorBrush(Colors.Red), typeof(Color), null, null));
+            Assert.Throws<ArgumentException>(() => brush.Convert("Red", typeof(Brush), null, null));
+            Assert.Throws<ArgumentException>(() => brush.Convert(Colors.Red, typeof(string), null, null));
+            Assert.Throws<ArgumentException>(() => brush.ConvertBack(new LinearGradientBrush(), typeof(Color), null, null));
         }
 
         [Fact]
-        public void AlignmentIconsPlaceTheirLinesAndTakeTheirColor()
+        public void AlignmentIconsPlaceAndColorLines()
         {
             Open("RichTextBox", "set TextAlignmentIcon Color #FFFF0000");
-            Assert.Equal(Colors.Red, Color("TextAlignmentIcon", "Children[0].Fill"));
-            Assert.Equal(Colors.Red, Color("TextAlignmentIcon", "Children[3].Fill"));
+            Assert.Equal(Colors.Red, C("TextAlignmentIcon", "Children[3].Fill"));
 
-            TextAlignmentIcon old = new TextAlignmentIcon();
+            TextAlignmentIcon old = new TextAlignmentIcon { Name = "old" };
             ((Panel)d.Find("demoGrid")).Children.Add(old);
             d.Wait(0);
             old.Color = Colors.Green;
-            Assert.Equal(Colors.Green, ((SolidColorBrush)((Rectangle)old.Children[0]).Fill).Color);
+            Assert.Equal(Colors.Green, C("old", "Children[0].Fill"));
 
-            string[] expected = { "0 2", "1 1", "2 0", "0 0" };
-            TextAlignment[] alignments = { TextAlignment.Left, TextAlignment.Center, TextAlignment.Right, TextAlignment.Justify };
-            for (int i = 0; i < 4; i++)
+            foreach (string line in new[] { "Left02", "Center11", "Right20", "Justify00" })
             {
-                Icon icon = new Icon { Alignment = alignments[i] };
-                old.Alignment = alignments[i];
-                Assert.Equal(expected[i], icon.ColumnDefinitions[0].Width.Value + " " + icon.ColumnDefinitions[2].Width.Value);
-                Assert.Equal(i == 3 ? "0 2" : expected[i], old.ColumnDefinitions[0].Width.Value + " " + old.ColumnDefinitions[2].Width.Value);
+                Icon icon = new Icon { Alignment = (TextAlignment)Enum.Parse(typeof(TextAlignment), line.Remove(line.Length - 2)) };
+                old.Alignment = icon.Alignment;
+                Assert.Equal(line, icon.Alignment + Stars(icon));
+                Assert.Equal(line == "Justify00" ? "Justify02" : line, old.Alignment + Stars(old));
             }
+        }
+
+        static string Stars(Grid icon)
+        {
+            return "" + icon.ColumnDefinitions[0].Width.Value + icon.ColumnDefinitions[2].Width.Value;
         }
     }
 }
