@@ -70,7 +70,6 @@ namespace PluginHost
             PluginServices.OpenPopups.Clear();
             PluginServices.PageProperties.Clear();
             PluginServices.LayoutUpdatedHandlers.Clear();
-            Dispatcher.UI.Thread = Thread.CurrentThread;
             Dispatcher.UI.Timers.Clear();
             Dispatcher.UI.RunQueued();
             FocusManager.Focused = null;

@@ -1,4 +1,5 @@
 // Helpers shared by the stand-in controls (no Silverlight type): host output and internal value changes that keep bindings.
+using System.Collections.Generic;
 using System.Windows.Data;
 
 namespace System.Windows.Controls
@@ -32,6 +33,38 @@ namespace System.Windows.Controls
             {
                 d.SetValue(dp, value);
             }
+        }
+
+        /// <summary>
+        /// An element header is the first child of its headered control (TabItem, TreeViewItem).
+        /// </summary>
+        internal static IEnumerable<UIElement> WithHeader(UIElement owner, object header, IEnumerable<UIElement> others)
+        {
+            List<UIElement> children = new List<UIElement>();
+            UIElement element = header as UIElement;
+            if (element != null && element.VisualParent == owner)
+            {
+                children.Add(element);
+            }
+            foreach (UIElement child in others)
+            {
+                if (child != element)
+                {
+                    children.Add(child);
+                }
+            }
+            return children;
+        }
+
+        internal static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            UIElement owner = (UIElement)d;
+            UIElement oldHeader = e.OldValue as UIElement;
+            if (oldHeader != null && oldHeader.VisualParent == owner)
+            {
+                owner.RemoveVisualChild(oldHeader);
+            }
+            owner.AddVisualChild(e.NewValue as UIElement);
         }
     }
 }

@@ -216,7 +216,7 @@ namespace System.Windows.Controls
     public class TabItem : ContentControl
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(TabItem),
-            new PropertyMetadata(null, OnHeaderChanged));
+            new PropertyMetadata(null, ControlSupport.OnHeaderChanged));
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(TabItem),
             new PropertyMetadata(false, OnIsSelectedChanged));
 
@@ -230,35 +230,7 @@ namespace System.Windows.Controls
 
         internal override IEnumerable<UIElement> GetVisualChildren()
         {
-            List<UIElement> children = new List<UIElement>();
-            UIElement header = Header as UIElement;
-            if (header != null && header.VisualParent == this)
-            {
-                children.Add(header);
-            }
-            foreach (UIElement child in base.GetVisualChildren())
-            {
-                if (child != header)
-                {
-                    children.Add(child);
-                }
-            }
-            return children;
-        }
-
-        static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            TabItem tab = (TabItem)d;
-            UIElement oldHeader = e.OldValue as UIElement;
-            UIElement newHeader = e.NewValue as UIElement;
-            if (oldHeader != null && oldHeader.VisualParent == tab)
-            {
-                tab.RemoveVisualChild(oldHeader);
-            }
-            if (newHeader != null)
-            {
-                tab.AddVisualChild(newHeader);
-            }
+            return ControlSupport.WithHeader(this, Header, base.GetVisualChildren());
         }
 
         static void OnIsSelectedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -7,7 +7,7 @@ namespace System.Windows.Controls
     public class HeaderedItemsControl : ItemsControl
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(HeaderedItemsControl),
-            new PropertyMetadata(null, OnHeaderChanged));
+            new PropertyMetadata(null, ControlSupport.OnHeaderChanged));
         public static readonly DependencyProperty HeaderTemplateProperty = DependencyProperty.Register("HeaderTemplate", typeof(DataTemplate), typeof(HeaderedItemsControl),
             new PropertyMetadata(null));
 
@@ -16,35 +16,7 @@ namespace System.Windows.Controls
 
         internal override IEnumerable<UIElement> GetVisualChildren()
         {
-            List<UIElement> children = new List<UIElement>();
-            UIElement header = Header as UIElement;
-            if (header != null && header.VisualParent == this)
-            {
-                children.Add(header);
-            }
-            foreach (UIElement child in base.GetVisualChildren())
-            {
-                if (child != header)
-                {
-                    children.Add(child);
-                }
-            }
-            return children;
-        }
-
-        static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            HeaderedItemsControl control = (HeaderedItemsControl)d;
-            UIElement oldHeader = e.OldValue as UIElement;
-            UIElement newHeader = e.NewValue as UIElement;
-            if (oldHeader != null && oldHeader.VisualParent == control)
-            {
-                control.RemoveVisualChild(oldHeader);
-            }
-            if (newHeader != null)
-            {
-                control.AddVisualChild(newHeader);
-            }
+            return ControlSupport.WithHeader(this, Header, base.GetVisualChildren());
         }
     }
 

@@ -22,10 +22,7 @@ namespace System.Windows
     {
         internal StartupEventArgs()
         {
-            InitParams = new Dictionary<string, string>();
         }
-
-        public IDictionary<string, string> InitParams { get; private set; }
     }
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
@@ -57,11 +54,6 @@ namespace System.Windows
         public ResourceDictionary Resources { get; set; }
 
         public SilverlightHost Host { get; private set; }
-
-        public bool IsRunningOutOfBrowser
-        {
-            get { return !PluginServices.HtmlEnabled; }
-        }
 
         public UIElement RootVisual
         {
@@ -327,13 +319,10 @@ namespace System.Windows.Interop
 {
     public sealed class NavigationStateChangedEventArgs : EventArgs
     {
-        internal NavigationStateChangedEventArgs(string previous, string newState)
+        internal NavigationStateChangedEventArgs(string newState)
         {
-            PreviousNavigationState = previous;
             NewNavigationState = newState;
         }
-
-        public string PreviousNavigationState { get; private set; }
 
         public string NewNavigationState { get; private set; }
     }
@@ -378,7 +367,7 @@ namespace System.Windows.Interop
             EventHandler<NavigationStateChangedEventArgs> handler = NavigationStateChanged;
             if (handler != null)
             {
-                handler(this, new NavigationStateChangedEventArgs(old, value));
+                handler(this, new NavigationStateChangedEventArgs(value));
             }
         }
 
@@ -413,16 +402,10 @@ namespace System.Windows.Interop
                     return;
                 }
                 isFullScreen = value;
-                if (FullScreenChanged != null)
-                {
-                    FullScreenChanged(this, EventArgs.Empty);
-                }
             }
         }
 
         public event EventHandler Resized;
-
-        public event EventHandler FullScreenChanged;
 
         /// <summary>
         /// The plug-in's size changed.
@@ -460,13 +443,6 @@ namespace System.Windows.Threading
 
         Dispatcher()
         {
-        }
-
-        internal Thread Thread { get; set; }
-
-        public bool CheckAccess()
-        {
-            return Thread == null || Thread == Thread.CurrentThread;
         }
 
         public DispatcherOperation BeginInvoke(Action a)

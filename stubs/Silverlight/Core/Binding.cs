@@ -17,12 +17,6 @@ namespace System.Windows.Data
         TwoWay = 3
     }
 
-    public enum UpdateSourceTrigger
-    {
-        Default = 0,
-        Explicit = 3
-    }
-
     public enum RelativeSourceMode
     {
         TemplatedParent = 1,
@@ -52,11 +46,6 @@ namespace System.Windows.Data
 
     public abstract class BindingBase
     {
-        public object FallbackValue { get; set; }
-
-        public object TargetNullValue { get; set; }
-
-        public string StringFormat { get; set; }
     }
 
     public class Binding : BindingBase
@@ -95,11 +84,7 @@ namespace System.Windows.Data
 
         public bool ValidatesOnDataErrors { get; set; }
 
-        public bool ValidatesOnNotifyDataErrors { get; set; }
-
         public bool NotifyOnValidationError { get; set; }
-
-        public UpdateSourceTrigger UpdateSourceTrigger { get; set; }
 
         internal string PathText
         {
@@ -136,8 +121,6 @@ namespace System.Windows.Data
         }
 
         public Binding ParentBinding { get; private set; }
-
-        public object DataItem { get; private set; }
 
         internal bool IsUpdatingTarget { get; private set; }
 
@@ -222,12 +205,11 @@ namespace System.Windows.Data
             Unhook();
             bool found;
             object source = ResolveSource(out found);
-            DataItem = source;
             object value = null;
             bool ok = found && Walk(source, out value);
             if (!ok)
             {
-                value = ParentBinding.FallbackValue ?? targetProperty.DefaultValue;
+                value = targetProperty.DefaultValue;
                 leafObject = null;
             }
             else
@@ -251,14 +233,6 @@ namespace System.Windows.Data
             if (b.Converter != null)
             {
                 value = b.Converter.Convert(value, targetProperty.PropertyType, b.ConverterParameter, b.ConverterCulture ?? CultureInfo.CurrentCulture);
-            }
-            if (value == null && b.TargetNullValue != null)
-            {
-                value = b.TargetNullValue;
-            }
-            if (value != null && b.StringFormat != null)
-            {
-                value = string.Format(CultureInfo.CurrentCulture, b.StringFormat.Contains("{") ? b.StringFormat : "{0:" + b.StringFormat + "}", value);
             }
             return ChangeType(value, targetProperty.PropertyType);
         }
@@ -560,20 +534,11 @@ namespace System.Windows.Data
             ValidationError = error;
             if (old != null)
             {
-                Validation.RemoveError(fe, old);
-                if (ParentBinding.NotifyOnValidationError)
-                {
-                    fe.RaiseBindingValidationError(new ValidationErrorEventArgs(ValidationErrorEventAction.Removed, old));
-                }
+                Validation.Errors(fe).Remove(old);
             }
             if (error != null)
             {
-                ValidationError added = new ValidationError(error, exception, this);
-                Validation.AddError(fe, added);
-                if (ParentBinding.NotifyOnValidationError)
-                {
-                    fe.RaiseBindingValidationError(new ValidationErrorEventArgs(ValidationErrorEventAction.Added, added));
-                }
+                Validation.Errors(fe).Add(new ValidationError(error, exception, this));
             }
         }
 
@@ -587,12 +552,6 @@ namespace System.Windows.Data
 namespace System.Windows.Controls
 {
     using System.Windows.Data;
-
-    public enum ValidationErrorEventAction
-    {
-        Added,
-        Removed
-    }
 
     public class ValidationError
     {
@@ -610,40 +569,19 @@ namespace System.Windows.Controls
         internal BindingExpression Source { get; private set; }
     }
 
-    public class ValidationErrorEventArgs : RoutedEventArgs
-    {
-        internal ValidationErrorEventArgs(ValidationErrorEventAction action, ValidationError error)
-        {
-            Action = action;
-            Error = error;
-        }
-
-        public ValidationErrorEventAction Action { get; private set; }
-
-        public ValidationError Error { get; private set; }
-
-        public bool Handled { get; set; }
-    }
-
     /// <summary>
     /// The validation errors that bindings found on an element.
     /// </summary>
     public static class Validation
     {
         static readonly DependencyProperty ErrorsProperty = DependencyProperty.RegisterAttached("Errors", typeof(ObservableCollection<ValidationError>), typeof(Validation), null);
-        public static readonly DependencyProperty HasErrorProperty = DependencyProperty.RegisterAttached("HasError", typeof(bool), typeof(Validation), null);
 
         public static ReadOnlyObservableCollection<ValidationError> GetErrors(DependencyObject element)
         {
             return new ReadOnlyObservableCollection<ValidationError>(Errors(element));
         }
 
-        public static bool GetHasError(DependencyObject element)
-        {
-            return (bool)element.GetValue(HasErrorProperty);
-        }
-
-        static ObservableCollection<ValidationError> Errors(DependencyObject element)
+        internal static ObservableCollection<ValidationError> Errors(DependencyObject element)
         {
             ObservableCollection<ValidationError> errors = (ObservableCollection<ValidationError>)element.GetValue(ErrorsProperty);
             if (errors == null)
@@ -666,17 +604,5 @@ namespace System.Windows.Controls
             return null;
         }
 
-        internal static void AddError(DependencyObject element, ValidationError error)
-        {
-            Errors(element).Add(error);
-            element.SetValue(HasErrorProperty, true);
-        }
-
-        internal static void RemoveError(DependencyObject element, ValidationError error)
-        {
-            ObservableCollection<ValidationError> errors = Errors(element);
-            errors.Remove(error);
-            element.SetValue(HasErrorProperty, errors.Count > 0);
-        }
     }
 }

@@ -142,11 +142,6 @@ namespace System.Windows
             }
         }
 
-        public PropertyMetadata GetMetadata(Type forType)
-        {
-            return Metadata;
-        }
-
         public override string ToString()
         {
             return Name;
@@ -176,11 +171,6 @@ namespace System.Windows
         public Dispatcher Dispatcher
         {
             get { return Dispatcher.UI; }
-        }
-
-        public bool CheckAccess()
-        {
-            return Dispatcher.CheckAccess();
         }
 
         Entry GetEntry(DependencyProperty dp, bool create)

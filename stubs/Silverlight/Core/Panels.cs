@@ -285,25 +285,11 @@ namespace System.Windows.Controls
     public class ColumnDefinition : DependencyObject
     {
         public static readonly DependencyProperty WidthProperty = DependencyProperty.Register("Width", typeof(GridLength), typeof(ColumnDefinition), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
-        public static readonly DependencyProperty MinWidthProperty = DependencyProperty.Register("MinWidth", typeof(double), typeof(ColumnDefinition), null);
-        public static readonly DependencyProperty MaxWidthProperty = DependencyProperty.Register("MaxWidth", typeof(double), typeof(ColumnDefinition), new PropertyMetadata(double.PositiveInfinity));
 
         public GridLength Width
         {
             get { return (GridLength)GetValue(WidthProperty); }
             set { SetValue(WidthProperty, value); }
-        }
-
-        public double MinWidth
-        {
-            get { return (double)GetValue(MinWidthProperty); }
-            set { SetValue(MinWidthProperty, value); }
-        }
-
-        public double MaxWidth
-        {
-            get { return (double)GetValue(MaxWidthProperty); }
-            set { SetValue(MaxWidthProperty, value); }
         }
 
         public double ActualWidth
@@ -315,25 +301,11 @@ namespace System.Windows.Controls
     public class RowDefinition : DependencyObject
     {
         public static readonly DependencyProperty HeightProperty = DependencyProperty.Register("Height", typeof(GridLength), typeof(RowDefinition), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
-        public static readonly DependencyProperty MinHeightProperty = DependencyProperty.Register("MinHeight", typeof(double), typeof(RowDefinition), null);
-        public static readonly DependencyProperty MaxHeightProperty = DependencyProperty.Register("MaxHeight", typeof(double), typeof(RowDefinition), new PropertyMetadata(double.PositiveInfinity));
 
         public GridLength Height
         {
             get { return (GridLength)GetValue(HeightProperty); }
             set { SetValue(HeightProperty, value); }
-        }
-
-        public double MinHeight
-        {
-            get { return (double)GetValue(MinHeightProperty); }
-            set { SetValue(MinHeightProperty, value); }
-        }
-
-        public double MaxHeight
-        {
-            get { return (double)GetValue(MaxHeightProperty); }
-            set { SetValue(MaxHeightProperty, value); }
         }
 
         public double ActualHeight
@@ -356,7 +328,6 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty ColumnProperty = DependencyProperty.RegisterAttached("Column", typeof(int), typeof(Grid), null);
         public static readonly DependencyProperty RowSpanProperty = DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
         public static readonly DependencyProperty ColumnSpanProperty = DependencyProperty.RegisterAttached("ColumnSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
-        public static readonly DependencyProperty ShowGridLinesProperty = DependencyProperty.Register("ShowGridLines", typeof(bool), typeof(Grid), null);
 
         readonly RowDefinitionCollection rowDefinitions = new RowDefinitionCollection();
         readonly ColumnDefinitionCollection columnDefinitions = new ColumnDefinitionCollection();
@@ -369,12 +340,6 @@ namespace System.Windows.Controls
         public ColumnDefinitionCollection ColumnDefinitions
         {
             get { return columnDefinitions; }
-        }
-
-        public bool ShowGridLines
-        {
-            get { return (bool)GetValue(ShowGridLinesProperty); }
-            set { SetValue(ShowGridLinesProperty, value); }
         }
 
         public static int GetRow(FrameworkElement element)

@@ -8,7 +8,6 @@ namespace System.Windows
 {
     public abstract class SetterBase : DependencyObject
     {
-        public bool IsSealed { get; internal set; }
     }
 
     public sealed class Setter : SetterBase
@@ -52,26 +51,17 @@ namespace System.Windows
 
         public Type TargetType { get; set; }
 
-        public Style BasedOn { get; set; }
-
-        public bool IsSealed { get; private set; }
-
         public SetterBaseCollection Setters
         {
             get { return setters; }
         }
 
-        public void Seal()
-        {
-            IsSealed = true;
-        }
-
         /// <summary>
-        /// The values this style (with the styles it is based on) gives, each converted to its property's type.
+        /// The values this style gives, each converted to its property's type.
         /// </summary>
         internal Dictionary<DependencyProperty, object> CollectValues()
         {
-            Dictionary<DependencyProperty, object> values = BasedOn != null ? BasedOn.CollectValues() : new Dictionary<DependencyProperty, object>();
+            Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
             foreach (SetterBase setterBase in setters)
             {
                 Setter setter = setterBase as Setter;
@@ -94,7 +84,6 @@ namespace System.Windows
     public class ResourceDictionary : DependencyObject, IDictionary<object, object>, IDictionary
     {
         readonly Dictionary<object, object> items = new Dictionary<object, object>();
-        readonly List<ResourceDictionary> merged = new List<ResourceDictionary>();
 
         /// <summary>
         /// The element (or null for the application) whose subtree sees these resources.
@@ -102,13 +91,6 @@ namespace System.Windows
         internal FrameworkElement Owner { get; set; }
 
         internal bool IsApplicationResources { get; set; }
-
-        public Uri Source { get; set; }
-
-        public IList<ResourceDictionary> MergedDictionaries
-        {
-            get { return merged; }
-        }
 
         public int Count
         {
@@ -125,18 +107,7 @@ namespace System.Windows
             get
             {
                 object value;
-                if (items.TryGetValue(key, out value))
-                {
-                    return value;
-                }
-                for (int i = merged.Count - 1; i >= 0; i--)
-                {
-                    if (merged[i].Contains(key))
-                    {
-                        return merged[i][key];
-                    }
-                }
-                return null;
+                return items.TryGetValue(key, out value) ? value : null;
             }
             set
             {
@@ -167,18 +138,7 @@ namespace System.Windows
 
         public bool Contains(object key)
         {
-            if (items.ContainsKey(key))
-            {
-                return true;
-            }
-            foreach (ResourceDictionary dictionary in merged)
-            {
-                if (dictionary.Contains(key))
-                {
-                    return true;
-                }
-            }
-            return false;
+            return items.ContainsKey(key);
         }
 
         public bool ContainsKey(object key)
@@ -315,13 +275,6 @@ namespace System.Windows
         public Type Type { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class TemplateVisualStateAttribute : Attribute
-    {
-        public string Name { get; set; }
-
-        public string GroupName { get; set; }
-    }
 }
 
 namespace System.Windows.Controls

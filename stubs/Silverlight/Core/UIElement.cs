@@ -82,7 +82,6 @@ namespace System.Windows
         public static readonly DependencyProperty OpacityProperty = DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
         public static readonly DependencyProperty IsHitTestVisibleProperty = DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
         public static readonly DependencyProperty RenderTransformProperty = DependencyProperty.Register("RenderTransform", typeof(Transform), typeof(UIElement), null);
-        public static readonly DependencyProperty RenderTransformOriginProperty = DependencyProperty.Register("RenderTransformOrigin", typeof(Point), typeof(UIElement), null);
         public static readonly DependencyProperty ProjectionProperty = DependencyProperty.Register("Projection", typeof(Projection), typeof(UIElement), null);
         public static readonly DependencyProperty EffectProperty = DependencyProperty.Register("Effect", typeof(Effect), typeof(UIElement), null);
 
@@ -121,12 +120,6 @@ namespace System.Windows
             set { SetValue(RenderTransformProperty, value); }
         }
 
-        public Point RenderTransformOrigin
-        {
-            get { return (Point)GetValue(RenderTransformOriginProperty); }
-            set { SetValue(RenderTransformOriginProperty, value); }
-        }
-
         public Projection Projection
         {
             get { return (Projection)GetValue(ProjectionProperty); }
@@ -140,11 +133,6 @@ namespace System.Windows
         }
 
         public Size RenderSize
-        {
-            get { return RenderSizeCore; }
-        }
-
-        public Size DesiredSize
         {
             get { return RenderSizeCore; }
         }
@@ -273,19 +261,7 @@ namespace System.Windows
         {
         }
 
-        public void InvalidateArrange()
-        {
-        }
-
         public void UpdateLayout()
-        {
-        }
-
-        public void Measure(Size availableSize)
-        {
-        }
-
-        public void Arrange(Rect finalRect)
         {
         }
 
@@ -429,10 +405,6 @@ namespace System.Windows
             {
                 OnBecameLive();
             }
-            else
-            {
-                OnLeftLive();
-            }
             foreach (UIElement child in new List<UIElement>(GetVisualChildren()))
             {
                 child.UpdateLive();
@@ -445,10 +417,6 @@ namespace System.Windows
         internal static Func<DependencyObject, bool> IsLiveUnder = parent => false;
 
         internal virtual void OnBecameLive()
-        {
-        }
-
-        internal virtual void OnLeftLive()
         {
         }
 
@@ -499,7 +467,6 @@ namespace System.Windows
         public static readonly DependencyProperty HorizontalAlignmentProperty = DependencyProperty.Register("HorizontalAlignment", typeof(HorizontalAlignment), typeof(FrameworkElement), new PropertyMetadata(HorizontalAlignment.Stretch));
         public static readonly DependencyProperty VerticalAlignmentProperty = DependencyProperty.Register("VerticalAlignment", typeof(VerticalAlignment), typeof(FrameworkElement), new PropertyMetadata(VerticalAlignment.Stretch));
         public static readonly DependencyProperty TagProperty = DependencyProperty.Register("Tag", typeof(object), typeof(FrameworkElement), null);
-        public static readonly DependencyProperty CursorProperty = DependencyProperty.Register("Cursor", typeof(object), typeof(FrameworkElement), null);
 
         ResourceDictionary resources;
         Style implicitStyle;
@@ -661,8 +628,6 @@ namespace System.Windows
 
         public event RoutedEventHandler Loaded;
 
-        public event RoutedEventHandler Unloaded;
-
         public event EventHandler LayoutUpdated
         {
             add { PluginServices.LayoutUpdatedHandlers.Add(new KeyValuePair<FrameworkElement, EventHandler>(this, value)); }
@@ -672,22 +637,6 @@ namespace System.Windows
                 if (index >= 0)
                 {
                     PluginServices.LayoutUpdatedHandlers.RemoveAt(index);
-                }
-            }
-        }
-
-        public event SizeChangedEventHandler SizeChanged;
-
-        public event EventHandler<ValidationErrorEventArgs> BindingValidationError;
-
-        internal void RaiseBindingValidationError(ValidationErrorEventArgs e)
-        {
-            for (DependencyObject node = this; node is FrameworkElement; node = ((FrameworkElement)node).VisualParent)
-            {
-                EventHandler<ValidationErrorEventArgs> handler = ((FrameworkElement)node).BindingValidationError;
-                if (handler != null)
-                {
-                    handler(node, e);
                 }
             }
         }
@@ -865,15 +814,6 @@ namespace System.Windows
         {
         }
 
-        internal override void OnLeftLive()
-        {
-            RoutedEventHandler handler = Unloaded;
-            if (handler != null)
-            {
-                PluginServices.Dispatch(() => handler(this, new RoutedEventArgs { OriginalSource = this }));
-            }
-        }
-
         internal void RaiseLoaded()
         {
             RoutedEventHandler handler = Loaded;
@@ -884,12 +824,4 @@ namespace System.Windows
         }
     }
 
-    public delegate void SizeChangedEventHandler(object sender, SizeChangedEventArgs e);
-
-    public sealed class SizeChangedEventArgs : RoutedEventArgs
-    {
-        public Size NewSize { get; internal set; }
-
-        public Size PreviousSize { get; internal set; }
-    }
 }
