@@ -348,7 +348,10 @@ namespace System.Windows.Interop
             get { return navigationState; }
             set
             {
-                PluginServices.Output("[url] #" + value);
+                if ((value ?? "") != navigationState)
+                {
+                    PluginServices.Output("[url] #" + value);
+                }
                 SetNavigationState(value ?? "");
             }
         }
