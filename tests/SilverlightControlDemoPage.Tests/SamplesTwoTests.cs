@@ -272,14 +272,27 @@ namespace SilverlightControlDemoPage.Tests
         void Fluid()
         {
             ThreadPool.SetMinThreads(8, 8); // the sample's timers need free pool threads
-            Open("ListBox - Fluid", "wait 600");
+            Open("ListBox - Fluid");
+            Settle("lm", 8);
+        }
+
+        /// <summary>
+        /// Lets time pass until the layout manager holds count parts (the sample adds them from pool timers).
+        /// </summary>
+        void Settle(string layout, int count)
+        {
+            for (int waited = 0; waited < 5000 && (int)G(layout, "Items.Count") != count; waited += 100)
+            {
+                d.Wait(100);
+            }
+            d.Wait(100);
+            Assert.Equal(count, G(layout, "Items.Count"));
         }
 
         [Fact]
         public void FluidPortfolioIsLaidInWithTheAppTemplates()
         {
             Fluid();
-            Assert.Equal(8, G("lm", "Items.Count"));
             Assert.IsType<Button>(d.Find("Next Page"));
             FrameworkElement pink = (FrameworkElement)G("Pink", "Parent.Parent");
             Assert.Equal(2, Grid.GetRow(pink));
@@ -290,13 +303,12 @@ namespace SilverlightControlDemoPage.Tests
         public void FluidSwitchesBetweenPortfolioAndContacts()
         {
             Fluid();
-            Run("click contactlistButton", "wait 1200");
+            Run("click contactlistButton");
+            Settle("contactLayout", 3);
             Assert.Equal(0, G("lm", "Items.Count"));
-            Assert.Equal(3, G("contactLayout", "Items.Count"));
             Run("click portfolioButton");
             Assert.Equal(0, G("contactLayout", "Items.Count"));
-            Run("wait 1200");
-            Assert.Equal(8, G("lm", "Items.Count"));
+            Settle("lm", 8);
         }
 
         [Fact]
@@ -305,15 +317,16 @@ namespace SilverlightControlDemoPage.Tests
             Fluid();
             Run("click Next Page", "wait 300");
             Assert.Equal(0, G("lm", "Items.Count"));
-            Run("wait 1200");
-            Assert.Equal(8, G("lm", "Items.Count"));
+            Settle("lm", 8);
         }
 
         [Fact]
         public void FluidContactsAreEditedByTheTickedActions()
         {
             Fluid();
-            Run("click contactlistButton", "wait 1200", "click Add", "click Do action");
+            Run("click contactlistButton");
+            Settle("contactLayout", 3);
+            Run("click Add", "click Do action");
             ObservableCollection<Contact> list = (ObservableCollection<Contact>)G("contactLayout", "Items[2].ContactsList");
             Assert.Equal(10, list.Count);
             Assert.Equal("added", list[0].Name);
@@ -329,10 +342,11 @@ namespace SilverlightControlDemoPage.Tests
         public void FluidSecondVisitHasOnlyItsOwnParts()
         {
             Fluid();
-            Run("select lbMenu Slider", "select lbMenu ListBox - Fluid", "wait 600");
-            Assert.Equal(8, G("lm", "Items.Count"));
-            Run("click contactlistButton", "wait 1200", "click Add", "click Do action");
-            Assert.Equal(3, G("contactLayout", "Items.Count"));
+            Run("select lbMenu Slider", "select lbMenu ListBox - Fluid");
+            Settle("lm", 8);
+            Run("click contactlistButton");
+            Settle("contactLayout", 3);
+            Run("click Add", "click Do action");
             Assert.NotNull(d.Find("added"));
         }
 

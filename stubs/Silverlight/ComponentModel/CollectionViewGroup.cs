@@ -7,7 +7,7 @@ namespace System.ComponentModel
     /// A named group of a collection view. Items holds the items, or the subgroups when the group is
     /// not at the bottom level; ItemCount counts the items at the bottom.
     /// </summary>
-    public abstract class CollectionViewGroup : INotifyPropertyChanged
+    public abstract class CollectionViewGroup
     {
         private object _name;
         private ObservableCollection<object> _items;
@@ -20,8 +20,6 @@ namespace System.ComponentModel
             _items = new ObservableCollection<object>();
             _readOnlyItems = new ReadOnlyObservableCollection<object>(_items);
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public object Name
         {
@@ -48,23 +46,7 @@ namespace System.ComponentModel
         protected int ProtectedItemCount
         {
             get { return _itemCount; }
-            set
-            {
-                if (_itemCount != value)
-                {
-                    _itemCount = value;
-                    OnPropertyChanged(new PropertyChangedEventArgs("ItemCount"));
-                }
-            }
-        }
-
-        protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
+            set { _itemCount = value; }
         }
     }
 }

@@ -2,16 +2,12 @@
 namespace System.ComponentModel
 {
     /// <summary>
-    /// Raised before a collection view's current item changes; a handler may cancel when IsCancelable.
+    /// Raised before a collection view's current item changes; a handler may cancel when it is cancelable.
     /// </summary>
     public class CurrentChangingEventArgs : EventArgs
     {
         private bool _cancel;
-        private bool _isCancelable;
-
-        public CurrentChangingEventArgs() : this(true)
-        {
-        }
+        private readonly bool _isCancelable;
 
         public CurrentChangingEventArgs(bool isCancelable)
         {
@@ -29,11 +25,6 @@ namespace System.ComponentModel
                 }
                 _cancel = value;
             }
-        }
-
-        public bool IsCancelable
-        {
-            get { return _isCancelable; }
         }
     }
 

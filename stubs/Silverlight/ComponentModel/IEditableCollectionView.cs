@@ -1,26 +1,14 @@
-// Stand-in for Silverlight's System.ComponentModel.IEditableCollectionView: the interface only (add, edit, remove through a view).
+// Stand-in for Silverlight's System.ComponentModel.IEditableCollectionView: the interface only, with the members the DataGrid calls.
 namespace System.ComponentModel
 {
     /// <summary>
-    /// A collection view that can add, edit and remove items in transactions.
+    /// A collection view that can add and edit items in transactions.
     /// </summary>
     public interface IEditableCollectionView
     {
         bool CanAddNew { get; }
 
         bool CanCancelEdit { get; }
-
-        bool CanRemove { get; }
-
-        object CurrentAddItem { get; }
-
-        object CurrentEditItem { get; }
-
-        bool IsAddingNew { get; }
-
-        bool IsEditingItem { get; }
-
-        NewItemPlaceholderPosition NewItemPlaceholderPosition { get; set; }
 
         object AddNew();
 
@@ -33,9 +21,5 @@ namespace System.ComponentModel
         void CommitNew();
 
         void EditItem(object item);
-
-        void Remove(object item);
-
-        void RemoveAt(int index);
     }
 }

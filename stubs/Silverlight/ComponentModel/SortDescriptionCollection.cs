@@ -9,8 +9,6 @@ namespace System.ComponentModel
     /// </summary>
     public class SortDescriptionCollection : Collection<SortDescription>, INotifyCollectionChanged
     {
-        public static readonly SortDescriptionCollection Empty = new SortDescriptionCollection();
-
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         protected override void ClearItems()

@@ -1,17 +1,10 @@
-// Stand-in for Silverlight's ButtonBase, Button, HyperlinkButton, RepeatButton, ToggleButton, CheckBox, RadioButton, ClickMode and INavigate: clicks, checks, commands and links; no pointer input (a RepeatButton's hold repeats at once, without time passing), nothing is drawn.
+// Stand-in for Silverlight's ButtonBase, Button, HyperlinkButton, RepeatButton, ToggleButton, CheckBox, RadioButton and INavigate: clicks, checks, commands and links; no pointer input (a RepeatButton's hold repeats at once, without time passing), nothing is drawn.
 using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
 namespace System.Windows.Controls
 {
-    public enum ClickMode
-    {
-        Release,
-        Press,
-        Hover
-    }
-
     public interface INavigate
     {
         bool Navigate(Uri source);
@@ -146,8 +139,6 @@ namespace System.Windows.Controls.Primitives
 {
     public abstract class ButtonBase : ContentControl
     {
-        public static readonly DependencyProperty ClickModeProperty = DependencyProperty.Register("ClickMode", typeof(ClickMode), typeof(ButtonBase),
-            new PropertyMetadata(ClickMode.Release));
         public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(ICommand), typeof(ButtonBase),
             new PropertyMetadata(null, OnCommandChanged));
         public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(ButtonBase),
@@ -155,7 +146,6 @@ namespace System.Windows.Controls.Primitives
 
         public event RoutedEventHandler Click;
 
-        public ClickMode ClickMode { get { return (ClickMode)GetValue(ClickModeProperty); } set { SetValue(ClickModeProperty, value); } }
         public ICommand Command { get { return (ICommand)GetValue(CommandProperty); } set { SetValue(CommandProperty, value); } }
         public object CommandParameter { get { return GetValue(CommandParameterProperty); } set { SetValue(CommandParameterProperty, value); } }
 
@@ -255,7 +245,6 @@ namespace System.Windows.Controls.Primitives
 
         public event RoutedEventHandler Checked;
         public event RoutedEventHandler Unchecked;
-        public event RoutedEventHandler Indeterminate;
 
         public bool? IsChecked { get { return (bool?)GetValue(IsCheckedProperty); } set { SetValue(IsCheckedProperty, value); } }
         public bool IsThreeState { get { return (bool)GetValue(IsThreeStateProperty); } set { SetValue(IsThreeStateProperty, value); } }
@@ -294,24 +283,6 @@ namespace System.Windows.Controls.Primitives
             }
         }
 
-        protected virtual void OnUnchecked(RoutedEventArgs e)
-        {
-            RoutedEventHandler handler = Unchecked;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-        }
-
-        protected virtual void OnIndeterminate(RoutedEventArgs e)
-        {
-            RoutedEventHandler handler = Indeterminate;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-        }
-
         static void OnIsCheckedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ToggleButton button = (ToggleButton)d;
@@ -323,11 +294,7 @@ namespace System.Windows.Controls.Primitives
             }
             else if (value == false)
             {
-                button.OnUnchecked(args);
-            }
-            else
-            {
-                button.OnIndeterminate(args);
+                button.Unchecked?.Invoke(button, args);
             }
         }
     }

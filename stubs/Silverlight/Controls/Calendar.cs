@@ -1,4 +1,4 @@
-// Stand-in for Silverlight's Calendar, DatePicker, CalendarBlackoutDatesCollection, SelectedDatesCollection, CalendarDateRange, CalendarDateChangedEventArgs and their enums: dates, ranges, blackout checks and change events; no month view or drop-down is drawn.
+// Stand-in for Silverlight's Calendar, DatePicker, CalendarBlackoutDatesCollection, CalendarDateRange, CalendarDateChangedEventArgs and their enums: dates, ranges, blackout checks and change events; no month view or drop-down is drawn.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
@@ -13,13 +13,6 @@ namespace System.Windows.Controls
         None
     }
 
-    public enum CalendarMode
-    {
-        Month,
-        Year,
-        Decade
-    }
-
     public enum DatePickerFormat
     {
         Long,
@@ -28,11 +21,6 @@ namespace System.Windows.Controls
 
     public sealed class CalendarDateRange
     {
-        public CalendarDateRange(DateTime day)
-            : this(day, day)
-        {
-        }
-
         public CalendarDateRange(DateTime start, DateTime end)
         {
             Start = start;
@@ -51,19 +39,6 @@ namespace System.Windows.Controls
 
     public class CalendarDateChangedEventArgs : RoutedEventArgs
     {
-        internal CalendarDateChangedEventArgs(DateTime? removedDate, DateTime? addedDate)
-        {
-            RemovedDate = removedDate;
-            AddedDate = addedDate;
-        }
-
-        public DateTime? AddedDate { get; private set; }
-
-        public DateTime? RemovedDate { get; private set; }
-    }
-
-    public sealed class SelectedDatesCollection : ObservableCollection<DateTime>
-    {
     }
 
     /// <summary>
@@ -71,16 +46,11 @@ namespace System.Windows.Controls
     /// </summary>
     public sealed class CalendarBlackoutDatesCollection : ObservableCollection<CalendarDateRange>
     {
-        readonly Func<IEnumerable<DateTime>> selectedDates;
+        readonly Func<DateTime?> selectedDate;
 
-        public CalendarBlackoutDatesCollection(Calendar owner)
-            : this(() => owner.SelectedDates)
+        internal CalendarBlackoutDatesCollection(Func<DateTime?> selectedDate)
         {
-        }
-
-        internal CalendarBlackoutDatesCollection(Func<IEnumerable<DateTime>> selectedDates)
-        {
-            this.selectedDates = selectedDates;
+            this.selectedDate = selectedDate;
         }
 
         /// <summary>
@@ -117,19 +87,17 @@ namespace System.Windows.Controls
 
         void Check(CalendarDateRange item)
         {
-            foreach (DateTime date in selectedDates())
+            DateTime? date = selectedDate();
+            if (date.HasValue && item.Contains(date.Value))
             {
-                if (item.Contains(date))
-                {
-                    throw new ArgumentOutOfRangeException("item", "The blackout range contains a selected date.");
-                }
+                throw new ArgumentOutOfRangeException("item", "The blackout range contains a selected date.");
             }
         }
     }
 
     /// <summary>
-    /// DisplayDate starts at today and stays within DisplayDateStart/End; SelectedDate selects one date (SelectedDates
-    /// follows) and raises SelectedDatesChanged once per change.
+    /// DisplayDate starts at today and stays within DisplayDateStart/End; SelectedDate selects one date and raises
+    /// SelectedDatesChanged once per change.
     /// </summary>
     public class Calendar : Control
     {
@@ -143,18 +111,13 @@ namespace System.Windows.Controls
             new PropertyMetadata(null, OnSelectedDateChanged));
         public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register("SelectionMode", typeof(CalendarSelectionMode), typeof(Calendar),
             new PropertyMetadata(CalendarSelectionMode.SingleDate, OnSelectionModeChanged));
-        public static readonly DependencyProperty DisplayModeProperty = DependencyProperty.Register("DisplayMode", typeof(CalendarMode), typeof(Calendar),
-            new PropertyMetadata(CalendarMode.Month));
-        public static readonly DependencyProperty IsTodayHighlightedProperty = DependencyProperty.Register("IsTodayHighlighted", typeof(bool), typeof(Calendar),
-            new PropertyMetadata(true));
 
         readonly CalendarBlackoutDatesCollection blackoutDates;
-        readonly SelectedDatesCollection selectedDates = new SelectedDatesCollection();
         bool reverting;
 
         public Calendar()
         {
-            blackoutDates = new CalendarBlackoutDatesCollection(this);
+            blackoutDates = new CalendarBlackoutDatesCollection(() => SelectedDate);
         }
 
         public event EventHandler<SelectionChangedEventArgs> SelectedDatesChanged;
@@ -165,8 +128,6 @@ namespace System.Windows.Controls
         public DateTime? DisplayDateEnd { get { return (DateTime?)GetValue(DisplayDateEndProperty); } set { SetValue(DisplayDateEndProperty, value); } }
         public DateTime? SelectedDate { get { return (DateTime?)GetValue(SelectedDateProperty); } set { SetValue(SelectedDateProperty, value); } }
         public CalendarSelectionMode SelectionMode { get { return (CalendarSelectionMode)GetValue(SelectionModeProperty); } set { SetValue(SelectionModeProperty, value); } }
-        public CalendarMode DisplayMode { get { return (CalendarMode)GetValue(DisplayModeProperty); } set { SetValue(DisplayModeProperty, value); } }
-        public bool IsTodayHighlighted { get { return (bool)GetValue(IsTodayHighlightedProperty); } set { SetValue(IsTodayHighlightedProperty, value); } }
 
         public CalendarBlackoutDatesCollection BlackoutDates
         {
@@ -176,11 +137,6 @@ namespace System.Windows.Controls
         internal override object GetDefaultValue(DependencyProperty dp)
         {
             return dp == DisplayDateProperty ? DateTime.Today : base.GetDefaultValue(dp);
-        }
-
-        public SelectedDatesCollection SelectedDates
-        {
-            get { return selectedDates; }
         }
 
         /// <summary>
@@ -219,23 +175,7 @@ namespace System.Windows.Controls
                     calendar.Revert(SelectedDateProperty, e.OldValue, new ArgumentOutOfRangeException("d", "SelectedDate value is not valid."));
                 }
             }
-            List<object> removed = new List<object>();
-            foreach (DateTime old in calendar.selectedDates)
-            {
-                removed.Add(old);
-            }
-            calendar.selectedDates.Clear();
-            List<object> added = new List<object>();
-            if (date.HasValue)
-            {
-                calendar.selectedDates.Add(date.Value);
-                added.Add(date.Value);
-            }
-            EventHandler<SelectionChangedEventArgs> handler = calendar.SelectedDatesChanged;
-            if (handler != null)
-            {
-                handler(calendar, new SelectionChangedEventArgs(removed, added) { OriginalSource = calendar });
-            }
+            RaiseDateChanged(calendar.SelectedDatesChanged, calendar, e);
             DateTime shown = calendar.DisplayDate;
             if (date.HasValue && (shown.Year != date.Value.Year || shown.Month != date.Value.Month))
             {
@@ -279,7 +219,7 @@ namespace System.Windows.Controls
                 EventHandler<CalendarDateChangedEventArgs> handler = calendar.DisplayDateChanged;
                 if (handler != null)
                 {
-                    handler(calendar, new CalendarDateChangedEventArgs(old, coerced) { OriginalSource = calendar });
+                    handler(calendar, new CalendarDateChangedEventArgs { OriginalSource = calendar });
                 }
             }
         }
@@ -309,7 +249,28 @@ namespace System.Windows.Controls
             }
         }
 
-        internal static bool IsInRange(DateTime date, DateTime? start, DateTime? end)
+        /// <summary>
+        /// Raises a date selection change: the old date removed, the new one added.
+        /// </summary>
+        internal static void RaiseDateChanged(EventHandler<SelectionChangedEventArgs> handler, Control source, DependencyPropertyChangedEventArgs e)
+        {
+            if (handler != null)
+            {
+                List<object> removed = new List<object>();
+                List<object> added = new List<object>();
+                if (e.OldValue != null)
+                {
+                    removed.Add(e.OldValue);
+                }
+                if (e.NewValue != null)
+                {
+                    added.Add(e.NewValue);
+                }
+                handler(source, new SelectionChangedEventArgs(removed, added) { OriginalSource = source });
+            }
+        }
+
+        static bool IsInRange(DateTime date, DateTime? start, DateTime? end)
         {
             return (!start.HasValue || date.Date >= start.Value.Date) && (!end.HasValue || date.Date <= end.Value.Date);
         }
@@ -340,19 +301,13 @@ namespace System.Windows.Controls
             new PropertyMetadata("", OnTextChanged));
         public static readonly DependencyProperty SelectedDateFormatProperty = DependencyProperty.Register("SelectedDateFormat", typeof(DatePickerFormat), typeof(DatePicker),
             new PropertyMetadata(DatePickerFormat.Short, OnSelectedDateFormatChanged));
-        public static readonly DependencyProperty DisplayDateStartProperty = DependencyProperty.Register("DisplayDateStart", typeof(DateTime?), typeof(DatePicker),
-            new PropertyMetadata(null));
-        public static readonly DependencyProperty DisplayDateEndProperty = DependencyProperty.Register("DisplayDateEnd", typeof(DateTime?), typeof(DatePicker),
-            new PropertyMetadata(null));
-        public static readonly DependencyProperty IsDropDownOpenProperty = DependencyProperty.Register("IsDropDownOpen", typeof(bool), typeof(DatePicker),
-            new PropertyMetadata(false));
 
         readonly CalendarBlackoutDatesCollection blackoutDates;
         bool syncing;
 
         public DatePicker()
         {
-            blackoutDates = new CalendarBlackoutDatesCollection(() => SelectedDate.HasValue ? new[] { SelectedDate.Value } : new DateTime[0]);
+            blackoutDates = new CalendarBlackoutDatesCollection(() => SelectedDate);
         }
 
         public event EventHandler<SelectionChangedEventArgs> SelectedDateChanged;
@@ -360,9 +315,6 @@ namespace System.Windows.Controls
         public DateTime? SelectedDate { get { return (DateTime?)GetValue(SelectedDateProperty); } set { SetValue(SelectedDateProperty, value); } }
         public string Text { get { return (string)GetValue(TextProperty); } set { SetValue(TextProperty, value); } }
         public DatePickerFormat SelectedDateFormat { get { return (DatePickerFormat)GetValue(SelectedDateFormatProperty); } set { SetValue(SelectedDateFormatProperty, value); } }
-        public DateTime? DisplayDateStart { get { return (DateTime?)GetValue(DisplayDateStartProperty); } set { SetValue(DisplayDateStartProperty, value); } }
-        public DateTime? DisplayDateEnd { get { return (DateTime?)GetValue(DisplayDateEndProperty); } set { SetValue(DisplayDateEndProperty, value); } }
-        public bool IsDropDownOpen { get { return (bool)GetValue(IsDropDownOpenProperty); } set { SetValue(IsDropDownOpenProperty, value); } }
 
         public CalendarBlackoutDatesCollection BlackoutDates
         {
@@ -399,7 +351,7 @@ namespace System.Windows.Controls
                 return;
             }
             DateTime? date = (DateTime?)e.NewValue;
-            if (date.HasValue && (!Calendar.IsInRange(date.Value, picker.DisplayDateStart, picker.DisplayDateEnd) || picker.BlackoutDates.Contains(date.Value)))
+            if (date.HasValue && picker.BlackoutDates.Contains(date.Value))
             {
                 picker.syncing = true;
                 try
@@ -413,21 +365,7 @@ namespace System.Windows.Controls
                 throw new ArgumentOutOfRangeException("d", "SelectedDate value is not valid.");
             }
             picker.SetText(picker.Format(date));
-            List<object> removed = new List<object>();
-            List<object> added = new List<object>();
-            if (e.OldValue != null)
-            {
-                removed.Add(e.OldValue);
-            }
-            if (date.HasValue)
-            {
-                added.Add(date.Value);
-            }
-            EventHandler<SelectionChangedEventArgs> handler = picker.SelectedDateChanged;
-            if (handler != null)
-            {
-                handler(picker, new SelectionChangedEventArgs(removed, added) { OriginalSource = picker });
-            }
+            Calendar.RaiseDateChanged(picker.SelectedDateChanged, picker, e);
         }
 
         /// <summary>
@@ -447,8 +385,7 @@ namespace System.Windows.Controls
                 picker.SelectedDate = null;
                 picker.SetText("");
             }
-            else if (DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out parsed)
-                && Calendar.IsInRange(parsed, picker.DisplayDateStart, picker.DisplayDateEnd) && !picker.BlackoutDates.Contains(parsed))
+            else if (DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out parsed) && !picker.BlackoutDates.Contains(parsed))
             {
                 picker.SelectedDate = parsed;
                 picker.SetText(picker.Format(parsed));

@@ -1,5 +1,6 @@
-// Helpers shared by the stand-in controls (no Silverlight type): host output and internal value changes that keep bindings.
+// Helpers shared by the stand-in controls (no Silverlight type): host output, internal value changes that keep bindings, property paths.
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Data;
 
 namespace System.Windows.Controls
@@ -54,6 +55,57 @@ namespace System.Windows.Controls
                 }
             }
             return children;
+        }
+
+        /// <summary>
+        /// The value at a dotted path of public properties of ITEM (ITEM itself for an empty path); null when a
+        /// property is missing, a link is null or a getter throws.
+        /// </summary>
+        internal static object ReadPath(object item, string path)
+        {
+            object value = item;
+            foreach (string step in PathSteps(path))
+            {
+                PropertyInfo property = value == null ? null : FindProperty(value.GetType(), step);
+                if (property == null)
+                {
+                    return null;
+                }
+                try
+                {
+                    value = property.GetValue(value, null);
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
+            }
+            return value;
+        }
+
+        internal static List<string> PathSteps(string path)
+        {
+            List<string> steps = new List<string>();
+            foreach (string step in (path ?? "").Split('.'))
+            {
+                if (step.Trim().Length > 0)
+                {
+                    steps.Add(step.Trim());
+                }
+            }
+            return steps;
+        }
+
+        internal static PropertyInfo FindProperty(Type type, string name)
+        {
+            foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (property.Name == name && property.GetIndexParameters().Length == 0)
+                {
+                    return property;
+                }
+            }
+            return null;
         }
 
         internal static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -1,17 +1,6 @@
-// Stand-in for Silverlight's ScrollViewer, ScrollBarVisibility, TextBlock, Image, MediaElement, MediaElementState and Stretch: their values only; nothing scrolls, no text is measured, no image or media is decoded or played.
+// Stand-in for Silverlight's ScrollViewer, ScrollBarVisibility, TextBlock, Image, MediaElement and MediaElementState: their values only; nothing scrolls, no text is measured, no image or media is decoded or played.
 using System.Windows.Markup;
 using System.Windows.Media;
-
-namespace System.Windows.Media
-{
-    public enum Stretch
-    {
-        None,
-        Fill,
-        Uniform,
-        UniformToFill
-    }
-}
 
 namespace System.Windows.Controls
 {
@@ -26,13 +15,9 @@ namespace System.Windows.Controls
     public enum MediaElementState
     {
         Closed,
-        Opening,
-        Buffering,
         Playing,
         Paused,
-        Stopped,
-        Individualizing,
-        AcquiringLicense
+        Stopped
     }
 
     public sealed class ScrollViewer : ContentControl
@@ -42,51 +27,8 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty VerticalScrollBarVisibilityProperty = DependencyProperty.RegisterAttached("VerticalScrollBarVisibility",
             typeof(ScrollBarVisibility), typeof(ScrollViewer), new PropertyMetadata(ScrollBarVisibility.Visible));
 
-        double horizontalOffset;
-        double verticalOffset;
-
-        public ScrollBarVisibility HorizontalScrollBarVisibility { get { return GetHorizontalScrollBarVisibility(this); } set { SetHorizontalScrollBarVisibility(this, value); } }
-        public ScrollBarVisibility VerticalScrollBarVisibility { get { return GetVerticalScrollBarVisibility(this); } set { SetVerticalScrollBarVisibility(this, value); } }
-
-        public double HorizontalOffset
-        {
-            get { return horizontalOffset; }
-        }
-
-        public double VerticalOffset
-        {
-            get { return verticalOffset; }
-        }
-
-        public static ScrollBarVisibility GetHorizontalScrollBarVisibility(DependencyObject element)
-        {
-            return (ScrollBarVisibility)element.GetValue(HorizontalScrollBarVisibilityProperty);
-        }
-
-        public static void SetHorizontalScrollBarVisibility(DependencyObject element, ScrollBarVisibility value)
-        {
-            element.SetValue(HorizontalScrollBarVisibilityProperty, value);
-        }
-
-        public static ScrollBarVisibility GetVerticalScrollBarVisibility(DependencyObject element)
-        {
-            return (ScrollBarVisibility)element.GetValue(VerticalScrollBarVisibilityProperty);
-        }
-
-        public static void SetVerticalScrollBarVisibility(DependencyObject element, ScrollBarVisibility value)
-        {
-            element.SetValue(VerticalScrollBarVisibilityProperty, value);
-        }
-
-        public void ScrollToHorizontalOffset(double offset)
-        {
-            horizontalOffset = Math.Max(0, offset);
-        }
-
-        public void ScrollToVerticalOffset(double offset)
-        {
-            verticalOffset = Math.Max(0, offset);
-        }
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get { return (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); } set { SetValue(HorizontalScrollBarVisibilityProperty, value); } }
+        public ScrollBarVisibility VerticalScrollBarVisibility { get { return (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); } set { SetValue(VerticalScrollBarVisibilityProperty, value); } }
     }
 
     [ContentProperty("Text")]
@@ -100,40 +42,28 @@ namespace System.Windows.Controls
             new PropertyMetadata(new FontFamily("Portable User Interface")));
         public static readonly DependencyProperty FontWeightProperty = DependencyProperty.Register("FontWeight", typeof(FontWeight), typeof(TextBlock),
             new PropertyMetadata(FontWeights.Normal));
-        public static readonly DependencyProperty FontStyleProperty = DependencyProperty.Register("FontStyle", typeof(FontStyle), typeof(TextBlock),
-            new PropertyMetadata(FontStyles.Normal));
         public static readonly DependencyProperty ForegroundProperty = DependencyProperty.Register("Foreground", typeof(Brush), typeof(TextBlock),
             new PropertyMetadata(new SolidColorBrush(Colors.Black)));
         public static readonly DependencyProperty TextAlignmentProperty = DependencyProperty.Register("TextAlignment", typeof(TextAlignment), typeof(TextBlock),
             new PropertyMetadata(TextAlignment.Left));
         public static readonly DependencyProperty TextWrappingProperty = DependencyProperty.Register("TextWrapping", typeof(TextWrapping), typeof(TextBlock),
             new PropertyMetadata(TextWrapping.NoWrap));
-        public static readonly DependencyProperty TextDecorationsProperty = DependencyProperty.Register("TextDecorations", typeof(TextDecorationCollection), typeof(TextBlock),
-            new PropertyMetadata(null));
-        public static readonly DependencyProperty PaddingProperty = DependencyProperty.Register("Padding", typeof(Thickness), typeof(TextBlock),
-            new PropertyMetadata(new Thickness()));
 
         public string Text { get { return (string)GetValue(TextProperty); } set { SetValue(TextProperty, value); } }
         public double FontSize { get { return (double)GetValue(FontSizeProperty); } set { SetValue(FontSizeProperty, value); } }
         public FontFamily FontFamily { get { return (FontFamily)GetValue(FontFamilyProperty); } set { SetValue(FontFamilyProperty, value); } }
         public FontWeight FontWeight { get { return (FontWeight)GetValue(FontWeightProperty); } set { SetValue(FontWeightProperty, value); } }
-        public FontStyle FontStyle { get { return (FontStyle)GetValue(FontStyleProperty); } set { SetValue(FontStyleProperty, value); } }
         public Brush Foreground { get { return (Brush)GetValue(ForegroundProperty); } set { SetValue(ForegroundProperty, value); } }
         public TextAlignment TextAlignment { get { return (TextAlignment)GetValue(TextAlignmentProperty); } set { SetValue(TextAlignmentProperty, value); } }
         public TextWrapping TextWrapping { get { return (TextWrapping)GetValue(TextWrappingProperty); } set { SetValue(TextWrappingProperty, value); } }
-        public TextDecorationCollection TextDecorations { get { return (TextDecorationCollection)GetValue(TextDecorationsProperty); } set { SetValue(TextDecorationsProperty, value); } }
-        public Thickness Padding { get { return (Thickness)GetValue(PaddingProperty); } set { SetValue(PaddingProperty, value); } }
     }
 
     public sealed class Image : FrameworkElement
     {
         public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("Source", typeof(ImageSource), typeof(Image),
             new PropertyMetadata(null));
-        public static readonly DependencyProperty StretchProperty = DependencyProperty.Register("Stretch", typeof(Stretch), typeof(Image),
-            new PropertyMetadata(Stretch.Uniform));
 
         public ImageSource Source { get { return (ImageSource)GetValue(SourceProperty); } set { SetValue(SourceProperty, value); } }
-        public Stretch Stretch { get { return (Stretch)GetValue(StretchProperty); } set { SetValue(StretchProperty, value); } }
     }
 
     /// <summary>
@@ -150,27 +80,18 @@ namespace System.Windows.Controls
             new PropertyMetadata(true, OnAutoPlayChanged));
         public static readonly DependencyProperty IsMutedProperty = DependencyProperty.Register("IsMuted", typeof(bool), typeof(MediaElement),
             new PropertyMetadata(false));
-        public static readonly DependencyProperty VolumeProperty = DependencyProperty.Register("Volume", typeof(double), typeof(MediaElement),
-            new PropertyMetadata(0.5));
         public static readonly DependencyProperty PositionProperty = DependencyProperty.Register("Position", typeof(TimeSpan), typeof(MediaElement),
             new PropertyMetadata(TimeSpan.Zero));
         public static readonly DependencyProperty NaturalDurationProperty = DependencyProperty.Register("NaturalDuration", typeof(Duration), typeof(MediaElement),
             new PropertyMetadata(Duration.Automatic));
         public static readonly DependencyProperty CurrentStateProperty = DependencyProperty.Register("CurrentState", typeof(MediaElementState), typeof(MediaElement),
-            new PropertyMetadata(MediaElementState.Closed, OnCurrentStateChanged));
-        public static readonly DependencyProperty StretchProperty = DependencyProperty.Register("Stretch", typeof(Stretch), typeof(MediaElement),
-            new PropertyMetadata(Stretch.Uniform));
+            new PropertyMetadata(MediaElementState.Closed));
 
         bool commanded;
-
-        public event RoutedEventHandler CurrentStateChanged;
-        public event RoutedEventHandler MediaOpened;
 
         public Uri Source { get { return (Uri)GetValue(SourceProperty); } set { SetValue(SourceProperty, value); } }
         public bool AutoPlay { get { return (bool)GetValue(AutoPlayProperty); } set { SetValue(AutoPlayProperty, value); } }
         public bool IsMuted { get { return (bool)GetValue(IsMutedProperty); } set { SetValue(IsMutedProperty, value); } }
-        public double Volume { get { return (double)GetValue(VolumeProperty); } set { SetValue(VolumeProperty, value); } }
-        public Stretch Stretch { get { return (Stretch)GetValue(StretchProperty); } set { SetValue(StretchProperty, value); } }
 
         public TimeSpan Position
         {
@@ -250,24 +171,6 @@ namespace System.Windows.Controls
             }
             media.SetValueInternal(NaturalDurationProperty, new Duration(ClipLength));
             media.SetValueInternal(CurrentStateProperty, media.AutoPlay ? MediaElementState.Playing : MediaElementState.Stopped);
-            media.Dispatcher.BeginInvoke(delegate
-            {
-                RoutedEventHandler handler = media.MediaOpened;
-                if (handler != null && Equals(media.Source, e.NewValue))
-                {
-                    handler(media, new RoutedEventArgs { OriginalSource = media });
-                }
-            });
-        }
-
-        static void OnCurrentStateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            MediaElement media = (MediaElement)d;
-            RoutedEventHandler handler = media.CurrentStateChanged;
-            if (handler != null)
-            {
-                handler(media, new RoutedEventArgs { OriginalSource = media });
-            }
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
-using System.Reflection;
 using System.Windows.Markup;
 
 namespace System.Windows.Controls
@@ -151,11 +150,6 @@ namespace System.Windows.Controls
         internal IList<DependencyObject> Containers
         {
             get { return containers; }
-        }
-
-        internal DependencyObject ContainerFromIndex(int index)
-        {
-            return index >= 0 && index < containers.Count ? containers[index] : null;
         }
 
         internal int IndexFromContainer(DependencyObject container)
@@ -344,13 +338,7 @@ namespace System.Windows.Controls
             string path = DisplayMemberPath;
             if (!string.IsNullOrEmpty(path) && item != null && !(item is UIElement))
             {
-                object value = item;
-                foreach (string part in path.Split('.'))
-                {
-                    PropertyInfo property = value == null ? null : value.GetType().GetProperty(part);
-                    value = property == null ? null : property.GetValue(value, null);
-                }
-                return ShownText(value);
+                return ShownText(ControlSupport.ReadPath(item, path));
             }
             return ShownText(item);
         }
@@ -412,7 +400,7 @@ namespace System.Windows.Controls
     /// <summary>
     /// The items of an ItemsControl; read-only while ItemsSource is set.
     /// </summary>
-    public sealed class ItemCollection : IList, IList<object>, INotifyCollectionChanged
+    public sealed class ItemCollection : IList, IList<object>
     {
         readonly ItemsControl owner;
         readonly List<object> list = new List<object>();
@@ -422,8 +410,6 @@ namespace System.Windows.Controls
         {
             this.owner = owner;
         }
-
-        public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         public int Count
         {
@@ -553,11 +539,6 @@ namespace System.Windows.Controls
         void Changed(NotifyCollectionChangedEventArgs e)
         {
             owner.OnItemCollectionChanged(e);
-            NotifyCollectionChangedEventHandler handler = CollectionChanged;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
         }
 
         internal void ResetFromSource(IEnumerable source)

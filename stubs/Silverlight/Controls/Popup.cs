@@ -62,8 +62,6 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(object), typeof(ChildWindow),
             new PropertyMetadata(null));
-        public static readonly DependencyProperty HasCloseButtonProperty = DependencyProperty.Register("HasCloseButton", typeof(bool), typeof(ChildWindow),
-            new PropertyMetadata(true));
 
         Popup host;
         bool? dialogResult;
@@ -71,7 +69,6 @@ namespace System.Windows.Controls
         public event EventHandler Closed;
 
         public object Title { get { return GetValue(TitleProperty); } set { SetValue(TitleProperty, value); } }
-        public bool HasCloseButton { get { return (bool)GetValue(HasCloseButtonProperty); } set { SetValue(HasCloseButtonProperty, value); } }
 
         public bool? DialogResult
         {
@@ -106,15 +103,10 @@ namespace System.Windows.Controls
                 return;
             }
             host.IsOpen = false;
-            OnClosed(EventArgs.Empty);
-        }
-
-        protected virtual void OnClosed(EventArgs e)
-        {
             EventHandler handler = Closed;
             if (handler != null)
             {
-                handler(this, e);
+                handler(this, EventArgs.Empty);
             }
         }
     }
@@ -146,9 +138,6 @@ namespace System.Windows.Controls.Primitives
             new PropertyMetadata(0.0));
         public static readonly DependencyProperty VerticalOffsetProperty = DependencyProperty.Register("VerticalOffset", typeof(double), typeof(Popup),
             new PropertyMetadata(0.0));
-
-        public event EventHandler Opened;
-        public event EventHandler Closed;
 
         public UIElement Child { get { return (UIElement)GetValue(ChildProperty); } set { SetValue(ChildProperty, value); } }
         public bool IsOpen { get { return (bool)GetValue(IsOpenProperty); } set { SetValue(IsOpenProperty, value); } }
@@ -198,11 +187,6 @@ namespace System.Windows.Controls.Primitives
             }
             popup.SetRoot(open && popup.VisualParent == null);
             popup.UpdateLiveChildren();
-            EventHandler handler = open ? popup.Opened : popup.Closed;
-            if (handler != null)
-            {
-                handler(popup, EventArgs.Empty);
-            }
         }
     }
 }

@@ -47,10 +47,6 @@ namespace System.Windows.Controls.Primitives
             new PropertyMetadata(1.0, OnMaximumChanged));
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double), typeof(RangeBase),
             new PropertyMetadata(0.0, OnValueChanged));
-        public static readonly DependencyProperty SmallChangeProperty = DependencyProperty.Register("SmallChange", typeof(double), typeof(RangeBase),
-            new PropertyMetadata(0.1));
-        public static readonly DependencyProperty LargeChangeProperty = DependencyProperty.Register("LargeChange", typeof(double), typeof(RangeBase),
-            new PropertyMetadata(1.0));
 
         double requestedMaximum = double.NaN;
         double requestedValue;
@@ -61,8 +57,6 @@ namespace System.Windows.Controls.Primitives
         public double Minimum { get { return (double)GetValue(MinimumProperty); } set { SetValue(MinimumProperty, value); } }
         public double Maximum { get { return (double)GetValue(MaximumProperty); } set { SetValue(MaximumProperty, value); } }
         public double Value { get { return (double)GetValue(ValueProperty); } set { SetValue(ValueProperty, value); } }
-        public double SmallChange { get { return (double)GetValue(SmallChangeProperty); } set { SetValue(SmallChangeProperty, value); } }
-        public double LargeChange { get { return (double)GetValue(LargeChangeProperty); } set { SetValue(LargeChangeProperty, value); } }
 
         /// <summary>
         /// Slider's default Maximum is 10 and ProgressBar's 100, as in Silverlight.
@@ -81,14 +75,6 @@ namespace System.Windows.Controls.Primitives
             return base.GetDefaultValue(dp);
         }
 
-        protected virtual void OnMinimumChanged(double oldMinimum, double newMinimum)
-        {
-        }
-
-        protected virtual void OnMaximumChanged(double oldMaximum, double newMaximum)
-        {
-        }
-
         protected virtual void OnValueChanged(double oldValue, double newValue)
         {
             RoutedPropertyChangedEventHandler<double> handler = ValueChanged;
@@ -100,9 +86,7 @@ namespace System.Windows.Controls.Primitives
 
         static void OnMinimumChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            RangeBase range = (RangeBase)d;
-            range.CoerceRange();
-            range.OnMinimumChanged((double)e.OldValue, (double)e.NewValue);
+            ((RangeBase)d).CoerceRange();
         }
 
         static void OnMaximumChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -113,7 +97,6 @@ namespace System.Windows.Controls.Primitives
                 range.requestedMaximum = (double)e.NewValue;
                 range.CoerceRange();
             }
-            range.OnMaximumChanged((double)e.OldValue, (double)e.NewValue);
         }
 
         static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -2,7 +2,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Reflection;
 using System.Windows.Controls.Primitives;
 
 namespace System.Windows.Controls
@@ -107,16 +106,8 @@ namespace System.Windows.Controls
 
     public class ComboBox : Selector
     {
-        public static readonly DependencyProperty IsDropDownOpenProperty = DependencyProperty.Register("IsDropDownOpen", typeof(bool), typeof(ComboBox),
-            new PropertyMetadata(false, OnIsDropDownOpenChanged));
-        public static readonly DependencyProperty MaxDropDownHeightProperty = DependencyProperty.Register("MaxDropDownHeight", typeof(double), typeof(ComboBox),
-            new PropertyMetadata(double.PositiveInfinity));
-
         public event EventHandler DropDownOpened;
         public event EventHandler DropDownClosed;
-
-        public bool IsDropDownOpen { get { return (bool)GetValue(IsDropDownOpenProperty); } set { SetValue(IsDropDownOpenProperty, value); } }
-        public double MaxDropDownHeight { get { return (double)GetValue(MaxDropDownHeightProperty); } set { SetValue(MaxDropDownHeightProperty, value); } }
 
         protected override DependencyObject GetContainerForItemOverride()
         {
@@ -133,40 +124,9 @@ namespace System.Windows.Controls
         /// </summary>
         internal override void UserSelect(int index)
         {
-            IsDropDownOpen = true;
+            DropDownOpened?.Invoke(this, EventArgs.Empty);
             base.UserSelect(index);
-            IsDropDownOpen = false;
-        }
-
-        protected virtual void OnDropDownOpened(EventArgs e)
-        {
-            EventHandler handler = DropDownOpened;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-        }
-
-        protected virtual void OnDropDownClosed(EventArgs e)
-        {
-            EventHandler handler = DropDownClosed;
-            if (handler != null)
-            {
-                handler(this, e);
-            }
-        }
-
-        static void OnIsDropDownOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            ComboBox comboBox = (ComboBox)d;
-            if ((bool)e.NewValue)
-            {
-                comboBox.OnDropDownOpened(EventArgs.Empty);
-            }
-            else
-            {
-                comboBox.OnDropDownClosed(EventArgs.Empty);
-            }
+            DropDownClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -184,15 +144,6 @@ namespace System.Windows.Controls
             new PropertyMetadata(Dock.Top));
 
         public Dock TabStripPlacement { get { return (Dock)GetValue(TabStripPlacementProperty); } set { SetValue(TabStripPlacementProperty, value); } }
-
-        public object SelectedContent
-        {
-            get
-            {
-                TabItem tab = SelectedItem as TabItem;
-                return tab == null ? null : tab.Content;
-            }
-        }
 
         protected override DependencyObject GetContainerForItemOverride()
         {
@@ -222,11 +173,6 @@ namespace System.Windows.Controls
 
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
         public bool IsSelected { get { return (bool)GetValue(IsSelectedProperty); } set { SetValue(IsSelectedProperty, value); } }
-
-        public TabControl TabControlParent
-        {
-            get { return VisualParent as TabControl; }
-        }
 
         internal override IEnumerable<UIElement> GetVisualChildren()
         {
@@ -420,29 +366,7 @@ namespace System.Windows.Controls.Primitives
 
         object ValueOf(object item)
         {
-            string path = SelectedValuePath;
-            if (item == null || string.IsNullOrEmpty(path))
-            {
-                return item;
-            }
-            object value = item;
-            foreach (string part in path.Split('.'))
-            {
-                if (value == null)
-                {
-                    return null;
-                }
-                DependencyObject d = value as DependencyObject;
-                DependencyProperty dp = d == null ? null : DependencyProperty.Lookup(d.GetType(), part);
-                if (dp != null)
-                {
-                    value = d.GetValue(dp);
-                    continue;
-                }
-                PropertyInfo property = value.GetType().GetProperty(part);
-                value = property == null ? null : property.GetValue(value, null);
-            }
-            return value;
+            return ControlSupport.ReadPath(item, SelectedValuePath);
         }
 
         int IndexOfValue(object value)

@@ -1,6 +1,4 @@
 // Stand-in for Silverlight's Thumb, its drag event args and handlers, and GridSplitter: a drag comes as one move (dx, dy) and a splitter resizes the pixel-sized rows/columns beside it; no pointer input, no preview, no layout, nothing is drawn.
-using System.Windows.Controls.Primitives;
-
 namespace System.Windows.Controls
 {
     public class GridSplitter : Control
@@ -39,29 +37,13 @@ namespace System.Windows.Controls
             }
             if (columns)
             {
-                int index = Grid.GetColumn(this);
-                int[] pair = Neighbours(index, HorizontalAlignment == HorizontalAlignment.Left, HorizontalAlignment == HorizontalAlignment.Right);
-                if (pair[0] >= 0 && pair[1] < grid.ColumnDefinitions.Count)
-                {
-                    ColumnDefinition before = grid.ColumnDefinitions[pair[0]];
-                    ColumnDefinition after = grid.ColumnDefinitions[pair[1]];
-                    double delta = Limit(dx, before.Width, after.Width);
-                    before.Width = Resize(before.Width, delta);
-                    after.Width = Resize(after.Width, -delta);
-                }
+                Move(Neighbours(Grid.GetColumn(this), HorizontalAlignment == HorizontalAlignment.Left, HorizontalAlignment == HorizontalAlignment.Right),
+                    dx, grid.ColumnDefinitions.Count, i => grid.ColumnDefinitions[i].Width, (i, length) => grid.ColumnDefinitions[i].Width = length);
             }
             else
             {
-                int index = Grid.GetRow(this);
-                int[] pair = Neighbours(index, VerticalAlignment == VerticalAlignment.Top, VerticalAlignment == VerticalAlignment.Bottom);
-                if (pair[0] >= 0 && pair[1] < grid.RowDefinitions.Count)
-                {
-                    RowDefinition before = grid.RowDefinitions[pair[0]];
-                    RowDefinition after = grid.RowDefinitions[pair[1]];
-                    double delta = Limit(dy, before.Height, after.Height);
-                    before.Height = Resize(before.Height, delta);
-                    after.Height = Resize(after.Height, -delta);
-                }
+                Move(Neighbours(Grid.GetRow(this), VerticalAlignment == VerticalAlignment.Top, VerticalAlignment == VerticalAlignment.Bottom),
+                    dy, grid.RowDefinitions.Count, i => grid.RowDefinitions[i].Height, (i, length) => grid.RowDefinitions[i].Height = length);
             }
         }
 
@@ -99,8 +81,18 @@ namespace System.Windows.Controls
             return new[] { index - 1, index + 1 };
         }
 
-        static double Limit(double delta, GridLength before, GridLength after)
+        /// <summary>
+        /// Moves the boundary between the definitions at PAIR (both inside COUNT) by DELTA, kept so that neither
+        /// pixel size goes below 0; star and auto sizes stay as they are.
+        /// </summary>
+        static void Move(int[] pair, double delta, int count, Func<int, GridLength> get, Action<int, GridLength> set)
         {
+            if (pair[0] < 0 || pair[1] >= count)
+            {
+                return;
+            }
+            GridLength before = get(pair[0]);
+            GridLength after = get(pair[1]);
             if (before.IsAbsolute && before.Value + delta < 0)
             {
                 delta = -before.Value;
@@ -109,12 +101,8 @@ namespace System.Windows.Controls
             {
                 delta = after.Value;
             }
-            return delta;
-        }
-
-        static GridLength Resize(GridLength length, double delta)
-        {
-            return length.IsAbsolute ? new GridLength(length.Value + delta) : length;
+            set(pair[0], before.IsAbsolute ? new GridLength(before.Value + delta) : before);
+            set(pair[1], after.IsAbsolute ? new GridLength(after.Value - delta) : after);
         }
     }
 }
@@ -123,20 +111,11 @@ namespace System.Windows.Controls.Primitives
 {
     public class Thumb : Control
     {
-        public static readonly DependencyProperty IsDraggingProperty = DependencyProperty.Register("IsDragging", typeof(bool), typeof(Thumb),
-            new PropertyMetadata(false));
-
         public event DragStartedEventHandler DragStarted;
         public event DragDeltaEventHandler DragDelta;
-        public event DragCompletedEventHandler DragCompleted;
-
-        public bool IsDragging
-        {
-            get { return (bool)GetValue(IsDraggingProperty); }
-        }
 
         /// <summary>
-        /// What the driver's <c>drag</c> does: DragStarted, one DragDelta of (dx, dy), DragCompleted.
+        /// What the driver's <c>drag</c> does: DragStarted, then one DragDelta of (dx, dy).
         /// </summary>
         internal void Drag(double dx, double dy)
         {
@@ -145,43 +124,21 @@ namespace System.Windows.Controls.Primitives
                 return;
             }
             Focus();
-            SetValueInternal(IsDraggingProperty, true);
-            try
+            DragStartedEventHandler started = DragStarted;
+            if (started != null)
             {
-                DragStartedEventHandler started = DragStarted;
-                if (started != null)
-                {
-                    started(this, new DragStartedEventArgs(0, 0) { OriginalSource = this });
-                }
-                DragDeltaEventHandler delta = DragDelta;
-                if (delta != null)
-                {
-                    delta(this, new DragDeltaEventArgs(dx, dy) { OriginalSource = this });
-                }
+                started(this, new DragStartedEventArgs { OriginalSource = this });
             }
-            finally
+            DragDeltaEventHandler delta = DragDelta;
+            if (delta != null)
             {
-                SetValueInternal(IsDraggingProperty, false);
-            }
-            DragCompletedEventHandler completed = DragCompleted;
-            if (completed != null)
-            {
-                completed(this, new DragCompletedEventArgs(dx, dy, false) { OriginalSource = this });
+                delta(this, new DragDeltaEventArgs(dx, dy) { OriginalSource = this });
             }
         }
     }
 
     public sealed class DragStartedEventArgs : RoutedEventArgs
     {
-        public DragStartedEventArgs(double horizontalOffset, double verticalOffset)
-        {
-            HorizontalOffset = horizontalOffset;
-            VerticalOffset = verticalOffset;
-        }
-
-        public double HorizontalOffset { get; private set; }
-
-        public double VerticalOffset { get; private set; }
     }
 
     public sealed class DragDeltaEventArgs : RoutedEventArgs
@@ -197,25 +154,7 @@ namespace System.Windows.Controls.Primitives
         public double VerticalChange { get; private set; }
     }
 
-    public sealed class DragCompletedEventArgs : RoutedEventArgs
-    {
-        public DragCompletedEventArgs(double horizontalChange, double verticalChange, bool canceled)
-        {
-            HorizontalChange = horizontalChange;
-            VerticalChange = verticalChange;
-            Canceled = canceled;
-        }
-
-        public double HorizontalChange { get; private set; }
-
-        public double VerticalChange { get; private set; }
-
-        public bool Canceled { get; private set; }
-    }
-
     public delegate void DragStartedEventHandler(object sender, DragStartedEventArgs e);
 
     public delegate void DragDeltaEventHandler(object sender, DragDeltaEventArgs e);
-
-    public delegate void DragCompletedEventHandler(object sender, DragCompletedEventArgs e);
 }

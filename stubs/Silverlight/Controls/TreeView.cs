@@ -8,11 +8,8 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(HeaderedItemsControl),
             new PropertyMetadata(null, ControlSupport.OnHeaderChanged));
-        public static readonly DependencyProperty HeaderTemplateProperty = DependencyProperty.Register("HeaderTemplate", typeof(DataTemplate), typeof(HeaderedItemsControl),
-            new PropertyMetadata(null));
 
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
-        public DataTemplate HeaderTemplate { get { return (DataTemplate)GetValue(HeaderTemplateProperty); } set { SetValue(HeaderTemplateProperty, value); } }
 
         internal override IEnumerable<UIElement> GetVisualChildren()
         {
@@ -27,8 +24,6 @@ namespace System.Windows.Controls
 
         TreeViewItem selectedContainer;
         bool selecting;
-
-        public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged;
 
         /// <summary>
         /// The keyboard expands (Right, Add) or collapses (Left, Subtract) the selected item.
@@ -101,7 +96,6 @@ namespace System.Windows.Controls
             {
                 return;
             }
-            object oldItem = SelectedItem;
             TreeViewItem oldContainer = selectedContainer;
             if (isSelected)
             {
@@ -135,23 +129,15 @@ namespace System.Windows.Controls
                 newItem = index >= 0 ? owner.Items[index] : selectedContainer;
             }
             SetValueInternal(SelectedItemProperty, newItem);
-            RoutedPropertyChangedEventHandler<object> handler = SelectedItemChanged;
-            if (handler != null && !Equals(oldItem, newItem))
-            {
-                handler(this, new RoutedPropertyChangedEventArgs<object>(oldItem, newItem) { OriginalSource = this });
-            }
         }
     }
 
     public class TreeViewItem : HeaderedItemsControl
     {
         public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register("IsExpanded", typeof(bool), typeof(TreeViewItem),
-            new PropertyMetadata(false, OnIsExpandedChanged));
+            new PropertyMetadata(false));
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(TreeViewItem),
             new PropertyMetadata(false, OnIsSelectedChanged));
-
-        public event RoutedEventHandler Expanded;
-        public event RoutedEventHandler Collapsed;
 
         public bool IsExpanded { get { return (bool)GetValue(IsExpandedProperty); } set { SetValue(IsExpandedProperty, value); } }
         public bool IsSelected { get { return (bool)GetValue(IsSelectedProperty); } set { SetValue(IsSelectedProperty, value); } }
@@ -164,16 +150,6 @@ namespace System.Windows.Controls
         protected override bool IsItemItsOwnContainerOverride(object item)
         {
             return item is TreeViewItem;
-        }
-
-        static void OnIsExpandedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            TreeViewItem item = (TreeViewItem)d;
-            RoutedEventHandler handler = (bool)e.NewValue ? item.Expanded : item.Collapsed;
-            if (handler != null)
-            {
-                handler(item, new RoutedEventArgs { OriginalSource = item });
-            }
         }
 
         static void OnIsSelectedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -1,5 +1,4 @@
 // Stand-in for Silverlight's DataGrid column types (System.Windows.Controls): column settings and cell elements only, nothing is drawn.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
@@ -306,25 +305,7 @@ namespace System.Windows.Controls
             {
                 return null;
             }
-            object value = item;
-            foreach (string step in Steps(binding.PathText))
-            {
-                PropertyInfo property = value == null ? null : FindProperty(value.GetType(), step);
-                if (property == null)
-                {
-                    value = null;
-                    break;
-                }
-                try
-                {
-                    value = property.GetValue(value, null);
-                }
-                catch (Exception)
-                {
-                    value = null;
-                    break;
-                }
-            }
+            object value = ControlSupport.ReadPath(item, binding.PathText);
             if (binding.Converter != null)
             {
                 value = binding.Converter.Convert(value, typeof(object), binding.ConverterParameter, binding.ConverterCulture ?? CultureInfo.CurrentCulture);
@@ -347,7 +328,7 @@ namespace System.Windows.Controls
         /// </summary>
         internal static string Write(object item, string path, string text)
         {
-            List<string> steps = Steps(path);
+            List<string> steps = ControlSupport.PathSteps(path);
             if (steps.Count == 0)
             {
                 return "The column's binding has no path.";
@@ -357,10 +338,10 @@ namespace System.Windows.Controls
                 object target = item;
                 for (int i = 0; i < steps.Count - 1 && target != null; i++)
                 {
-                    PropertyInfo step = FindProperty(target.GetType(), steps[i]);
+                    PropertyInfo step = ControlSupport.FindProperty(target.GetType(), steps[i]);
                     target = step == null ? null : step.GetValue(target, null);
                 }
-                PropertyInfo property = target == null ? null : FindProperty(target.GetType(), steps[steps.Count - 1]);
+                PropertyInfo property = target == null ? null : ControlSupport.FindProperty(target.GetType(), steps[steps.Count - 1]);
                 if (property == null || !property.CanWrite)
                 {
                     return "The property '" + path + "' cannot be set.";
@@ -380,33 +361,8 @@ namespace System.Windows.Controls
 
         internal static string LastStep(string path)
         {
-            List<string> steps = Steps(path);
+            List<string> steps = ControlSupport.PathSteps(path);
             return steps.Count == 0 ? null : steps[steps.Count - 1];
-        }
-
-        private static List<string> Steps(string path)
-        {
-            List<string> steps = new List<string>();
-            foreach (string step in (path ?? "").Split('.'))
-            {
-                if (step.Trim().Length > 0)
-                {
-                    steps.Add(step.Trim());
-                }
-            }
-            return steps;
-        }
-
-        private static PropertyInfo FindProperty(Type type, string name)
-        {
-            foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
-            {
-                if (property.Name == name && property.GetIndexParameters().Length == 0)
-                {
-                    return property;
-                }
-            }
-            return null;
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Silverlight's DataGridRow, DataGridCell and the DataGrid row template primitives: elements and events only, nothing is drawn.
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -129,7 +128,7 @@ namespace System.Windows.Controls
                 {
                     row.DetailsElement = details;
                     row.AddVisualChild(details);
-                    row.OwningGrid.OnLoadingRowDetails(new DataGridRowDetailsEventArgs(row, details));
+                    row.OwningGrid.OnLoadingRowDetails(new DataGridRowDetailsEventArgs(details));
                 }
             }
             if (row.DetailsElement != null)
@@ -174,16 +173,6 @@ namespace System.Windows.Controls.Primitives
     public class DataGridFrozenGrid : Grid
     {
         public static readonly DependencyProperty IsFrozenProperty = DependencyProperty.RegisterAttached("IsFrozen", typeof(bool), typeof(DataGridFrozenGrid), null);
-
-        public static bool GetIsFrozen(DependencyObject element)
-        {
-            return (bool)element.GetValue(IsFrozenProperty);
-        }
-
-        public static void SetIsFrozen(DependencyObject element, bool value)
-        {
-            element.SetValue(IsFrozenProperty, value);
-        }
     }
 
     public class DataGridRowHeader : ContentControl
@@ -197,11 +186,5 @@ namespace System.Windows.Controls.Primitives
     public sealed class DataGridDetailsPresenter : Panel
     {
         public static readonly DependencyProperty ContentHeightProperty = DependencyProperty.Register("ContentHeight", typeof(double), typeof(DataGridDetailsPresenter), null);
-
-        public double ContentHeight
-        {
-            get { return (double)GetValue(ContentHeightProperty); }
-            set { SetValue(ContentHeightProperty, value); }
-        }
     }
 }

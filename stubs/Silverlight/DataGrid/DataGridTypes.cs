@@ -1,5 +1,4 @@
 // Stand-in for Silverlight's DataGridLength, the DataGrid enums and its row event args (System.Windows.Controls): values only, nothing is drawn.
-using System;
 using System.Globalization;
 
 namespace System.Windows.Controls
@@ -123,13 +122,10 @@ namespace System.Windows.Controls
 
     public class DataGridRowDetailsEventArgs : EventArgs
     {
-        public DataGridRowDetailsEventArgs(DataGridRow row, FrameworkElement detailsElement)
+        public DataGridRowDetailsEventArgs(FrameworkElement detailsElement)
         {
-            Row = row;
             DetailsElement = detailsElement;
         }
-
-        public DataGridRow Row { get; private set; }
 
         public FrameworkElement DetailsElement { get; private set; }
     }

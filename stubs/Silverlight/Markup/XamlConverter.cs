@@ -1,5 +1,4 @@
 // Stand-in for Silverlight's XAML parser: the type converters that turn attribute text into property values.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;

@@ -22,28 +22,9 @@ namespace System.Windows.Markup
 
     public class XamlParseException : Exception
     {
-        public XamlParseException()
+        internal XamlParseException(string message, Exception innerException) : base(message, innerException)
         {
         }
-
-        public XamlParseException(string message) : base(message)
-        {
-        }
-
-        public XamlParseException(string message, Exception innerException) : base(message, innerException)
-        {
-        }
-
-        internal XamlParseException(string message, int lineNumber, int linePosition, Exception innerException)
-            : base(message, innerException)
-        {
-            LineNumber = lineNumber;
-            LinePosition = linePosition;
-        }
-
-        public int LineNumber { get; private set; }
-
-        public int LinePosition { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
@@ -57,23 +38,11 @@ namespace System.Windows.Markup
         public string Name { get; private set; }
     }
 
+    /// <summary>
+    /// Only named by the app's serializer (as a type to leave out); no element has a language here.
+    /// </summary>
     public sealed class XmlLanguage
     {
-        private XmlLanguage(string ietfLanguageTag)
-        {
-            IetfLanguageTag = ietfLanguageTag;
-        }
-
-        public string IetfLanguageTag { get; private set; }
-
-        public static XmlLanguage GetLanguage(string ietfLanguageTag)
-        {
-            if (ietfLanguageTag == null)
-            {
-                throw new ArgumentNullException("ietfLanguageTag");
-            }
-            return new XmlLanguage(ietfLanguageTag);
-        }
     }
 
     internal static class XamlLoader
@@ -191,7 +160,7 @@ namespace System.Windows.Markup
             }
             catch (XmlException e)
             {
-                throw new XamlParseException(e.Message, e.LineNumber, e.LinePosition, e);
+                throw new XamlParseException(e.Message, e);
             }
         }
 
@@ -211,7 +180,7 @@ namespace System.Windows.Markup
             int line = info != null && info.HasLineInfo() ? info.LineNumber : 0;
             int position = info != null && info.HasLineInfo() ? info.LinePosition : 0;
             string text = message + (inner != null ? ": " + inner.Message : "") + " [Line: " + line + " Position: " + position + "]";
-            return new XamlParseException(text, line, position, inner);
+            return new XamlParseException(text, inner);
         }
 
         /// <summary>A property as XAML sees it: a CLR property, a dependency property or an attached Get/Set pair.</summary>
@@ -867,13 +836,6 @@ namespace System.Windows.Markup
                         };
                     case "StaticResource":
                         return FindResource(first, at);
-                    case "RelativeSource":
-                        string mode = first ?? e.Named.Where(p => p.Key == "Mode").Select(p => p.Value as string).FirstOrDefault();
-                        return new RelativeSource((RelativeSourceMode)Enum.Parse(typeof(RelativeSourceMode), mode, true));
-                    case "Null":
-                        return null;
-                    case "Type":
-                        return TypeName(first, at);
                 }
                 throw Error(at, "Unknown markup extension '" + e.Name + "'", null);
             }

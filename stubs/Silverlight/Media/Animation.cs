@@ -1,10 +1,8 @@
 // Stand-in for Silverlight's System.Windows.Media.Animation (Storyboard, timelines, key frames, KeyTime, RepeatBehavior) and System.Windows.PropertyPath: an animation sets its final values at once, then completes.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Markup;
-using System.Windows.Media.Animation;
 
 namespace System.Windows
 {
@@ -176,16 +174,6 @@ namespace System.Windows.Media.Animation
             get { return timeSpan; }
         }
 
-        public static KeyTime FromTimeSpan(TimeSpan timeSpan)
-        {
-            return new KeyTime(timeSpan);
-        }
-
-        public static implicit operator KeyTime(TimeSpan timeSpan)
-        {
-            return new KeyTime(timeSpan);
-        }
-
         public override string ToString()
         {
             return timeSpan.ToString();
@@ -218,16 +206,6 @@ namespace System.Windows.Media.Animation
         public static RepeatBehavior Forever
         {
             get { return new RepeatBehavior(true); }
-        }
-
-        public bool HasCount
-        {
-            get { return !forever; }
-        }
-
-        public double Count
-        {
-            get { return count; }
         }
 
         internal bool IsForever
@@ -309,8 +287,7 @@ namespace System.Windows.Media.Animation
     /// Begin sets every child's target property to its final value at once and queues Completed on
     /// the dispatcher (never for RepeatBehavior Forever); Stop puts back the values it changed.
     /// Targets: Storyboard.SetTarget, else Storyboard.TargetName looked up with FindName from the
-    /// storyboard's scope element (the element whose Resources hold it, or the template root for a
-    /// VisualState).
+    /// storyboard's scope element (the element whose Resources hold it).
     /// </summary>
     [ContentProperty("Children")]
     public sealed class Storyboard : Timeline
@@ -341,11 +318,6 @@ namespace System.Windows.Media.Animation
             timeline.TargetObject = target;
         }
 
-        public static void SetTargetName(Timeline element, string name)
-        {
-            element.SetValue(TargetNameProperty, name);
-        }
-
         public static string GetTargetName(Timeline element)
         {
             return (string)element.GetValue(TargetNameProperty);
@@ -363,15 +335,10 @@ namespace System.Windows.Media.Animation
 
         public void Begin()
         {
-            Begin(null);
-        }
-
-        /// <summary>Begins with TargetName looked up from scope (found from the live trees when null).</summary>
-        internal void Begin(FrameworkElement scope)
-        {
             generation++;
             bool forever = RepeatBehavior.IsForever;
-            bool searched = scope != null;
+            FrameworkElement scope = null;
+            bool searched = false;
             Apply(this, ref scope, ref searched, null, null, null, ref forever);
             if (!forever)
             {
@@ -536,16 +503,8 @@ namespace System.Windows.Media.Animation
 
     public sealed class ColorAnimation : Timeline
     {
-        public static readonly DependencyProperty FromProperty =
-            DependencyProperty.Register("From", typeof(Color?), typeof(ColorAnimation), new PropertyMetadata(null));
         public static readonly DependencyProperty ToProperty =
             DependencyProperty.Register("To", typeof(Color?), typeof(ColorAnimation), new PropertyMetadata(null));
-
-        public Color? From
-        {
-            get { return (Color?)GetValue(FromProperty); }
-            set { SetValue(FromProperty, value); }
-        }
 
         public Color? To
         {

@@ -1,7 +1,4 @@
 // Stand-in for Silverlight's System.Windows.Media.Effects (Effect, BlurEffect, DropShadowEffect): their parameters as dependency properties; nothing is drawn.
-using System;
-using System.Windows;
-
 namespace System.Windows.Media.Effects
 {
     public abstract class Effect : DependencyObject

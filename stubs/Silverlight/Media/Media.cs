@@ -1,6 +1,4 @@
 // Stand-in for Silverlight's System.Windows.Media (Color, Colors, brushes, FontFamily, transforms, projections, ImageSource, TextOptions): values and dependency properties only, nothing is drawn.
-using System;
-using System.Globalization;
 using System.Windows.Markup;
 
 namespace System.Windows.Media
@@ -73,14 +71,6 @@ namespace System.Windows.Media
 
     public abstract class Brush : DependencyObject
     {
-        public static readonly DependencyProperty OpacityProperty =
-            DependencyProperty.Register("Opacity", typeof(double), typeof(Brush), new PropertyMetadata(1.0));
-
-        public double Opacity
-        {
-            get { return (double)GetValue(OpacityProperty); }
-            set { SetValue(OpacityProperty, value); }
-        }
     }
 
     public sealed class SolidColorBrush : Brush
@@ -112,12 +102,11 @@ namespace System.Windows.Media
     [ContentProperty("GradientStops")]
     public abstract class GradientBrush : Brush
     {
-        private GradientStopCollection gradientStops = new GradientStopCollection();
+        private readonly GradientStopCollection gradientStops = new GradientStopCollection();
 
         public GradientStopCollection GradientStops
         {
             get { return gradientStops; }
-            set { gradientStops = value; }
         }
     }
 
@@ -204,8 +193,6 @@ namespace System.Windows.Media
     {
         public static readonly DependencyProperty XProperty =
             DependencyProperty.Register("X", typeof(double), typeof(TranslateTransform), new PropertyMetadata(0.0));
-        public static readonly DependencyProperty YProperty =
-            DependencyProperty.Register("Y", typeof(double), typeof(TranslateTransform), new PropertyMetadata(0.0));
 
         public double X
         {
@@ -213,15 +200,9 @@ namespace System.Windows.Media
             set { SetValue(XProperty, value); }
         }
 
-        public double Y
-        {
-            get { return (double)GetValue(YProperty); }
-            set { SetValue(YProperty, value); }
-        }
-
         public override bool TryTransform(Point inPoint, out Point outPoint)
         {
-            outPoint = new Point(inPoint.X + X, inPoint.Y + Y);
+            outPoint = new Point(inPoint.X + X, inPoint.Y);
             return true;
         }
     }
@@ -326,11 +307,6 @@ namespace System.Windows.Media
         public static TextHintingMode GetTextHintingMode(DependencyObject element)
         {
             return (TextHintingMode)element.GetValue(TextHintingModeProperty);
-        }
-
-        public static void SetTextHintingMode(DependencyObject element, TextHintingMode value)
-        {
-            element.SetValue(TextHintingModeProperty, value);
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Silverlight's System.Windows.Shapes (Shape, Rectangle): the Fill property only, nothing is drawn.
-using System;
 using System.Windows.Media;
 
 namespace System.Windows.Shapes

@@ -1,8 +1,6 @@
-// Stand-in for Silverlight's System.Windows.VisualStateManager, VisualStateGroup and VisualState: GoToState begins the state's storyboard at once (no transitions).
-using System;
+// Stand-in for Silverlight's System.Windows.VisualStateManager, VisualStateGroup and VisualState: the groups and states a template declares; no state is ever entered.
 using System.Collections;
 using System.Collections.ObjectModel;
-using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
 
@@ -24,40 +22,6 @@ namespace System.Windows
             }
             return groups;
         }
-
-        /// <summary>
-        /// Finds the state by name in the groups of the control's template root, stops the group's
-        /// current state's storyboard and begins the new one (names resolved in the template).
-        /// </summary>
-        public static bool GoToState(Control control, string stateName, bool useTransitions)
-        {
-            if (control == null)
-            {
-                throw new ArgumentNullException("control");
-            }
-            FrameworkElement root = null;
-            foreach (UIElement child in control.GetVisualChildren())
-            {
-                root = child as FrameworkElement;
-                break;
-            }
-            IList groups = root == null ? null : root.GetValue(VisualStateGroupsProperty) as IList;
-            if (groups == null)
-            {
-                return false;
-            }
-            foreach (object item in groups)
-            {
-                VisualStateGroup group = item as VisualStateGroup;
-                VisualState state = group == null ? null : group.Find(stateName);
-                if (state != null)
-                {
-                    group.GoTo(state, root);
-                    return true;
-                }
-            }
-            return false;
-        }
     }
 
     [ContentProperty("States")]
@@ -70,37 +34,6 @@ namespace System.Windows
         public IList States
         {
             get { return states; }
-        }
-
-        public VisualState CurrentState { get; private set; }
-
-        internal VisualState Find(string name)
-        {
-            foreach (VisualState state in states)
-            {
-                if (state.Name == name)
-                {
-                    return state;
-                }
-            }
-            return null;
-        }
-
-        internal void GoTo(VisualState state, FrameworkElement root)
-        {
-            if (state == CurrentState)
-            {
-                return;
-            }
-            if (CurrentState != null && CurrentState.Storyboard != null)
-            {
-                CurrentState.Storyboard.Stop();
-            }
-            CurrentState = state;
-            if (state.Storyboard != null)
-            {
-                state.Storyboard.Begin(root);
-            }
         }
     }
 

@@ -1,31 +1,36 @@
-// Stand-in for Silverlight's System.Windows value types (Thickness, CornerRadius, GridLength, Point, Size, Rect, Duration, fonts, text enums): plain values with their XAML text forms.
-using System;
+// Stand-in for Silverlight's System.Windows value types (Thickness, CornerRadius, GridLength, Point, Size, Duration, fonts, text enums): plain values with their XAML text forms.
 using System.Globalization;
 
 namespace System.Windows
 {
     internal static class ValueText
     {
-        /// <summary>Splits "1,2 3" into invariant doubles (commas and/or spaces separate).</summary>
-        internal static double[] Doubles(string text)
+        /// <summary>
+        /// The four sides of "1", "1,2" (when PAIRS: left/right, top/bottom) or "1,2,3,4" (commas and/or spaces
+        /// separate, invariant numbers).
+        /// </summary>
+        internal static double[] Four(string text, string type, bool pairs)
         {
             string[] parts = (text ?? "").Split(new[] { ',', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-            double[] result = new double[parts.Length];
+            double[] v = new double[parts.Length];
             for (int i = 0; i < parts.Length; i++)
             {
-                result[i] = double.Parse(parts[i], NumberStyles.Float, CultureInfo.InvariantCulture);
+                v[i] = double.Parse(parts[i], NumberStyles.Float, CultureInfo.InvariantCulture);
             }
-            return result;
+            if (v.Length == 4)
+            {
+                return v;
+            }
+            if (v.Length == 1 || (v.Length == 2 && pairs))
+            {
+                return new[] { v[0], v[v.Length - 1], v[0], v[v.Length - 1] };
+            }
+            throw new FormatException("Invalid " + type + ": '" + text + "'");
         }
 
         internal static string Join(params double[] values)
         {
-            string[] parts = new string[values.Length];
-            for (int i = 0; i < values.Length; i++)
-            {
-                parts[i] = values[i].ToString(CultureInfo.InvariantCulture);
-            }
-            return string.Join(",", parts);
+            return string.Join(",", Array.ConvertAll(values, v => v.ToString(CultureInfo.InvariantCulture)));
         }
     }
 
@@ -55,23 +60,13 @@ namespace System.Windows
 
         internal static Thickness Parse(string text)
         {
-            double[] v = ValueText.Doubles(text);
-            switch (v.Length)
-            {
-                case 1: return new Thickness(v[0]);
-                case 2: return new Thickness(v[0], v[1], v[0], v[1]);
-                case 4: return new Thickness(v[0], v[1], v[2], v[3]);
-                default: throw new FormatException("Invalid Thickness: '" + text + "'");
-            }
+            double[] v = ValueText.Four(text, "Thickness", true);
+            return new Thickness(v[0], v[1], v[2], v[3]);
         }
     }
 
     public struct CornerRadius
     {
-        public CornerRadius(double uniformRadius) : this(uniformRadius, uniformRadius, uniformRadius, uniformRadius)
-        {
-        }
-
         public CornerRadius(double topLeft, double topRight, double bottomRight, double bottomLeft)
         {
             TopLeft = topLeft;
@@ -92,13 +87,8 @@ namespace System.Windows
 
         internal static CornerRadius Parse(string text)
         {
-            double[] v = ValueText.Doubles(text);
-            switch (v.Length)
-            {
-                case 1: return new CornerRadius(v[0]);
-                case 4: return new CornerRadius(v[0], v[1], v[2], v[3]);
-                default: throw new FormatException("Invalid CornerRadius: '" + text + "'");
-            }
+            double[] v = ValueText.Four(text, "CornerRadius", false);
+            return new CornerRadius(v[0], v[1], v[2], v[3]);
         }
     }
 
@@ -134,24 +124,9 @@ namespace System.Windows
             get { return value; }
         }
 
-        public GridUnitType GridUnitType
-        {
-            get { return unitType; }
-        }
-
         public bool IsAbsolute
         {
             get { return unitType == GridUnitType.Pixel; }
-        }
-
-        public bool IsAuto
-        {
-            get { return unitType == GridUnitType.Auto; }
-        }
-
-        public bool IsStar
-        {
-            get { return unitType == GridUnitType.Star; }
         }
 
         public override string ToString()
@@ -201,16 +176,6 @@ namespace System.Windows
         {
             return X.ToString(format, provider) + "," + Y.ToString(format, provider);
         }
-
-        internal static Point Parse(string text)
-        {
-            double[] v = ValueText.Doubles(text);
-            if (v.Length != 2)
-            {
-                throw new FormatException("Invalid Point: '" + text + "'");
-            }
-            return new Point(v[0], v[1]);
-        }
     }
 
     public struct Size
@@ -230,72 +195,29 @@ namespace System.Windows
         }
     }
 
-    public struct Rect
-    {
-        public Rect(double x, double y, double width, double height)
-        {
-            X = x;
-            Y = y;
-            Width = width;
-            Height = height;
-        }
-
-        public Rect(Point point, Size size) : this(point.X, point.Y, size.Width, size.Height)
-        {
-        }
-
-        public double X { get; set; }
-        public double Y { get; set; }
-        public double Width { get; set; }
-        public double Height { get; set; }
-
-        public override string ToString()
-        {
-            return ValueText.Join(X, Y, Width, Height);
-        }
-    }
-
     /// <summary>
-    /// A timeline length: a TimeSpan, Automatic or Forever. TimeSpan reads TimeSpan.Zero for the
-    /// two special values instead of throwing (reflection reads every getter).
+    /// A timeline length: a TimeSpan or Automatic. TimeSpan reads TimeSpan.Zero for Automatic
+    /// instead of throwing (reflection reads every getter).
     /// </summary>
     public struct Duration
     {
-        private enum Kind
-        {
-            Automatic,
-            TimeSpan,
-            Forever
-        }
-
-        private readonly Kind kind;
+        private readonly bool hasTimeSpan;
         private readonly TimeSpan timeSpan;
 
         public Duration(TimeSpan timeSpan)
         {
-            kind = Kind.TimeSpan;
+            hasTimeSpan = true;
             this.timeSpan = timeSpan;
-        }
-
-        private Duration(Kind kind)
-        {
-            this.kind = kind;
-            timeSpan = TimeSpan.Zero;
         }
 
         public static Duration Automatic
         {
-            get { return new Duration(Kind.Automatic); }
-        }
-
-        public static Duration Forever
-        {
-            get { return new Duration(Kind.Forever); }
+            get { return new Duration(); }
         }
 
         public bool HasTimeSpan
         {
-            get { return kind == Kind.TimeSpan; }
+            get { return hasTimeSpan; }
         }
 
         public TimeSpan TimeSpan
@@ -310,21 +232,12 @@ namespace System.Windows
 
         public override string ToString()
         {
-            return kind == Kind.TimeSpan ? timeSpan.ToString() : kind.ToString();
+            return hasTimeSpan ? timeSpan.ToString() : "Automatic";
         }
 
         internal static Duration Parse(string text)
         {
-            string t = (text ?? "").Trim();
-            if (t == "Automatic")
-            {
-                return Automatic;
-            }
-            if (t == "Forever")
-            {
-                return Forever;
-            }
-            return new Duration(TimeSpan.Parse(t, CultureInfo.InvariantCulture));
+            return new Duration(TimeSpan.Parse(text.Trim(), CultureInfo.InvariantCulture));
         }
     }
 
@@ -378,9 +291,6 @@ namespace System.Windows
 
     public struct FontWeight
     {
-        private static readonly string[] Names = { "Thin", "ExtraLight", "Light", "Normal", "Medium", "SemiBold", "Bold", "ExtraBold", "Black", "ExtraBlack" };
-        private static readonly int[] Weights = { 100, 200, 300, 400, 500, 600, 700, 800, 900, 950 };
-
         private readonly int weight;
 
         internal FontWeight(int weight)
@@ -416,23 +326,14 @@ namespace System.Windows
 
         public override string ToString()
         {
-            int index = Array.IndexOf(Weights, Weight);
-            return index >= 0 ? Names[index] : Weight.ToString(CultureInfo.InvariantCulture);
+            return Weight == 700 ? "Bold" : "Normal";
         }
     }
 
     public static class FontWeights
     {
-        public static FontWeight Thin { get { return new FontWeight(100); } }
-        public static FontWeight ExtraLight { get { return new FontWeight(200); } }
-        public static FontWeight Light { get { return new FontWeight(300); } }
         public static FontWeight Normal { get { return new FontWeight(400); } }
-        public static FontWeight Medium { get { return new FontWeight(500); } }
-        public static FontWeight SemiBold { get { return new FontWeight(600); } }
         public static FontWeight Bold { get { return new FontWeight(700); } }
-        public static FontWeight ExtraBold { get { return new FontWeight(800); } }
-        public static FontWeight Black { get { return new FontWeight(900); } }
-        public static FontWeight ExtraBlack { get { return new FontWeight(950); } }
     }
 
     /// <summary>

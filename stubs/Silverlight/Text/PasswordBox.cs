@@ -10,13 +10,7 @@ namespace System.Windows.Controls
             new PropertyMetadata("", OnPasswordPropertyChanged));
         public static readonly DependencyProperty PasswordCharProperty = DependencyProperty.Register("PasswordChar", typeof(char), typeof(PasswordBox),
             new PropertyMetadata('\u25CF'));
-        public static readonly DependencyProperty MaxLengthProperty = DependencyProperty.Register("MaxLength", typeof(int), typeof(PasswordBox),
-            new PropertyMetadata(0));
-        public static readonly DependencyProperty CaretBrushProperty = DependencyProperty.Register("CaretBrush", typeof(Brush), typeof(PasswordBox),
-            new PropertyMetadata(null));
         public static readonly DependencyProperty SelectionForegroundProperty = DependencyProperty.Register("SelectionForeground", typeof(Brush), typeof(PasswordBox),
-            new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectionBackgroundProperty = DependencyProperty.Register("SelectionBackground", typeof(Brush), typeof(PasswordBox),
             new PropertyMetadata(null));
 
         private int selectionStart;
@@ -26,16 +20,7 @@ namespace System.Windows.Controls
 
         public string Password { get { return (string)GetValue(PasswordProperty); } set { SetValue(PasswordProperty, value); } }
         public char PasswordChar { get { return (char)GetValue(PasswordCharProperty); } set { SetValue(PasswordCharProperty, value); } }
-        public int MaxLength { get { return (int)GetValue(MaxLengthProperty); } set { SetValue(MaxLengthProperty, value); } }
-        public Brush CaretBrush { get { return (Brush)GetValue(CaretBrushProperty); } set { SetValue(CaretBrushProperty, value); } }
         public Brush SelectionForeground { get { return (Brush)GetValue(SelectionForegroundProperty); } set { SetValue(SelectionForegroundProperty, value); } }
-        public Brush SelectionBackground { get { return (Brush)GetValue(SelectionBackgroundProperty); } set { SetValue(SelectionBackgroundProperty, value); } }
-
-        public void SelectAll()
-        {
-            selectionStart = 0;
-            selectionLength = CurrentPassword.Length;
-        }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
@@ -99,7 +84,6 @@ namespace System.Windows.Controls
         int IPlainTextHost.EditSelectionLength { get { return selectionLength; } }
         bool IPlainTextHost.EditReadOnly { get { return false; } }
         bool IPlainTextHost.EditAcceptsReturn { get { return false; } }
-        int IPlainTextHost.EditMaxLength { get { return MaxLength; } }
         bool IPlainTextHost.EditCanCopy { get { return false; } }
 
         void IPlainTextHost.ApplyEdit(string text, int start, int length)

@@ -13,7 +13,6 @@ namespace System.Windows.Controls
         int EditSelectionLength { get; }
         bool EditReadOnly { get; }
         bool EditAcceptsReturn { get; }
-        int EditMaxLength { get; }
         bool EditCanCopy { get; }
         void ApplyEdit(string text, int selectionStart, int selectionLength);
     }
@@ -25,8 +24,8 @@ namespace System.Windows.Controls
     internal static class PlainTextEditor
     {
         /// <summary>
-        /// Replaces the selection with typed or pasted text (cut to MaxLength, first line only
-        /// when returns are not accepted); the caret ends after the inserted text.
+        /// Replaces the selection with typed or pasted text (first line only when returns are not
+        /// accepted); the caret ends after the inserted text.
         /// </summary>
         internal static void Insert(IPlainTextHost host, string text)
         {
@@ -45,15 +44,6 @@ namespace System.Windows.Controls
             string old = host.EditText;
             int start = host.EditSelectionStart;
             int length = host.EditSelectionLength;
-            int max = host.EditMaxLength;
-            if (max > 0)
-            {
-                int room = Math.Max(0, max - (old.Length - length));
-                if (text.Length > room)
-                {
-                    text = text.Substring(0, room);
-                }
-            }
             host.ApplyEdit(old.Substring(0, start) + text + old.Substring(start + length), start + text.Length, 0);
         }
 

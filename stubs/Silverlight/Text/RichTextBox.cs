@@ -11,14 +11,10 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(RichTextBox),
             new PropertyMetadata(false));
-        public static readonly DependencyProperty AcceptsReturnProperty = DependencyProperty.Register("AcceptsReturn", typeof(bool), typeof(RichTextBox),
-            new PropertyMetadata(true));
         public static readonly DependencyProperty TextWrappingProperty = DependencyProperty.Register("TextWrapping", typeof(TextWrapping), typeof(RichTextBox),
             new PropertyMetadata(TextWrapping.Wrap));
         public static readonly DependencyProperty HorizontalScrollBarVisibilityProperty = DependencyProperty.Register("HorizontalScrollBarVisibility",
             typeof(ScrollBarVisibility), typeof(RichTextBox), new PropertyMetadata(ScrollBarVisibility.Hidden));
-        public static readonly DependencyProperty VerticalScrollBarVisibilityProperty = DependencyProperty.Register("VerticalScrollBarVisibility",
-            typeof(ScrollBarVisibility), typeof(RichTextBox), new PropertyMetadata(ScrollBarVisibility.Auto));
 
         private readonly BlockCollection blocks;
         private readonly TextSelection selection;
@@ -34,14 +30,10 @@ namespace System.Windows.Controls
 
         public BlockCollection Blocks { get { return blocks; } }
         public TextSelection Selection { get { return selection; } }
-        public TextPointer ContentStart { get { return new TextPointer(this, 0, LogicalDirection.Backward); } }
-        public TextPointer ContentEnd { get { return new TextPointer(this, blocks.Count, LogicalDirection.Forward); } }
 
         public bool IsReadOnly { get { return (bool)GetValue(IsReadOnlyProperty); } set { SetValue(IsReadOnlyProperty, value); } }
-        public bool AcceptsReturn { get { return (bool)GetValue(AcceptsReturnProperty); } set { SetValue(AcceptsReturnProperty, value); } }
         public TextWrapping TextWrapping { get { return (TextWrapping)GetValue(TextWrappingProperty); } set { SetValue(TextWrappingProperty, value); } }
         public ScrollBarVisibility HorizontalScrollBarVisibility { get { return (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); } set { SetValue(HorizontalScrollBarVisibilityProperty, value); } }
-        public ScrollBarVisibility VerticalScrollBarVisibility { get { return (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); } set { SetValue(VerticalScrollBarVisibilityProperty, value); } }
 
         public void SelectAll()
         {
@@ -85,7 +77,7 @@ namespace System.Windows.Controls
                     e.Handled = true;
                     break;
                 case Key.Enter:
-                    if (editable && AcceptsReturn)
+                    if (editable)
                     {
                         RichTextEditor.Delete(this, from, to);
                         Dictionary<DependencyProperty, object> carried = RichTextEditor.SplitParagraph(this, from);
@@ -141,10 +133,7 @@ namespace System.Windows.Controls
                     {
                         if (editable)
                         {
-                            string text = Clipboard.GetText();
-                            RichTextEditor.Delete(this, from, to);
-                            int caret = InsertPlainText(from, text, selection.Pending);
-                            selection.SetRange(caret, caret);
+                            selection.Text = Clipboard.GetText();
                         }
                         e.Handled = true;
                     }
@@ -162,10 +151,7 @@ namespace System.Windows.Controls
             {
                 return;
             }
-            int from = selection.StartOffset;
-            RichTextEditor.Delete(this, from, selection.EndOffset);
-            int caret = InsertPlainText(from, e.Text, selection.Pending);
-            selection.SetRange(caret, caret);
+            selection.Text = e.Text;
             e.Handled = true;
         }
 
@@ -211,25 +197,6 @@ namespace System.Windows.Controls
                 RichTextLayout layout = new RichTextLayout(this);
                 return layout.TextOf(0, layout.Length);
             }
-        }
-
-        /// <summary>
-        /// Inserts TEXT at OFFSET, line ends making new paragraphs; returns the offset after it.
-        /// </summary>
-        internal int InsertPlainText(int offset, string text, IDictionary<DependencyProperty, object> pending)
-        {
-            string[] lines = text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
-            for (int i = 0; i < lines.Length; i++)
-            {
-                if (i > 0)
-                {
-                    RichTextEditor.SplitParagraph(this, offset);
-                    offset++;
-                }
-                RichTextEditor.InsertText(this, offset, lines[i], pending);
-                offset += lines[i].Length;
-            }
-            return offset;
         }
 
         internal void RaiseSelectionChanged()

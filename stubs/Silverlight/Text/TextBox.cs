@@ -1,6 +1,5 @@
 // Stand-in for Silverlight's System.Windows.Controls.TextBox: text, selection, typing and key editing; nothing is drawn.
 using System.Windows.Input;
-using System.Windows.Media;
 
 namespace System.Windows.Controls
 {
@@ -8,8 +7,6 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBox),
             new PropertyMetadata("", OnTextPropertyChanged));
-        public static readonly DependencyProperty MaxLengthProperty = DependencyProperty.Register("MaxLength", typeof(int), typeof(TextBox),
-            new PropertyMetadata(0));
         public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(TextBox),
             new PropertyMetadata(false));
         public static readonly DependencyProperty AcceptsReturnProperty = DependencyProperty.Register("AcceptsReturn", typeof(bool), typeof(TextBox),
@@ -22,31 +19,19 @@ namespace System.Windows.Controls
             typeof(ScrollBarVisibility), typeof(TextBox), new PropertyMetadata(ScrollBarVisibility.Hidden));
         public static readonly DependencyProperty VerticalScrollBarVisibilityProperty = DependencyProperty.Register("VerticalScrollBarVisibility",
             typeof(ScrollBarVisibility), typeof(TextBox), new PropertyMetadata(ScrollBarVisibility.Hidden));
-        public static readonly DependencyProperty CaretBrushProperty = DependencyProperty.Register("CaretBrush", typeof(Brush), typeof(TextBox),
-            new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectionForegroundProperty = DependencyProperty.Register("SelectionForeground", typeof(Brush), typeof(TextBox),
-            new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectionBackgroundProperty = DependencyProperty.Register("SelectionBackground", typeof(Brush), typeof(TextBox),
-            new PropertyMetadata(null));
 
         private int selectionStart;
         private int selectionLength;
-        private bool editing;
 
         public event TextChangedEventHandler TextChanged;
-        public event RoutedEventHandler SelectionChanged;
 
         public string Text { get { return (string)GetValue(TextProperty); } set { SetValue(TextProperty, value); } }
-        public int MaxLength { get { return (int)GetValue(MaxLengthProperty); } set { SetValue(MaxLengthProperty, value); } }
         public bool IsReadOnly { get { return (bool)GetValue(IsReadOnlyProperty); } set { SetValue(IsReadOnlyProperty, value); } }
         public bool AcceptsReturn { get { return (bool)GetValue(AcceptsReturnProperty); } set { SetValue(AcceptsReturnProperty, value); } }
         public TextWrapping TextWrapping { get { return (TextWrapping)GetValue(TextWrappingProperty); } set { SetValue(TextWrappingProperty, value); } }
         public TextAlignment TextAlignment { get { return (TextAlignment)GetValue(TextAlignmentProperty); } set { SetValue(TextAlignmentProperty, value); } }
         public ScrollBarVisibility HorizontalScrollBarVisibility { get { return (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); } set { SetValue(HorizontalScrollBarVisibilityProperty, value); } }
         public ScrollBarVisibility VerticalScrollBarVisibility { get { return (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); } set { SetValue(VerticalScrollBarVisibilityProperty, value); } }
-        public Brush CaretBrush { get { return (Brush)GetValue(CaretBrushProperty); } set { SetValue(CaretBrushProperty, value); } }
-        public Brush SelectionForeground { get { return (Brush)GetValue(SelectionForegroundProperty); } set { SetValue(SelectionForegroundProperty, value); } }
-        public Brush SelectionBackground { get { return (Brush)GetValue(SelectionBackgroundProperty); } set { SetValue(SelectionBackgroundProperty, value); } }
 
         /// <summary>
         /// Setting it replaces the selection; the caret ends after the new text.
@@ -68,27 +53,6 @@ namespace System.Windows.Controls
         public int SelectionStart
         {
             get { return selectionStart; }
-            set
-            {
-                if (value < 0)
-                {
-                    throw new ArgumentOutOfRangeException("value");
-                }
-                Select(value, selectionLength);
-            }
-        }
-
-        public int SelectionLength
-        {
-            get { return selectionLength; }
-            set
-            {
-                if (value < 0)
-                {
-                    throw new ArgumentOutOfRangeException("value");
-                }
-                Select(selectionStart, value);
-            }
         }
 
         public void Select(int start, int length)
@@ -166,17 +130,11 @@ namespace System.Windows.Controls
                 box.SetValue(TextProperty, "");
                 return;
             }
-            int oldStart = box.selectionStart;
-            int oldLength = box.selectionLength;
             box.ClampSelection();
             TextChangedEventHandler handler = box.TextChanged;
             if (handler != null)
             {
                 handler(box, new TextChangedEventArgs { OriginalSource = box });
-            }
-            if (!box.editing && (oldStart != box.selectionStart || oldLength != box.selectionLength))
-            {
-                box.RaiseSelectionChanged();
             }
         }
 
@@ -187,15 +145,6 @@ namespace System.Windows.Controls
             selectionLength = Math.Min(selectionLength, textLength - selectionStart);
         }
 
-        private void RaiseSelectionChanged()
-        {
-            RoutedEventHandler handler = SelectionChanged;
-            if (handler != null)
-            {
-                handler(this, new RoutedEventArgs { OriginalSource = this });
-            }
-        }
-
         #region IPlainTextHost
 
         string IPlainTextHost.EditText { get { return CurrentText; } }
@@ -203,7 +152,6 @@ namespace System.Windows.Controls
         int IPlainTextHost.EditSelectionLength { get { return selectionLength; } }
         bool IPlainTextHost.EditReadOnly { get { return IsReadOnly; } }
         bool IPlainTextHost.EditAcceptsReturn { get { return AcceptsReturn; } }
-        int IPlainTextHost.EditMaxLength { get { return MaxLength; } }
         bool IPlainTextHost.EditCanCopy { get { return true; } }
 
         void IPlainTextHost.ApplyEdit(string text, int start, int length)
@@ -214,31 +162,17 @@ namespace System.Windows.Controls
         #endregion
 
         /// <summary>
-        /// Sets the text (TextChanged when it differs) and the selection (SelectionChanged when it moves).
+        /// Sets the text (TextChanged when it differs) and the selection.
         /// </summary>
         private void ApplyEdit(string text, int start, int length)
         {
-            int oldStart = selectionStart;
-            int oldLength = selectionLength;
             selectionStart = start;
             selectionLength = length;
             if (text != CurrentText)
             {
-                editing = true;
-                try
-                {
-                    SetValue(TextProperty, text);
-                }
-                finally
-                {
-                    editing = false;
-                }
+                SetValue(TextProperty, text);
             }
             ClampSelection();
-            if (oldStart != selectionStart || oldLength != selectionLength)
-            {
-                RaiseSelectionChanged();
-            }
         }
     }
 }

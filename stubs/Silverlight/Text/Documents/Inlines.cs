@@ -1,4 +1,4 @@
-// Stand-in for Silverlight's System.Windows.Documents Paragraph, Run, Span, Bold, Italic, Underline, Hyperlink, InlineUIContainer and LineBreak: document content; nothing is drawn.
+// Stand-in for Silverlight's System.Windows.Documents Paragraph, Run, Span, Hyperlink and InlineUIContainer: document content; nothing is drawn.
 using System.Windows.Markup;
 
 namespace System.Windows.Documents
@@ -14,8 +14,6 @@ namespace System.Windows.Documents
         }
 
         public InlineCollection Inlines { get { return inlines; } }
-
-        internal override int ContentLength { get { return inlines.Count; } }
     }
 
     [ContentProperty("Text")]
@@ -24,17 +22,11 @@ namespace System.Windows.Documents
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(Run),
             new PropertyMetadata("", OnTextChanged));
 
-        public Run()
-        {
-        }
-
         public string Text { get { return (string)GetValue(TextProperty) ?? ""; } set { SetValue(TextProperty, value); } }
-
-        internal override int ContentLength { get { return Text.Length; } }
 
         private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ((Run)d).NotifyDocumentChanged();
+            NotifyDocumentChanged(d);
         }
     }
 
@@ -49,32 +41,6 @@ namespace System.Windows.Documents
         }
 
         public InlineCollection Inlines { get { return inlines; } }
-
-        internal override int ContentLength { get { return inlines.Count; } }
-    }
-
-    public sealed class Bold : Span
-    {
-        public Bold()
-        {
-            FontWeight = FontWeights.Bold;
-        }
-    }
-
-    public sealed class Italic : Span
-    {
-        public Italic()
-        {
-            FontStyle = FontStyles.Italic;
-        }
-    }
-
-    public sealed class Underline : Span
-    {
-        public Underline()
-        {
-            TextDecorations = System.Windows.TextDecorations.Underline;
-        }
     }
 
     public sealed class Hyperlink : Span
@@ -83,10 +49,6 @@ namespace System.Windows.Documents
             new PropertyMetadata(null));
         public static readonly DependencyProperty TargetNameProperty = DependencyProperty.Register("TargetName", typeof(string), typeof(Hyperlink),
             new PropertyMetadata(""));
-
-        public Hyperlink()
-        {
-        }
 
         public Uri NavigateUri { get { return (Uri)GetValue(NavigateUriProperty); } set { SetValue(NavigateUriProperty, value); } }
         public string TargetName { get { return (string)GetValue(TargetNameProperty); } set { SetValue(TargetNameProperty, value); } }
@@ -100,10 +62,6 @@ namespace System.Windows.Documents
     public sealed class InlineUIContainer : Inline
     {
         private UIElement child;
-
-        public InlineUIContainer()
-        {
-        }
 
         public UIElement Child
         {
@@ -124,15 +82,8 @@ namespace System.Windows.Documents
                 {
                     UIElement.DetachChild(this, old);
                 }
-                NotifyDocumentChanged();
+                NotifyDocumentChanged(this);
             }
-        }
-    }
-
-    public sealed class LineBreak : Inline
-    {
-        public LineBreak()
-        {
         }
     }
 }

@@ -6,13 +6,12 @@ using System.Windows.Controls;
 namespace System.Windows.Documents
 {
     /// <summary>
-    /// A snapshot of the document as offsets: each Run character, InlineUIContainer and LineBreak
-    /// counts 1, and so does each break between two paragraphs; element edges count 0.
+    /// A snapshot of the document as offsets: each Run character and InlineUIContainer counts 1,
+    /// and so does each break between two paragraphs; element edges count 0.
     /// </summary>
     internal sealed class RichTextLayout
     {
         internal const char ParagraphBreak = '\r';
-        internal const char LineBreakChar = '\u2028';
         internal const char ObjectChar = '\uFFFC';
 
         internal readonly RichTextBox Box;
@@ -63,7 +62,7 @@ namespace System.Windows.Documents
                     Leaves.Add(inline);
                     LeafParagraph[inline] = paragraph;
                     Run run = inline as Run;
-                    string text = run != null ? run.Text : inline is LineBreak ? LineBreakChar.ToString() : ObjectChar.ToString();
+                    string text = run != null ? run.Text : ObjectChar.ToString();
                     Chars.Append(text);
                     offset += text.Length;
                 }
@@ -92,52 +91,17 @@ namespace System.Windows.Documents
         }
 
         /// <summary>
-        /// The offset of a position of this document (-1 when it is not in it).
-        /// </summary>
-        internal int OffsetOf(TextPointer position)
-        {
-            DependencyObject parent = position.Parent;
-            TextElement element = parent as TextElement;
-            if (element != null && Start.ContainsKey(element))
-            {
-                if (parent is Run)
-                {
-                    return Start[element] + Math.Max(0, Math.Min(position.Index, End[element] - Start[element]));
-                }
-                InlineCollection inlines = RichTextEditor.ChildrenOf(parent);
-                if (inlines != null && position.Index >= 0 && position.Index < inlines.Count)
-                {
-                    return Start[inlines[position.Index]];
-                }
-                return position.Index <= 0 ? Start[element] : End[element];
-            }
-            if (parent == Box)
-            {
-                BlockCollection blocks = Box.Blocks;
-                for (int i = Math.Max(0, position.Index); i < blocks.Count; i++)
-                {
-                    if (Start.ContainsKey(blocks[i]))
-                    {
-                        return Start[blocks[i]];
-                    }
-                }
-                return Length;
-            }
-            return -1;
-        }
-
-        /// <summary>
-        /// The position a caret at OFFSET has: inside a Run when one touches it (the one before for
-        /// Backward, after for Forward), else between the children of the innermost Paragraph/Span.
+        /// The position a caret at OFFSET has: inside a Run when one touches it (the one before, or
+        /// after when FORWARD), else between the children of the innermost Paragraph/Span.
         /// A position at the edge of a Hyperlink is outside it.
         /// </summary>
-        internal TextPointer PositionAt(int offset, LogicalDirection direction)
+        internal TextPointer PositionAt(int offset, bool forward = false)
         {
             offset = Clamp(offset);
             Paragraph paragraph = ParagraphAt(offset);
             if (paragraph == null)
             {
-                return new TextPointer(Box, 0, direction);
+                return new TextPointer(Box, 0);
             }
             Run before = null;
             Run after = null;
@@ -164,11 +128,10 @@ namespace System.Windows.Documents
                     empty = run;
                 }
             }
-            Run chosen = direction == LogicalDirection.Forward ? (after ?? before) : (before ?? after);
-            chosen = chosen ?? empty;
+            Run chosen = (forward ? (after ?? before) : (before ?? after)) ?? empty;
             if (chosen != null)
             {
-                return new TextPointer(chosen, offset - Start[chosen], direction);
+                return new TextPointer(chosen, offset - Start[chosen]);
             }
             DependencyObject container = paragraph;
             InlineCollection inlines = paragraph.Inlines;
@@ -180,7 +143,7 @@ namespace System.Windows.Documents
                     Inline child = inlines[i];
                     if (Start[child] >= offset)
                     {
-                        return new TextPointer(container, i, direction);
+                        return new TextPointer(container, i);
                     }
                     if (child is Span && End[child] >= offset && !(child is Hyperlink && End[child] == offset))
                     {
@@ -190,7 +153,7 @@ namespace System.Windows.Documents
                 }
                 if (inner == null)
                 {
-                    return new TextPointer(container, inlines.Count, direction);
+                    return new TextPointer(container, inlines.Count);
                 }
                 container = inner;
                 inlines = inner.Inlines;
@@ -224,7 +187,7 @@ namespace System.Windows.Documents
             for (int i = start; i < end; i++)
             {
                 char c = Chars[i];
-                if (c == ParagraphBreak || c == LineBreakChar)
+                if (c == ParagraphBreak)
                 {
                     text.Append("\r\n");
                 }
@@ -237,14 +200,13 @@ namespace System.Windows.Documents
         }
 
         /// <summary>
-        /// The offset where TEXT first occurs (line ends match paragraph and line breaks), or -1.
+        /// The offset where TEXT first occurs (line ends match paragraph breaks), or -1.
         /// </summary>
         internal int Find(string text, out int length)
         {
             string wanted = (text ?? "").Replace("\r\n", "\r").Replace('\n', '\r');
-            string all = Chars.ToString().Replace(LineBreakChar, ParagraphBreak);
             length = wanted.Length;
-            return all.IndexOf(wanted, StringComparison.Ordinal);
+            return Chars.ToString().IndexOf(wanted, StringComparison.Ordinal);
         }
     }
 
@@ -384,7 +346,7 @@ namespace System.Windows.Documents
         internal static void InsertInline(RichTextBox box, int offset, Inline element)
         {
             EnsureParagraph(box);
-            TextPointer position = new RichTextLayout(box).PositionAt(offset, LogicalDirection.Backward);
+            TextPointer position = new RichTextLayout(box).PositionAt(offset);
             Run run = position.Parent as Run;
             if (run != null)
             {
@@ -423,7 +385,7 @@ namespace System.Windows.Documents
                 return;
             }
             EnsureParagraph(box);
-            TextPointer position = new RichTextLayout(box).PositionAt(offset, LogicalDirection.Backward);
+            TextPointer position = new RichTextLayout(box).PositionAt(offset);
             Run run = position.Parent as Run;
             if (run != null && (pending == null || pending.Count == 0))
             {
@@ -457,7 +419,7 @@ namespace System.Windows.Documents
             RichTextLayout layout = new RichTextLayout(box);
             Paragraph paragraph = layout.ParagraphAt(offset);
             Dictionary<DependencyProperty, object> carried = new Dictionary<DependencyProperty, object>();
-            TextPointer position = layout.PositionAt(offset, LogicalDirection.Backward);
+            TextPointer position = layout.PositionAt(offset);
             TextElement formatting = position.Parent as TextElement;
             if (formatting != null && !(formatting is Paragraph))
             {

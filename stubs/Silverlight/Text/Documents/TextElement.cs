@@ -56,18 +56,7 @@ namespace System.Windows.Documents
         public FontStyle FontStyle { get { return (FontStyle)GetFormattingValue(FontStyleProperty); } set { SetValue(FontStyleProperty, value); } }
         public Brush Foreground { get { return (Brush)GetFormattingValue(ForegroundProperty); } set { SetValue(ForegroundProperty, value); } }
 
-        public TextPointer ContentStart { get { return new TextPointer(this, 0, LogicalDirection.Backward); } }
-        public TextPointer ContentEnd { get { return new TextPointer(this, ContentLength, LogicalDirection.Forward); } }
-        public TextPointer ElementStart { get { return new TextPointer(ParentNode, IndexInParent, LogicalDirection.Forward); } }
-        public TextPointer ElementEnd { get { return new TextPointer(ParentNode, IndexInParent + 1, LogicalDirection.Backward); } }
-
-        /// <summary>
-        /// Child count of a Paragraph/Span, text length of a Run, 0 for the others.
-        /// </summary>
-        internal virtual int ContentLength
-        {
-            get { return 0; }
-        }
+        public TextPointer ElementStart { get { return new TextPointer(ParentNode, IndexInParent); } }
 
         internal int IndexInParent
         {
@@ -92,20 +81,21 @@ namespace System.Windows.Documents
             }
         }
 
-        /// <summary>
-        /// The RichTextBox whose document holds this element, or null.
-        /// </summary>
         internal RichTextBox Host
         {
-            get
+            get { return HostOf(this); }
+        }
+
+        /// <summary>
+        /// The RichTextBox whose document holds NODE (a text element, or the box itself), or null.
+        /// </summary>
+        internal static RichTextBox HostOf(DependencyObject node)
+        {
+            while (node is TextElement)
             {
-                DependencyObject node = this;
-                while (node is TextElement)
-                {
-                    node = ((TextElement)node).ParentNode;
-                }
-                return node as RichTextBox;
+                node = ((TextElement)node).ParentNode;
             }
+            return node as RichTextBox;
         }
 
         /// <summary>
@@ -156,9 +146,9 @@ namespace System.Windows.Documents
             get { return ParentNode; }
         }
 
-        internal void NotifyDocumentChanged()
+        internal static void NotifyDocumentChanged(DependencyObject node)
         {
-            RichTextBox box = Host;
+            RichTextBox box = HostOf(node);
             if (box != null)
             {
                 box.OnDocumentChanged();

@@ -28,21 +28,13 @@ namespace System.Windows.Documents
                 RichTextLayout layout = new RichTextLayout(box);
                 int from = layout.Clamp(start);
                 int to = layout.Clamp(end);
-                return layout.PositionAt(from, to > from ? LogicalDirection.Forward : LogicalDirection.Backward);
-            }
-        }
-
-        public TextPointer End
-        {
-            get
-            {
-                RichTextLayout layout = new RichTextLayout(box);
-                return layout.PositionAt(layout.Clamp(end), LogicalDirection.Backward);
+                return layout.PositionAt(from, to > from);
             }
         }
 
         /// <summary>
-        /// The selected plain text ("" when empty); setting it replaces the selection.
+        /// The selected plain text ("" when empty); setting it replaces the selection (line ends making
+        /// new paragraphs, the pending formatting applied) and puts the caret after it.
         /// </summary>
         public string Text
         {
@@ -52,34 +44,26 @@ namespace System.Windows.Documents
             }
             set
             {
-                int from = StartOffset;
-                RichTextEditor.Delete(box, from, EndOffset);
-                int caret = box.InsertPlainText(from, value ?? "", pending);
-                SetRange(caret, caret);
+                int offset = StartOffset;
+                RichTextEditor.Delete(box, offset, EndOffset);
+                string[] lines = (value ?? "").Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    if (i > 0)
+                    {
+                        RichTextEditor.SplitParagraph(box, offset);
+                        offset++;
+                    }
+                    RichTextEditor.InsertText(box, offset, lines[i], pending);
+                    offset += lines[i].Length;
+                }
+                SetRange(offset, offset);
             }
         }
 
         internal int StartOffset { get { return new RichTextLayout(box).Clamp(start); } }
 
         internal int EndOffset { get { return Math.Max(StartOffset, new RichTextLayout(box).Clamp(end)); } }
-
-        internal IDictionary<DependencyProperty, object> Pending { get { return pending; } }
-
-        public void Select(TextPointer anchorPosition, TextPointer movingPosition)
-        {
-            if (anchorPosition == null || movingPosition == null)
-            {
-                throw new ArgumentNullException(anchorPosition == null ? "anchorPosition" : "movingPosition");
-            }
-            RichTextLayout layout = new RichTextLayout(box);
-            int anchor = layout.OffsetOf(anchorPosition);
-            int moving = layout.OffsetOf(movingPosition);
-            if (anchor < 0 || moving < 0)
-            {
-                throw new ArgumentException("The position is not in this RichTextBox.");
-            }
-            SetRange(Math.Min(anchor, moving), Math.Max(anchor, moving));
-        }
 
         /// <summary>
         /// Replaces the selection with ELEMENT (an Inline); the caret ends after it.
@@ -179,7 +163,7 @@ namespace System.Windows.Documents
                 }
                 if (values.Count == 0)
                 {
-                    TextElement element = layout.PositionAt(from, LogicalDirection.Backward).Parent as TextElement;
+                    TextElement element = layout.PositionAt(from).Parent as TextElement;
                     values.Add(element != null ? element.GetFormattingValue(formattingProperty) : box.GetDefaultFormattingValue(formattingProperty));
                 }
             }
