@@ -339,17 +339,9 @@ namespace PluginHost
             {
                 control.Focus();
             }
-            if (element is TextBox)
+            if (element is TextBox || element is PasswordBox || element is RichTextBox)
             {
-                ((TextBox)element).TypeText(text);
-            }
-            else if (element is PasswordBox)
-            {
-                ((PasswordBox)element).TypeText(text);
-            }
-            else if (element is RichTextBox)
-            {
-                ((RichTextBox)element).TypeText(text);
+                TextInputDriver.TypeText(element, text);
             }
             else if (element is DataGrid && text.IndexOf('=') > 0)
             {
@@ -397,19 +389,9 @@ namespace PluginHost
             {
                 throw new DriverException("unknown key " + parts[parts.Length - 1]);
             }
-            if (element is TextBox)
+            if (element is TextBox || element is PasswordBox || element is RichTextBox)
             {
-                ((TextBox)element).PressKey(key, modifiers);
-                return;
-            }
-            if (element is PasswordBox)
-            {
-                ((PasswordBox)element).PressKey(key, modifiers);
-                return;
-            }
-            if (element is RichTextBox)
-            {
-                ((RichTextBox)element).PressKey(key, modifiers);
+                TextInputDriver.PressKey(element, key, modifiers);
                 return;
             }
             // The key goes to the focused element when it is inside NAME (e.g. a grid's current row), else NAME takes focus.
@@ -424,17 +406,7 @@ namespace PluginHost
             {
                 control.Focus();
             }
-            ModifierKeys before = Keyboard.Modifiers;
-            Keyboard.Modifiers = modifiers;
-            try
-            {
-                target.RaiseEvent(UIElement.KeyDownEvent, new KeyEventArgs(key));
-                target.RaiseEvent(UIElement.KeyUpEvent, new KeyEventArgs(key));
-            }
-            finally
-            {
-                Keyboard.Modifiers = before;
-            }
+            TextInputDriver.PressKey(target, key, modifiers);
         }
 
         static void Select(FrameworkElement element, string item)

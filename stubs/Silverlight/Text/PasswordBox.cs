@@ -38,22 +38,6 @@ namespace System.Windows.Controls
             e.Handled = true;
         }
 
-        /// <summary>
-        /// Driver hook: types TEXT through the key and text input events (one character at a time).
-        /// </summary>
-        internal void TypeText(string text)
-        {
-            TextInputDriver.TypeText(this, text);
-        }
-
-        /// <summary>
-        /// Driver hook: presses KEY with MODIFIERS (KeyDown then KeyUp on this box).
-        /// </summary>
-        internal void PressKey(Key key, ModifierKeys modifiers)
-        {
-            TextInputDriver.PressKey(this, key, modifiers);
-        }
-
         private string CurrentPassword
         {
             get { return (string)GetValue(PasswordProperty) ?? ""; }

@@ -88,22 +88,6 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Driver hook: types TEXT through the key and text input events (one character at a time).
-        /// </summary>
-        internal void TypeText(string text)
-        {
-            TextInputDriver.TypeText(this, text);
-        }
-
-        /// <summary>
-        /// Driver hook: presses KEY with MODIFIERS (KeyDown then KeyUp on this box).
-        /// </summary>
-        internal void PressKey(Key key, ModifierKeys modifiers)
-        {
-            TextInputDriver.PressKey(this, key, modifiers);
-        }
-
-        /// <summary>
         /// Driver hook for `select NAME TEXT`: selects the first occurrence; false when absent.
         /// </summary>
         internal bool SelectText(string text)
