@@ -10,8 +10,8 @@ using System.Linq;
 namespace SilverlightControlDemoPage
 {
     /// <summary>
-    /// Collection view over an IList that sorts and groups the items (it does not filter), keeps a current
-    /// item, and adds new items through a new-item placeholder row. The placeholder is a plain
+    /// Collection view over an IList that sorts and groups the items, keeps a current item, and adds
+    /// new items through a new-item placeholder row. The placeholder is a plain
     /// object, so a grid can recognise its row by an exact type match on object.
     /// The view's order is: placeholder (AtBeginning), the item being added (AtBeginning), the
     /// items, the item being added (otherwise), placeholder (AtEnd).
@@ -37,11 +37,8 @@ namespace SilverlightControlDemoPage
         private NewItemGroup _rootGroup;
         private CultureInfo _culture;
         private object _currentItem;
-        private int _currentPosition = -1;
         private object _newItem;
         private object _editItem;
-        private int _deferLevel;
-        private bool _refreshPending;
 
         #endregion Private Members
 
@@ -52,10 +49,6 @@ namespace SilverlightControlDemoPage
         /// <param name="list">the source list; new items are of its IList&lt;T&gt; element type</param>
         public NewItemListCollectionView(IList list)
         {
-            if (list == null)
-            {
-                throw new ArgumentNullException("list");
-            }
             _sourceList = list;
             _readOnlyGroups = new ReadOnlyObservableCollection<object>(_groups);
             foreach (Type type in list.GetType().GetInterfaces())
@@ -69,13 +62,10 @@ namespace SilverlightControlDemoPage
             _sortDescriptions.CollectionChanged += delegate { Refresh(); };
             _groupDescriptions.CollectionChanged += delegate { Refresh(); };
             Refresh();
+            _currentItem = _items.Count > 0 ? _items[0] : null;
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
-
-        public event EventHandler CurrentChanged;
-
-        public event CurrentChangingEventHandler CurrentChanging;
 
         #region View contents
 
@@ -97,22 +87,13 @@ namespace SilverlightControlDemoPage
             return ViewList().IndexOf(item);
         }
 
-        public bool Contains(object item)
-        {
-            return IndexOf(item) >= 0;
-        }
-
         /// <summary>
-        /// True when the view holds no item; the placeholder does not count.
+        /// The current item: the first item at the start, then the item being added; when that one is
+        /// canceled, the item now at its place (or the one before it) becomes current.
         /// </summary>
-        public bool IsEmpty
+        public object CurrentItem
         {
-            get { return _items.Count == 0 && _newItem == null; }
-        }
-
-        public IEnumerable SourceCollection
-        {
-            get { return _sourceList; }
+            get { return _currentItem; }
         }
 
         public IEnumerator GetEnumerator()
@@ -149,21 +130,6 @@ namespace SilverlightControlDemoPage
 
         #region Sorting and grouping
 
-        public bool CanFilter
-        {
-            get { return false; }
-        }
-
-        public bool CanGroup
-        {
-            get { return true; }
-        }
-
-        public bool CanSort
-        {
-            get { return true; }
-        }
-
         /// <summary>
         /// Culture for comparing strings when sorting and naming groups; null compares with the
         /// invariant culture.
@@ -179,15 +145,6 @@ namespace SilverlightControlDemoPage
                     Refresh();
                 }
             }
-        }
-
-        /// <summary>
-        /// Always null: the view does not filter, so setting it throws.
-        /// </summary>
-        public Predicate<object> Filter
-        {
-            get { return null; }
-            set { throw new NotSupportedException("This view does not filter."); }
         }
 
         public SortDescriptionCollection SortDescriptions
@@ -208,27 +165,14 @@ namespace SilverlightControlDemoPage
             get { return _groupDescriptions.Count > 0 ? _readOnlyGroups : null; }
         }
 
-        public IDisposable DeferRefresh()
-        {
-            _deferLevel++;
-            return new DeferHelper(this);
-        }
-
         /// <summary>
         /// Rebuilds the view from the source list: stable sort, groups. Raises Reset.
-        /// The current item stays current if it is still in view, otherwise the first item is.
         /// </summary>
-        public void Refresh()
+        private void Refresh()
         {
-            if (_deferLevel > 0)
-            {
-                _refreshPending = true;
-                return;
-            }
             // A pending edit or new item is committed first, so it is sorted and grouped with
             // the others and the sort and group descriptions never run ahead of the view.
             CommitPending();
-            _refreshPending = false;
 
             IEnumerable<object> items = _sourceList.Cast<object>();
             if (_sortDescriptions.Count > 0)
@@ -249,19 +193,9 @@ namespace SilverlightControlDemoPage
                     AddToGroup(_rootGroup, item, 0, false);
                 }
                 _items = Flatten(_rootGroup);
-                foreach (object group in _rootGroup.Items)
-                {
-                    _groups.Add(group);
-                }
-            }
-
-            object current = _currentItem;
-            if (current == null || IndexOf(current) < 0)
-            {
-                current = _items.Count > 0 ? _items[0] : null;
+                ResetGroups();
             }
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-            SetCurrent(current, current == null ? -1 : IndexOf(current), false);
         }
 
         /// <summary>
@@ -274,11 +208,7 @@ namespace SilverlightControlDemoPage
             {
                 AddToGroup(_rootGroup, item, 0, true);
                 _items = Flatten(_rootGroup);
-                _groups.Clear();
-                foreach (object group in _rootGroup.Items)
-                {
-                    _groups.Add(group);
-                }
+                ResetGroups();
             }
             else
             {
@@ -292,11 +222,16 @@ namespace SilverlightControlDemoPage
             if (_rootGroup != null)
             {
                 _rootGroup.RemoveItem(item);
-                _groups.Clear();
-                foreach (object group in _rootGroup.Items)
-                {
-                    _groups.Add(group);
-                }
+                ResetGroups();
+            }
+        }
+
+        private void ResetGroups()
+        {
+            _groups.Clear();
+            foreach (object group in _rootGroup.Items)
+            {
+                _groups.Add(group);
             }
         }
 
@@ -340,117 +275,6 @@ namespace SilverlightControlDemoPage
 
         #endregion Sorting and grouping
 
-        #region Currency
-
-        public object CurrentItem
-        {
-            get { return _currentItem; }
-        }
-
-        /// <summary>
-        /// Index of the current item in the view (placeholder included); -1 before the first.
-        /// </summary>
-        public int CurrentPosition
-        {
-            get { return _currentPosition; }
-        }
-
-        public bool IsCurrentAfterLast
-        {
-            get { return _currentPosition >= Count; }
-        }
-
-        public bool IsCurrentBeforeFirst
-        {
-            get { return _currentPosition < 0; }
-        }
-
-        public bool MoveCurrentTo(object item)
-        {
-            int index = item == null ? -1 : IndexOf(item);
-            return SetCurrent(index >= 0 ? item : null, index, true);
-        }
-
-        public bool MoveCurrentToFirst()
-        {
-            return MoveCurrentToPosition(Count > 0 ? 0 : -1);
-        }
-
-        public bool MoveCurrentToLast()
-        {
-            return MoveCurrentToPosition(Count - 1);
-        }
-
-        public bool MoveCurrentToNext()
-        {
-            return _currentPosition < Count && MoveCurrentToPosition(_currentPosition + 1);
-        }
-
-        public bool MoveCurrentToPrevious()
-        {
-            return _currentPosition >= 0 && MoveCurrentToPosition(_currentPosition - 1);
-        }
-
-        public bool MoveCurrentToPosition(int position)
-        {
-            List<object> view = ViewList();
-            if (position < -1 || position > view.Count)
-            {
-                throw new ArgumentOutOfRangeException("position");
-            }
-            object item = (position >= 0 && position < view.Count) ? view[position] : null;
-            return SetCurrent(item, position, true);
-        }
-
-        /// <summary>
-        /// Makes item current, raising CurrentChanging (which may cancel when cancelable) and
-        /// CurrentChanged when the item or position changes. Returns whether the current item is
-        /// in the view.
-        /// </summary>
-        private bool SetCurrent(object item, int position, bool cancelable)
-        {
-            if (!object.Equals(_currentItem, item) || _currentPosition != position)
-            {
-                CurrentChangingEventArgs args = new CurrentChangingEventArgs(cancelable);
-                if (CurrentChanging != null)
-                {
-                    CurrentChanging(this, args);
-                }
-                if (!args.Cancel)
-                {
-                    _currentItem = item;
-                    _currentPosition = position;
-                    if (CurrentChanged != null)
-                    {
-                        CurrentChanged(this, EventArgs.Empty);
-                    }
-                }
-            }
-            return _currentPosition >= 0 && _currentPosition < Count;
-        }
-
-        /// <summary>
-        /// After an item left the view at index: the current item keeps its place, or when it was
-        /// the one removed, the item now at index (or the one before it) becomes current.
-        /// </summary>
-        private void FixCurrency(object removedItem, int index)
-        {
-            if (_currentItem != null && !object.Equals(_currentItem, removedItem) && IndexOf(_currentItem) >= 0)
-            {
-                _currentPosition = IndexOf(_currentItem);
-                return;
-            }
-            List<object> view = ViewList();
-            int position = Math.Min(index, view.Count - 1);
-            if (position >= 0 && view[position] == _placeholder)
-            {
-                position = view.Count > 1 ? (position > 0 ? position - 1 : position + 1) : -1;
-            }
-            SetCurrent(position >= 0 ? view[position] : null, position, false);
-        }
-
-        #endregion Currency
-
         #region IEditableCollectionView Members
 
         /// <summary>
@@ -468,7 +292,6 @@ namespace SilverlightControlDemoPage
                 CommitPending();
                 _placeholderPosition = value;
                 OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-                FixCurrency(null, Math.Max(_currentPosition, 0));
             }
         }
 
@@ -476,9 +299,7 @@ namespace SilverlightControlDemoPage
         {
             get
             {
-                return !IsEditingItem && _itemType != null && !_itemType.IsAbstract && !_itemType.IsInterface
-                    && (_itemType.IsValueType || _itemType.GetConstructor(Type.EmptyTypes) != null)
-                    && !_sourceList.IsFixedSize && !_sourceList.IsReadOnly;
+                return _editItem == null && _itemType.GetConstructor(Type.EmptyTypes) != null && !_sourceList.IsFixedSize;
             }
         }
 
@@ -487,23 +308,14 @@ namespace SilverlightControlDemoPage
             get { return _newItem != null; }
         }
 
-        public object CurrentAddItem
-        {
-            get { return _newItem; }
-        }
-
         /// <summary>
-        /// Creates an item of the list's element type, adds it to the end of the source list,
-        /// begins its edit, shows it beside the placeholder (Add) and makes it current.
+        /// Commits any pending edit or new item, creates an item of the list's element type, adds it
+        /// to the end of the source list, begins its edit, shows it beside the placeholder (Add) and
+        /// makes it current.
         /// </summary>
         public object AddNew()
         {
-            if (!CanAddNew)
-            {
-                throw new InvalidOperationException("AddNew is not allowed for this view.");
-            }
-            CommitNew();
-
+            CommitPending();
             object item = Activator.CreateInstance(_itemType);
             _sourceList.Add(item);
             _newItem = item;
@@ -513,7 +325,7 @@ namespace SilverlightControlDemoPage
                 editable.BeginEdit();
             }
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, IndexOf(item)));
-            MoveCurrentTo(item);
+            _currentItem = item;
             return item;
         }
 
@@ -541,7 +353,8 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Cancels the new item's edit and takes it out of the source list (Remove).
+        /// Cancels the new item's edit and takes it out of the source list (Remove); the current item
+        /// moves off it.
         /// </summary>
         public void CancelNew()
         {
@@ -559,17 +372,16 @@ namespace SilverlightControlDemoPage
             _newItem = null;
             _sourceList.Remove(item);
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
-            FixCurrency(item, index);
-        }
 
-        public bool IsEditingItem
-        {
-            get { return _editItem != null; }
-        }
-
-        public object CurrentEditItem
-        {
-            get { return _editItem; }
+            // The new item was current: the entry now at its index, or the one before it, takes
+            // its place, never the placeholder.
+            List<object> view = ViewList();
+            int position = Math.Min(index, view.Count - 1);
+            if (position >= 0 && view[position] == _placeholder)
+            {
+                position = view.Count > 1 ? (position > 0 ? position - 1 : position + 1) : -1;
+            }
+            _currentItem = position >= 0 ? view[position] : null;
         }
 
         public bool CanCancelEdit
@@ -578,24 +390,12 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Begins an edit of the item (IEditableObject.BeginEdit), committing any other pending
-        /// edit or new item first. Editing the item being added does nothing more.
+        /// Begins an edit of the item (IEditableObject.BeginEdit), committing any pending edit or
+        /// new item first.
         /// </summary>
         public void EditItem(object item)
         {
-            if (item == _placeholder)
-            {
-                throw new ArgumentException("The new item placeholder cannot be edited.", "item");
-            }
-            if (IsAddingNew)
-            {
-                if (object.Equals(item, _newItem))
-                {
-                    return;
-                }
-                CommitNew();
-            }
-            CommitEdit();
+            CommitPending();
             _editItem = item;
             IEditableObject editable = item as IEditableObject;
             if (editable != null)
@@ -639,51 +439,9 @@ namespace SilverlightControlDemoPage
             {
                 return;
             }
-            if (!CanCancelEdit)
-            {
-                throw new InvalidOperationException("CancelEdit is not supported for the current edit item.");
-            }
             IEditableObject editable = (IEditableObject)_editItem;
             _editItem = null;
             editable.CancelEdit();
-        }
-
-        public bool CanRemove
-        {
-            get { return !_sourceList.IsFixedSize && !_sourceList.IsReadOnly; }
-        }
-
-        public void Remove(object item)
-        {
-            int index = IndexOf(item);
-            if (index >= 0)
-            {
-                RemoveAt(index);
-            }
-        }
-
-        /// <summary>
-        /// Removes the entry at the view index from the view and the source list (Remove).
-        /// Removing the item being added cancels it; any other pending edit is committed first.
-        /// </summary>
-        public void RemoveAt(int index)
-        {
-            object item = GetItemAt(index);
-            if (item == _placeholder)
-            {
-                throw new InvalidOperationException("The new item placeholder cannot be removed.");
-            }
-            if (object.Equals(item, _newItem))
-            {
-                CancelNew();
-                return;
-            }
-            CommitPending();
-            index = IndexOf(item);
-            _sourceList.Remove(item);
-            RemoveFromView(item);
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
-            FixCurrency(item, index);
         }
 
         #endregion IEditableCollectionView Members
@@ -707,7 +465,6 @@ namespace SilverlightControlDemoPage
             }
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, oldIndex));
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, newIndex));
-            FixCurrency(null, Math.Max(oldIndex, 0));
         }
 
         private void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
@@ -767,32 +524,6 @@ namespace SilverlightControlDemoPage
                 }
                 Recount();
                 return removed;
-            }
-        }
-
-        /// <summary>
-        /// Ends a DeferRefresh block; the outermost one refreshes if anything asked for it.
-        /// </summary>
-        private class DeferHelper : IDisposable
-        {
-            private NewItemListCollectionView _view;
-
-            public DeferHelper(NewItemListCollectionView view)
-            {
-                _view = view;
-            }
-
-            public void Dispose()
-            {
-                if (_view != null)
-                {
-                    _view._deferLevel--;
-                    if (_view._deferLevel == 0 && _view._refreshPending)
-                    {
-                        _view.Refresh();
-                    }
-                    _view = null;
-                }
             }
         }
     }

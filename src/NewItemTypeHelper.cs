@@ -18,7 +18,7 @@ namespace SilverlightControlDemoPage
         /// <returns>the property type, or null when a property on the path does not exist</returns>
         internal static Type GetNestedPropertyType(Type parentType, string propertyPath)
         {
-            if (parentType == null || string.IsNullOrEmpty(propertyPath))
+            if (string.IsNullOrEmpty(propertyPath))
             {
                 return parentType;
             }
@@ -26,7 +26,7 @@ namespace SilverlightControlDemoPage
             Type type = parentType;
             foreach (string name in propertyPath.Split('.'))
             {
-                PropertyInfo property = GetProperty(type, name);
+                PropertyInfo property = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
                 if (property == null)
                 {
                     return null;
@@ -48,11 +48,6 @@ namespace SilverlightControlDemoPage
         internal static object GetNestedPropertyValue(object item, string propertyPath, Type propertyType, out Exception exception)
         {
             exception = null;
-            if (item == null || string.IsNullOrEmpty(propertyPath))
-            {
-                return item;
-            }
-
             object value = item;
             foreach (string name in propertyPath.Split('.'))
             {
@@ -61,7 +56,7 @@ namespace SilverlightControlDemoPage
                     // A null link ends the path; the item sorts as null rather than failing.
                     return null;
                 }
-                PropertyInfo property = GetProperty(value.GetType(), name);
+                PropertyInfo property = value.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
                 if (property == null)
                 {
                     exception = new InvalidOperationException(string.Format(
@@ -78,17 +73,6 @@ namespace SilverlightControlDemoPage
                 return null;
             }
             return value;
-        }
-
-        private static PropertyInfo GetProperty(Type type, string name)
-        {
-            PropertyInfo property = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-            // Indexers cannot be read without arguments, so they count as missing.
-            if (property == null || property.GetIndexParameters().Length != 0)
-            {
-                return null;
-            }
-            return property;
         }
     }
 }
