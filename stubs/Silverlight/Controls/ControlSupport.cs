@@ -107,16 +107,5 @@ namespace System.Windows.Controls
             }
             return null;
         }
-
-        internal static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            UIElement owner = (UIElement)d;
-            UIElement oldHeader = e.OldValue as UIElement;
-            if (oldHeader != null && oldHeader.VisualParent == owner)
-            {
-                owner.RemoveVisualChild(oldHeader);
-            }
-            owner.AddVisualChild(e.NewValue as UIElement);
-        }
     }
 }

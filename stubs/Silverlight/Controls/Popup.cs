@@ -131,7 +131,7 @@ namespace System.Windows.Controls.Primitives
     public sealed class Popup : FrameworkElement
     {
         public static readonly DependencyProperty ChildProperty = DependencyProperty.Register("Child", typeof(UIElement), typeof(Popup),
-            new PropertyMetadata(null, OnChildChanged));
+            new PropertyMetadata(null, OnChildPropertyChanged));
         public static readonly DependencyProperty IsOpenProperty = DependencyProperty.Register("IsOpen", typeof(bool), typeof(Popup),
             new PropertyMetadata(false, OnIsOpenChanged));
         public static readonly DependencyProperty HorizontalOffsetProperty = DependencyProperty.Register("HorizontalOffset", typeof(double), typeof(Popup),
@@ -156,21 +156,6 @@ namespace System.Windows.Controls.Primitives
         {
             UIElement child = Child;
             return child == null ? new UIElement[0] : new[] { child };
-        }
-
-        static void OnChildChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            Popup popup = (Popup)d;
-            UIElement oldChild = e.OldValue as UIElement;
-            UIElement newChild = e.NewValue as UIElement;
-            if (oldChild != null && oldChild.VisualParent == popup)
-            {
-                popup.RemoveVisualChild(oldChild);
-            }
-            if (newChild != null)
-            {
-                popup.AddVisualChild(newChild);
-            }
         }
 
         static void OnIsOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

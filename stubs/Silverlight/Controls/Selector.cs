@@ -167,7 +167,7 @@ namespace System.Windows.Controls
     public class TabItem : ContentControl
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(TabItem),
-            new PropertyMetadata(null, ControlSupport.OnHeaderChanged));
+            new PropertyMetadata(null, OnChildPropertyChanged));
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(TabItem),
             new PropertyMetadata(false, OnIsSelectedChanged));
 

@@ -7,7 +7,7 @@ namespace System.Windows.Controls
     public class HeaderedItemsControl : ItemsControl
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(HeaderedItemsControl),
-            new PropertyMetadata(null, ControlSupport.OnHeaderChanged));
+            new PropertyMetadata(null, OnChildPropertyChanged));
 
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
 

@@ -294,8 +294,7 @@ namespace System.Windows.Controls
         static void OnContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ContentControl control = (ContentControl)d;
-            control.RemoveVisualChild(e.OldValue as UIElement);
-            control.AddVisualChild(e.NewValue as UIElement);
+            OnChildPropertyChanged(d, e);
             control.UpdateContentTemplateRoot();
             control.OnContentChanged(e.OldValue, e.NewValue);
         }
@@ -452,7 +451,7 @@ namespace System.Windows.Controls
     [ContentProperty("Content")]
     public class UserControl : Control
     {
-        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(UIElement), typeof(UserControl), new PropertyMetadata(null, OnContentChanged));
+        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(UIElement), typeof(UserControl), new PropertyMetadata(null, OnChildPropertyChanged));
 
         public UserControl()
         {
@@ -463,13 +462,6 @@ namespace System.Windows.Controls
         {
             get { return (UIElement)GetValue(ContentProperty); }
             set { SetValue(ContentProperty, value); }
-        }
-
-        static void OnContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            UserControl control = (UserControl)d;
-            control.RemoveVisualChild(e.OldValue as UIElement);
-            control.AddVisualChild(e.NewValue as UIElement);
         }
 
         internal override IEnumerable<UIElement> GetVisualChildren()

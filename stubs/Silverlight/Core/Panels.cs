@@ -386,7 +386,7 @@ namespace System.Windows.Controls
     [ContentProperty("Child")]
     public class Border : FrameworkElement
     {
-        public static readonly DependencyProperty ChildProperty = DependencyProperty.Register("Child", typeof(UIElement), typeof(Border), new PropertyMetadata(null, OnChildChanged));
+        public static readonly DependencyProperty ChildProperty = DependencyProperty.Register("Child", typeof(UIElement), typeof(Border), new PropertyMetadata(null, OnChildPropertyChanged));
         public static readonly DependencyProperty BackgroundProperty = DependencyProperty.Register("Background", typeof(Brush), typeof(Border), null);
         public static readonly DependencyProperty BorderBrushProperty = DependencyProperty.Register("BorderBrush", typeof(Brush), typeof(Border), null);
         public static readonly DependencyProperty BorderThicknessProperty = DependencyProperty.Register("BorderThickness", typeof(Thickness), typeof(Border), null);
@@ -427,13 +427,6 @@ namespace System.Windows.Controls
         {
             get { return (Thickness)GetValue(PaddingProperty); }
             set { SetValue(PaddingProperty, value); }
-        }
-
-        static void OnChildChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            Border border = (Border)d;
-            border.RemoveVisualChild(e.OldValue as UIElement);
-            border.AddVisualChild(e.NewValue as UIElement);
         }
 
         internal override IEnumerable<UIElement> GetVisualChildren()

@@ -348,6 +348,15 @@ namespace System.Windows
             child.UpdateLive();
         }
 
+        /// <summary>
+        /// The change callback of a property whose element value is a child of its owner (Content, Child, Header).
+        /// </summary>
+        internal static void OnChildPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            DetachChild(d, e.OldValue as UIElement);
+            AttachChild(d, e.NewValue as UIElement);
+        }
+
         internal static void DetachChild(DependencyObject parent, UIElement child)
         {
             if (child == null || child.VisualParent != parent)
