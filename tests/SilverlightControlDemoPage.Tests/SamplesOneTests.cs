@@ -286,8 +286,8 @@ namespace SilverlightControlDemoPage.Tests
         [Fact]
         public void TypedTextIsLoggedAsCompletedInput()
         {
-            Open("TextBox", "type TextBoxTextInput a");
-            Assert.EndsWith("Complete : a\r\n", (string)Get("TextBoxText"));
+            Open("TextBox", "type TextBoxTextInput ab");
+            Assert.EndsWith("Complete : a\r\nComplete : b\r\n", (string)Get("TextBoxText"));
             Assert.Equal("(None)", Get("TextBoxTextCompositionStatus"));
         }
 

@@ -224,14 +224,6 @@ namespace System.Windows.Controls
             {
                 OnTextInput((TextCompositionEventArgs)args);
             }
-            else if (routedEvent == TextInputStartEvent)
-            {
-                OnTextInputStart((TextCompositionEventArgs)args);
-            }
-            else if (routedEvent == TextInputUpdateEvent)
-            {
-                OnTextInputUpdate((TextCompositionEventArgs)args);
-            }
             else if (routedEvent == GotFocusEvent)
             {
                 OnGotFocus(args);
@@ -251,14 +243,6 @@ namespace System.Windows.Controls
         }
 
         protected virtual void OnTextInput(TextCompositionEventArgs e)
-        {
-        }
-
-        protected virtual void OnTextInputStart(TextCompositionEventArgs e)
-        {
-        }
-
-        protected virtual void OnTextInputUpdate(TextCompositionEventArgs e)
         {
         }
 

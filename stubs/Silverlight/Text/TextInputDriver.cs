@@ -5,7 +5,7 @@ namespace System.Windows.Controls
 {
     /// <summary>
     /// Sends input the way the plug-in does: KeyDown (the control's OnKeyDown first), then for
-    /// text TextInputStart and TextInput (OnTextInput inserts), then KeyUp; all routed, bubbling.
+    /// text TextInput (OnTextInput inserts; no IME, so no composition events), then KeyUp; all routed, bubbling.
     /// </summary>
     internal static class TextInputDriver
     {
@@ -51,10 +51,7 @@ namespace System.Windows.Controls
                 try
                 {
                     target.RaiseEvent(UIElement.KeyDownEvent, new KeyEventArgs(key));
-                    string s = c.ToString();
-                    TextComposition composition = new TextComposition("");
-                    target.RaiseEvent(UIElement.TextInputStartEvent, new TextCompositionEventArgs(s, composition));
-                    target.RaiseEvent(UIElement.TextInputEvent, new TextCompositionEventArgs(s, composition));
+                    target.RaiseEvent(UIElement.TextInputEvent, new TextCompositionEventArgs(c.ToString(), new TextComposition("")));
                     target.RaiseEvent(UIElement.KeyUpEvent, new KeyEventArgs(key));
                 }
                 finally
