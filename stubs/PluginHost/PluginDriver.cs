@@ -327,7 +327,7 @@ namespace PluginHost
             ButtonBase button = element as ButtonBase;
             if (button == null)
             {
-                throw new DriverException(element.Name + " is not a button");
+                throw new DriverException((element.GetType().Name + " " + element.Name).Trim() + " is not a button");
             }
             button.PerformClick();
         }
@@ -354,7 +354,7 @@ namespace PluginHost
             }
             else
             {
-                throw new DriverException(element.Name + " does not take text");
+                throw new DriverException((element.GetType().Name + " " + element.Name).Trim() + " does not take text");
             }
         }
 
@@ -446,7 +446,7 @@ namespace PluginHost
             Selector selector = element as Selector;
             if (selector == null)
             {
-                throw new DriverException(element.Name + " has no items to select");
+                throw new DriverException((element.GetType().Name + " " + element.Name).Trim() + " has no items to select");
             }
             if (!selector.SelectByText(item))
             {
@@ -488,7 +488,7 @@ namespace PluginHost
         {
             if (!(element is RepeatButton))
             {
-                throw new DriverException(element.Name + " is not a repeat button");
+                throw new DriverException((element.GetType().Name + " " + element.Name).Trim() + " is not a repeat button");
             }
             ((RepeatButton)element).Hold(milliseconds);
         }
@@ -525,7 +525,7 @@ namespace PluginHost
             }
             else
             {
-                throw new DriverException(element.Name + " cannot be dragged");
+                throw new DriverException((element.GetType().Name + " " + element.Name).Trim() + " cannot be dragged");
             }
         }
 
