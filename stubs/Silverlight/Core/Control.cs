@@ -298,23 +298,27 @@ namespace System.Windows.Controls
         /// </summary>
         void UpdateContentTemplateRoot()
         {
-            if (contentTemplateRoot != null)
+            contentTemplateRoot = ShowThroughTemplate(this, contentTemplateRoot, Template == null ? ContentTemplate : null, Content);
+        }
+
+        /// <summary>
+        /// Replaces old, the element that shows non-element content through a DataTemplate with the content as its
+        /// DataContext; null when there is nothing to show that way.
+        /// </summary>
+        internal static UIElement ShowThroughTemplate(UIElement owner, UIElement old, DataTemplate template, object content)
+        {
+            owner.RemoveVisualChild(old);
+            if (template == null || content == null || content is UIElement)
             {
-                UIElement old = contentTemplateRoot;
-                contentTemplateRoot = null;
-                RemoveVisualChild(old);
+                return null;
             }
-            object content = Content;
-            if (Template == null && ContentTemplate != null && content != null && !(content is UIElement))
+            FrameworkElement root = template.LoadContent() as FrameworkElement;
+            if (root != null)
             {
-                FrameworkElement root = ContentTemplate.LoadContent() as FrameworkElement;
-                if (root != null)
-                {
-                    root.DataContext = content;
-                    contentTemplateRoot = root;
-                    AddVisualChild(root);
-                }
+                root.DataContext = content;
+                owner.AddVisualChild(root);
             }
+            return root;
         }
 
         protected virtual void OnContentChanged(object oldContent, object newContent)
@@ -393,25 +397,10 @@ namespace System.Windows.Controls
 
         void Update()
         {
-            if (shown != null)
-            {
-                UIElement old = shown;
-                shown = null;
-                RemoveVisualChild(old);
-            }
             object content = EffectiveContent;
             DataTemplate template = EffectiveTemplate;
-            if (content != null && !(content is UIElement) && template != null)
-            {
-                FrameworkElement root = template.LoadContent() as FrameworkElement;
-                if (root != null)
-                {
-                    root.DataContext = content;
-                    shown = root;
-                    AddVisualChild(root);
-                }
-            }
-            else if (content != null && !(content is UIElement) && ReadLocalValue(ContentProperty) != DependencyProperty.UnsetValue)
+            shown = ContentControl.ShowThroughTemplate(this, shown, template, content);
+            if (template == null && content != null && !(content is UIElement) && ReadLocalValue(ContentProperty) != DependencyProperty.UnsetValue)
             {
                 shown = new TextBlock { Text = content.ToString() };
                 AddVisualChild(shown);
