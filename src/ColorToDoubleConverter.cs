@@ -65,38 +65,45 @@ namespace SilverlightControlDemoPage
 
             if (sliderValue < 0.143) 
             { 
-                // The (byte) casts depend on each product staying within 0..255; at an exact band
-                // edge, 256 * 0.143 / 0.143 would give 256.
-                resultColor = Color.FromArgb(255, (byte)Math.Floor(sliderValue * 256 / 0.143), (byte)0, (byte)0); 
+                resultColor = Color.FromArgb(255, Channel(sliderValue * 256 / 0.143), (byte)0, (byte)0); 
             } 
             else if (sliderValue < 0.286) 
             { 
-                resultColor = Color.FromArgb(255, (byte)Math.Floor(256 * (0.286 - sliderValue) / 0.143), (byte)Math.Floor(256 * (sliderValue - 0.143) / 0.143), (byte)0); 
+                resultColor = Color.FromArgb(255, Channel(256 * (0.286 - sliderValue) / 0.143), Channel(256 * (sliderValue - 0.143) / 0.143), (byte)0); 
             } 
             else if (sliderValue < 0.429) 
             { 
-                resultColor = Color.FromArgb(255, (byte)0, (byte)Math.Floor(256 * (0.429 - sliderValue) / 0.143), (byte)Math.Floor(256 * (sliderValue - 0.286) / 0.143)); 
+                resultColor = Color.FromArgb(255, (byte)0, Channel(256 * (0.429 - sliderValue) / 0.143), Channel(256 * (sliderValue - 0.286) / 0.143)); 
             } 
             else if (sliderValue < 0.571) 
             { 
-                resultColor = Color.FromArgb(255, (byte)0, (byte)Math.Floor(256 * (sliderValue - 0.429) / 0.143), (byte)255); 
+                resultColor = Color.FromArgb(255, (byte)0, Channel(256 * (sliderValue - 0.429) / 0.143), (byte)255); 
             } 
             else if (sliderValue < 0.714) 
             { 
-                resultColor = Color.FromArgb(255, (byte)Math.Floor(256 * (sliderValue - 0.571) / 0.143), (byte)Math.Floor(256 * (0.714 - sliderValue) / 0.143), (byte)255); 
+                resultColor = Color.FromArgb(255, Channel(256 * (sliderValue - 0.571) / 0.143), Channel(256 * (0.714 - sliderValue) / 0.143), (byte)255); 
             } 
             else if (sliderValue < 0.857) 
             { 
-                resultColor = Color.FromArgb(255, (byte)255, (byte)Math.Floor(256 * (sliderValue - 0.714) / 0.143), (byte)Math.Floor(256 * (0.857 - sliderValue) / 0.143)); 
+                resultColor = Color.FromArgb(255, (byte)255, Channel(256 * (sliderValue - 0.714) / 0.143), Channel(256 * (0.857 - sliderValue) / 0.143)); 
             } 
             else 
             { 
                 // Values of 0.857 and above give white-ish colors; a slider above 1.0 would push B
                 // past 255.
-                resultColor = Color.FromArgb(255, (byte)255, (byte)255, (byte)Math.Floor(256 * (sliderValue - 0.857) / 0.143)); 
+                resultColor = Color.FromArgb(255, (byte)255, (byte)255, Channel(256 * (sliderValue - 0.857) / 0.143)); 
             } 
 
             return resultColor; 
         } 
+
+        /// <summary>
+        /// One channel from its place in a band; at an exact band edge, 256 * 0.143 / 0.143 gives
+        /// 256, which is kept at 255.
+        /// </summary>
+        static byte Channel(double value)
+        {
+            return (byte)Math.Min(255, Math.Floor(value));
+        }
     } 
 } 

@@ -161,7 +161,7 @@ namespace SilverlightControlDemoPage
                         lm.Items.Remove(item);
                         return;
                     }
-                    StopT3();
+                    StopT3(o);
                 });
             });
             // Starts immediately and repeats every 30 ms until StopT3.
@@ -198,7 +198,7 @@ namespace SilverlightControlDemoPage
                         lm.Items.Add(item);
                         return;
                     }
-                    StopT();
+                    StopT(o);
                 });
             });
             t.Change(delay, 30);
@@ -228,16 +228,17 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Disposes whichever timer t refers to now; a later AddPortfolioItems call replaces it.
+        /// Disposes the timer that ticked: a timer made with a callback alone passes itself as the
+        /// state. A later visit replaces t while an earlier timer may still tick, so t is not used.
         /// </summary>
-        static void StopT()
+        static void StopT(object timer)
         {
-            t.Dispose();
+            ((Timer)timer).Dispose();
         }
 
-        static void StopT3()
+        static void StopT3(object timer)
         {
-            t3.Dispose();
+            ((Timer)timer).Dispose();
         }
 
         static Timer t3;

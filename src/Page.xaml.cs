@@ -263,8 +263,8 @@ namespace SilverlightControlDemoPage
                     (ctrl as SamplePage).FindAndLoadExample(pageName);
                 }
 
-                // Updated only after the control is in place, so a failure earlier makes the next
-                // call create the control again.
+                // Updated only after the control is in place; ShowError clears it. So after a
+                // failure or an error shown, the next call creates the control again.
                 currPage = className;
 
                 //When switching between samples, check if application Options are currently showing over the top.
@@ -323,6 +323,7 @@ namespace SilverlightControlDemoPage
             TextBlock errorText = new TextBlock();
             errorText.Text = errorMessage;
             LoadExample(errorText);
+            currPage = null;
         }
 
         /// <summary>

@@ -123,6 +123,11 @@ namespace SilverlightControlDemoPage.Tests
             DropShadowEffect shadow = (DropShadowEffect)driver.Get("Slider", "Effect");
             Assert.Equal(Color.FromArgb(255, 0, 127, 255), shadow.Color);
             Assert.Same(shadow, driver.Get("btnSetMax", "Effect"));
+            // The band edges reach 256 before the channel is kept at 255.
+            driver.Run("set ColorSlider Value 0.143");
+            Assert.Equal(Colors.Red, shadow.Color);
+            driver.Run("set ColorSlider Value 1");
+            Assert.Equal(Colors.White, shadow.Color);
             shadow.Color = Colors.Red;
             Assert.Equal(0.714, driver.Get("ColorSlider", "Value"));
 

@@ -321,6 +321,14 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
+        public void FluidQuickReturnVisitEndsWithAllParts()
+        {
+            Fluid();
+            Run("select lbMenu Slider", "select lbMenu ListBox - Fluid", "select lbMenu Slider", "select lbMenu ListBox - Fluid", "wait 1000");
+            Settle("lm", 8);
+        }
+
+        [Fact]
         public void FluidContactsAreEditedByTheTickedActions()
         {
             Fluid();

@@ -140,6 +140,11 @@ namespace SilverlightControlDemoPage.Tests
 
             d.Run("select lbMenu Calendar");
             Assert.IsType<CalendarSample>(Shown());
+
+            // An error shown over the page that is already current: the next navigation creates it again.
+            Open(Url + "?foo=1");
+            d.Run("nav Home");
+            Assert.IsType<HomePage>(Shown("content"));
         }
 
         [Fact]
@@ -241,15 +246,15 @@ namespace SilverlightControlDemoPage.Tests
         [Fact]
         public void UnknownOrBrokenSampleIsReportedInBothViews()
         {
-            Open(Url + "#Slider");
-            Assert.True(((INavigate)d.Find("LayoutRoot")).Navigate(new Uri("ComboBox", UriKind.Relative)));
+            Open(Url + "#HyperlinkButton");
+            Assert.Contains("[url] #ComboBox", d.Run("click comboBoxLink"));
             string message = "Failed to find SilverlightControlDemoPage.ComboBoxSample!";
             Assert.Equal(message, S("codeTb", "Text"));
             Assert.Equal(message, S("tabCodeTb", "Text"));
             Assert.Equal(message, S("demoTab", "Content.Children[0]"));
             Assert.Equal("ComboBox", Fragment);
             Assert.Equal("ComboBox Demonstration", S("demoTitle", "Text"));
-            Assert.Equal("Slider", S("lbMenu", "SelectedItem"));
+            Assert.Equal("HyperlinkButton", S("lbMenu", "SelectedItem"));
 
             object page = Shown("content");
             typeof(SamplePage).GetMethod("FindAndLoadExample", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new[] { "All" });
