@@ -10,11 +10,10 @@ using System.Linq;
 namespace SilverlightControlDemoPage
 {
     /// <summary>
-    /// Collection view over an IList that sorts and groups the items, keeps a current item, and adds
-    /// new items through a new-item placeholder row. The placeholder is a plain
+    /// Collection view over an IList that sorts and groups the items and adds new items through a
+    /// new-item placeholder row. The placeholder is a plain
     /// object, so a grid can recognise its row by an exact type match on object.
-    /// The view's order is: placeholder (AtBeginning), the item being added (AtBeginning), the
-    /// items, the item being added (otherwise), placeholder (AtEnd).
+    /// The view's order is: the items, the item being added, placeholder (AtEnd).
     /// Changing the sort, grouping, culture or placeholder position commits a pending
     /// edit or new item first.
     /// </summary>
@@ -32,25 +31,20 @@ namespace SilverlightControlDemoPage
         private NewItemPlaceholderPosition _placeholderPosition = NewItemPlaceholderPosition.AtEnd;
         private SortDescriptionCollection _sortDescriptions = new SortDescriptionCollection();
         private ObservableCollection<GroupDescription> _groupDescriptions = new ObservableCollection<GroupDescription>();
-        private ObservableCollection<object> _groups = new ObservableCollection<object>();
-        private ReadOnlyObservableCollection<object> _readOnlyGroups;
         private NewItemGroup _rootGroup;
         private CultureInfo _culture;
-        private object _currentItem;
         private object _newItem;
         private object _editItem;
 
         #endregion Private Members
 
         /// <summary>
-        /// Creates a view over the list; the new-item placeholder starts at the end and the first
-        /// item is current.
+        /// Creates a view over the list; the new-item placeholder starts at the end.
         /// </summary>
         /// <param name="list">the source list; new items are of its IList&lt;T&gt; element type</param>
         public NewItemListCollectionView(IList list)
         {
             _sourceList = list;
-            _readOnlyGroups = new ReadOnlyObservableCollection<object>(_groups);
             foreach (Type type in list.GetType().GetInterfaces())
             {
                 if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IList<>))
@@ -62,38 +56,15 @@ namespace SilverlightControlDemoPage
             _sortDescriptions.CollectionChanged += delegate { Refresh(); };
             _groupDescriptions.CollectionChanged += delegate { Refresh(); };
             Refresh();
-            _currentItem = _items.Count > 0 ? _items[0] : null;
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         #region View contents
 
-        /// <summary>
-        /// Number of entries the view enumerates, placeholder included.
-        /// </summary>
-        public int Count
-        {
-            get { return ViewList().Count; }
-        }
-
-        public object GetItemAt(int index)
-        {
-            return ViewList()[index];
-        }
-
         public int IndexOf(object item)
         {
             return ViewList().IndexOf(item);
-        }
-
-        /// <summary>
-        /// The current item: the first item at the start, then the item being added; when that one is
-        /// canceled, the item now at its place (or the one before it) becomes current.
-        /// </summary>
-        public object CurrentItem
-        {
-            get { return _currentItem; }
         }
 
         public IEnumerator GetEnumerator()
@@ -104,18 +75,8 @@ namespace SilverlightControlDemoPage
 
         private List<object> ViewList()
         {
-            List<object> list = new List<object>(_items.Count + 2);
-            bool atBeginning = _placeholderPosition == NewItemPlaceholderPosition.AtBeginning;
-            if (atBeginning)
-            {
-                list.Add(_placeholder);
-                if (_newItem != null)
-                {
-                    list.Add(_newItem);
-                }
-            }
-            list.AddRange(_items);
-            if (!atBeginning && _newItem != null)
+            List<object> list = new List<object>(_items);
+            if (_newItem != null)
             {
                 list.Add(_newItem);
             }
@@ -158,14 +119,6 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// The top-level groups (CollectionViewGroup) in view order, or null without grouping.
-        /// </summary>
-        public ReadOnlyObservableCollection<object> Groups
-        {
-            get { return _groupDescriptions.Count > 0 ? _readOnlyGroups : null; }
-        }
-
-        /// <summary>
         /// Rebuilds the view from the source list: stable sort, groups. Raises Reset.
         /// </summary>
         private void Refresh()
@@ -183,7 +136,6 @@ namespace SilverlightControlDemoPage
             _items = items.ToList();
 
             _rootGroup = null;
-            _groups.Clear();
             if (_groupDescriptions.Count > 0)
             {
                 // Groups appear in the order of their first item, so within a group the sort holds.
@@ -193,7 +145,6 @@ namespace SilverlightControlDemoPage
                     AddToGroup(_rootGroup, item, 0, false);
                 }
                 _items = Flatten(_rootGroup);
-                ResetGroups();
             }
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
@@ -208,7 +159,6 @@ namespace SilverlightControlDemoPage
             {
                 AddToGroup(_rootGroup, item, 0, true);
                 _items = Flatten(_rootGroup);
-                ResetGroups();
             }
             else
             {
@@ -222,16 +172,6 @@ namespace SilverlightControlDemoPage
             if (_rootGroup != null)
             {
                 _rootGroup.RemoveItem(item);
-                ResetGroups();
-            }
-        }
-
-        private void ResetGroups()
-        {
-            _groups.Clear();
-            foreach (object group in _rootGroup.Items)
-            {
-                _groups.Add(group);
             }
         }
 
@@ -249,7 +189,7 @@ namespace SilverlightControlDemoPage
         {
             if (group.IsBottomLevel)
             {
-                group.Insert(sorted ? FindSortedIndex(item, group.Items) : group.Items.Count, item);
+                group.Items.Insert(sorted ? FindSortedIndex(item, group.Items) : group.Items.Count, item);
                 return;
             }
             GroupDescription description = _groupDescriptions[level];
@@ -258,10 +198,9 @@ namespace SilverlightControlDemoPage
             if (subgroup == null)
             {
                 subgroup = new NewItemGroup(name, level + 1 == _groupDescriptions.Count);
-                group.Insert(group.Items.Count, subgroup);
+                group.Items.Add(subgroup);
             }
             AddToGroup(subgroup, item, level + 1, sorted);
-            group.Recount();
         }
 
         private static List<object> Flatten(NewItemGroup group)
@@ -299,19 +238,13 @@ namespace SilverlightControlDemoPage
         {
             get
             {
-                return _editItem == null && _itemType.GetConstructor(Type.EmptyTypes) != null && !_sourceList.IsFixedSize;
+                return _editItem == null && _itemType.GetConstructor(Type.EmptyTypes) != null;
             }
-        }
-
-        public bool IsAddingNew
-        {
-            get { return _newItem != null; }
         }
 
         /// <summary>
         /// Commits any pending edit or new item, creates an item of the list's element type, adds it
-        /// to the end of the source list, begins its edit, shows it beside the placeholder (Add) and
-        /// makes it current.
+        /// to the end of the source list, begins its edit and shows it beside the placeholder (Add).
         /// </summary>
         public object AddNew()
         {
@@ -325,7 +258,6 @@ namespace SilverlightControlDemoPage
                 editable.BeginEdit();
             }
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, IndexOf(item)));
-            _currentItem = item;
             return item;
         }
 
@@ -353,8 +285,7 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Cancels the new item's edit and takes it out of the source list (Remove); the current item
-        /// moves off it.
+        /// Cancels the new item's edit and takes it out of the source list (Remove).
         /// </summary>
         public void CancelNew()
         {
@@ -372,16 +303,6 @@ namespace SilverlightControlDemoPage
             _newItem = null;
             _sourceList.Remove(item);
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
-
-            // The new item was current: the entry now at its index, or the one before it, takes
-            // its place, never the placeholder.
-            List<object> view = ViewList();
-            int position = Math.Min(index, view.Count - 1);
-            if (position >= 0 && view[position] == _placeholder)
-            {
-                position = view.Count > 1 ? (position > 0 ? position - 1 : position + 1) : -1;
-            }
-            _currentItem = position >= 0 ? view[position] : null;
         }
 
         public bool CanCancelEdit
@@ -476,31 +397,19 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// A group of this view: its items, or its subgroups when not at the bottom level.
+        /// A group of this view, kept for the row order: its items, or its subgroups when not at the
+        /// bottom level.
         /// </summary>
-        private class NewItemGroup : CollectionViewGroup
+        private class NewItemGroup
         {
-            private bool _isBottomLevel;
+            public readonly object Name;
+            public readonly bool IsBottomLevel;
+            public readonly List<object> Items = new List<object>();
 
-            public NewItemGroup(object name, bool isBottomLevel) : base(name)
+            public NewItemGroup(object name, bool isBottomLevel)
             {
-                _isBottomLevel = isBottomLevel;
-            }
-
-            public override bool IsBottomLevel
-            {
-                get { return _isBottomLevel; }
-            }
-
-            internal void Insert(int index, object entry)
-            {
-                ProtectedItems.Insert(index, entry);
-                Recount();
-            }
-
-            internal void Recount()
-            {
-                ProtectedItemCount = _isBottomLevel ? ProtectedItems.Count : ProtectedItems.Cast<NewItemGroup>().Sum(g => g.ItemCount);
+                Name = name;
+                IsBottomLevel = isBottomLevel;
             }
 
             /// <summary>
@@ -508,22 +417,16 @@ namespace SilverlightControlDemoPage
             /// </summary>
             internal bool RemoveItem(object item)
             {
-                bool removed;
-                if (_isBottomLevel)
+                if (IsBottomLevel)
                 {
-                    removed = ProtectedItems.Remove(item);
+                    return Items.Remove(item);
                 }
-                else
+                NewItemGroup owner = Items.Cast<NewItemGroup>().FirstOrDefault(g => g.RemoveItem(item));
+                if (owner != null && owner.Items.Count == 0)
                 {
-                    NewItemGroup owner = ProtectedItems.Cast<NewItemGroup>().FirstOrDefault(g => g.RemoveItem(item));
-                    removed = owner != null;
-                    if (removed && owner.ItemCount == 0)
-                    {
-                        ProtectedItems.Remove(owner);
-                    }
+                    Items.Remove(owner);
                 }
-                Recount();
-                return removed;
+                return owner != null;
             }
         }
     }

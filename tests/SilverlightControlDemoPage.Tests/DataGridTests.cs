@@ -314,12 +314,10 @@ namespace SilverlightControlDemoPage.Tests
             Assert.Equal(new[] { "lower 10", "lower 1", "lower 0", "" }, sorted.Skip(17));
 
             driver.Run("click groupingBox");
-            NewItemListCollectionView view = (NewItemListCollectionView)New(driver, "ItemsSource");
-            Assert.Equal(new object[] { 4, 3, 2, 1, 0 }, Groups(view).Select(g => g.Name));
+            Assert.Equal(new[] { "4", "4", "4", "4", "3" }, Rows(driver, NewGrid).Take(5).Select(r => r.Split(" | ")[2]));
             Assert.Equal("lower 9 | UPPER 9 | 4 | -9", Rows(driver, NewGrid)[0]);
 
             Run(driver, "click sortingBox", "click groupingBox");
-            Assert.Null(view.Groups);
             Assert.Equal("lower 1 | UPPER 1 | 1 | -1", Rows(driver, NewGrid)[1]);
         }
 
@@ -391,14 +389,14 @@ namespace SilverlightControlDemoPage.Tests
             return changes;
         }
 
-        static IEnumerable<CollectionViewGroup> Groups(NewItemListCollectionView view)
-        {
-            return view.Groups.Cast<CollectionViewGroup>();
-        }
-
         static IEnumerable<string> Lower(NewItemListCollectionView view)
         {
             return view.OfType<Item>().Select(i => i.LowercaseString);
+        }
+
+        static IEnumerable<int> Positive(NewItemListCollectionView view)
+        {
+            return view.OfType<Item>().Select(i => i.PositiveInt);
         }
 
         static List<IdeiIeoItem> Words(params string[] words)
@@ -422,7 +420,7 @@ namespace SilverlightControlDemoPage.Tests
         {
             NewItemListCollectionView view = new NewItemListCollectionView(new IdeiIeoItemList(7));
             view.GroupDescriptions.Add(new PropertyGroupDescription("PositiveInt"));
-            Assert.Equal(new[] { 2, 2, 1, 1, 1 }, Groups(view).Select(g => g.ItemCount));
+            Assert.Equal(new[] { 0, 0, 1, 1, 2, 3, 4 }, Positive(view));
 
             List<string> changes = Changes(view);
             Item moved = (Item)view.Cast<object>().ElementAt(2);
@@ -430,26 +428,8 @@ namespace SilverlightControlDemoPage.Tests
             moved.PositiveInt = 4;
             view.CommitEdit();
             Assert.Equal(new[] { "Remove 2", "Add 6" }, changes);
-            Assert.Equal(new[] { 2, 1, 1, 1, 2 }, Groups(view).Select(g => g.ItemCount));
+            Assert.Equal(new[] { 0, 0, 1, 2, 3, 4, 4 }, Positive(view));
             Assert.Same(moved, view.Cast<object>().ElementAt(6));
-        }
-
-        [Fact]
-        public void ViewPlaceholderPosition()
-        {
-            NewItemListCollectionView view = new NewItemListCollectionView(new IdeiIeoItemList(2));
-            Assert.Equal(typeof(object), view.GetItemAt(2).GetType());
-            Assert.Same(view.GetItemAt(0), view.CurrentItem);
-
-            view.NewItemPlaceholderPosition = NewItemPlaceholderPosition.AtBeginning;
-            Assert.Equal(typeof(object), view.GetItemAt(0).GetType());
-            object added = view.AddNew();
-            Assert.Equal(1, view.IndexOf(added));
-
-            view.NewItemPlaceholderPosition = NewItemPlaceholderPosition.None;
-            Assert.False(view.IsAddingNew);
-            Assert.Equal(3, view.Count);
-            Assert.IsType<IdeiIeoItem>(view.GetItemAt(2));
         }
 
         [Fact]
@@ -472,11 +452,10 @@ namespace SilverlightControlDemoPage.Tests
             view.CancelNew();
             Assert.Equal(new[] { "Add 4", "Remove 4" }, changes);
             Assert.DoesNotContain(dropped, list);
-            Assert.Equal(5, view.Count);
+            Assert.Equal(5, view.Cast<object>().Count());
 
             view.EditItem(added);
             Assert.False(view.CanAddNew);
-            Assert.False(new NewItemListCollectionView(new IdeiIeoItem[1]).CanAddNew);
         }
     }
 }

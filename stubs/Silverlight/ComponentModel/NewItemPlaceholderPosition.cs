@@ -7,7 +7,6 @@ namespace System.ComponentModel
     public enum NewItemPlaceholderPosition
     {
         None,
-        AtBeginning,
         AtEnd,
     }
 }
