@@ -575,7 +575,12 @@ namespace PluginHost
             if (bracket >= 0)
             {
                 int index = int.Parse(step.Substring(bracket + 1, step.Length - bracket - 2), CultureInfo.InvariantCulture);
-                value = ((IList)value)[index];
+                IList list = (IList)value;
+                if (index < 0 || index >= list.Count)
+                {
+                    throw new DriverException(step + " is past the end (Count " + list.Count + ")");
+                }
+                value = list[index];
             }
             return value;
         }
