@@ -159,16 +159,16 @@ namespace PluginHost
                     Show(args.Length > 0 ? Find(args[0]) : null);
                     break;
                 case "click":
-                    UserAction(() => Click(Find(Tail(rest, 0))));
+                    UserAction(() => Click(Enabled(Find(Tail(rest, 0)))));
                     break;
                 case "type":
-                    UserAction(() => Type(Find(Arg(args, 0)), Tail(rest, 1)));
+                    UserAction(() => Type(Enabled(Find(Arg(args, 0))), Tail(rest, 1)));
                     break;
                 case "key":
-                    UserAction(() => Key(Find(Arg(args, 0)), Arg(args, 1)));
+                    UserAction(() => Key(Enabled(Find(Arg(args, 0))), Arg(args, 1)));
                     break;
                 case "select":
-                    UserAction(() => Select(Find(Arg(args, 0)), Tail(rest, 1)));
+                    UserAction(() => Select(Enabled(Find(Arg(args, 0))), Tail(rest, 1)));
                     break;
                 case "set":
                     UserAction(() => SetProperty(Find(Arg(args, 0)), Arg(args, 1), Tail(rest, 2)));
@@ -321,6 +321,18 @@ namespace PluginHost
         }
 
         // ---- user actions ----
+
+        /// <summary>
+        /// A disabled control takes no click, typing, key or selection.
+        /// </summary>
+        static FrameworkElement Enabled(FrameworkElement element)
+        {
+            if (element is Control && !((Control)element).IsEnabled)
+            {
+                throw new DriverException((element.GetType().Name + " " + element.Name).Trim() + " is disabled");
+            }
+            return element;
+        }
 
         static void Click(FrameworkElement element)
         {

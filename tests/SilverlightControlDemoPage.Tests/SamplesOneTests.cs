@@ -173,6 +173,19 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
+        public void ControlsInTheDisabledPageTakeNoInputWhileTheDialogIsOpen()
+        {
+            Open("Popup", "click showOptionsCheckBox", "click unParentedPopupButton");
+            Assert.Equal(false, Get("parentedPopupButton", "IsEnabled"));
+            string shown = Do("click parentedPopupButton", "select lbMenu Slider", "click shaderCheckBox");
+            Assert.Equal("[error] Button parentedPopupButton is disabled\n[error] ListBox lbMenu is disabled", shown);
+            Assert.Equal(false, Get("popupDialogInVisualTree", "IsOpen"));
+            Assert.Equal(true, Get("shaderCheckBox", "IsChecked"));
+            Do("click closeDialogButton", "click parentedPopupButton");
+            Assert.Equal(true, Get("popupDialogInVisualTree", "IsOpen"));
+        }
+
+        [Fact]
         public void DraggingTheDialogThumbMovesItsPopup()
         {
             Open("Popup", "click parentedPopupButton", "drag dialogThumb 3 5");

@@ -122,6 +122,25 @@ namespace System.Windows.Controls
             }
         }
 
+        /// <summary>
+        /// A control is enabled only while its nearest control ancestor is; a popup's child follows the popup's parent.
+        /// </summary>
+        internal override object EffectiveValue(DependencyProperty dp, object value)
+        {
+            if (dp != IsEnabledProperty || !(bool)value)
+            {
+                return value;
+            }
+            for (DependencyObject node = InheritanceParent; node != null; node = node.InheritanceParent)
+            {
+                if (node is Control)
+                {
+                    return ((Control)node).IsEnabled;
+                }
+            }
+            return value;
+        }
+
         static void OnTemplateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             Control control = (Control)d;

@@ -210,6 +210,19 @@ namespace System.Windows
 
         public object GetValue(DependencyProperty dp)
         {
+            return EffectiveValue(dp, GetBaseValue(dp));
+        }
+
+        /// <summary>
+        /// The value a type reports from its stored value (a Control is enabled only while its parent control is).
+        /// </summary>
+        internal virtual object EffectiveValue(DependencyProperty dp, object value)
+        {
+            return value;
+        }
+
+        object GetBaseValue(DependencyProperty dp)
+        {
             if (dp == null)
             {
                 throw new ArgumentNullException("dp");
