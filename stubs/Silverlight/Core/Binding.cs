@@ -19,8 +19,7 @@ namespace System.Windows.Data
 
     public enum RelativeSourceMode
     {
-        TemplatedParent = 1,
-        Self = 2
+        TemplatedParent = 1
     }
 
     public class RelativeSource
@@ -78,11 +77,7 @@ namespace System.Windows.Data
 
         public object ConverterParameter { get; set; }
 
-        public CultureInfo ConverterCulture { get; set; }
-
         public bool ValidatesOnExceptions { get; set; }
-
-        public bool ValidatesOnDataErrors { get; set; }
 
         public bool NotifyOnValidationError { get; set; }
 
@@ -177,10 +172,6 @@ namespace System.Windows.Data
             }
             if (b.RelativeSource != null)
             {
-                if (b.RelativeSource.Mode == RelativeSourceMode.Self)
-                {
-                    return target;
-                }
                 FrameworkElement fe = target as FrameworkElement;
                 found = fe != null && fe.TemplatedParent != null;
                 return found ? fe.TemplatedParent : null;
@@ -232,7 +223,7 @@ namespace System.Windows.Data
             Binding b = ParentBinding;
             if (b.Converter != null)
             {
-                value = b.Converter.Convert(value, targetProperty.PropertyType, b.ConverterParameter, b.ConverterCulture ?? CultureInfo.CurrentCulture);
+                value = b.Converter.Convert(value, targetProperty.PropertyType, b.ConverterParameter, CultureInfo.CurrentCulture);
             }
             return ChangeType(value, targetProperty.PropertyType);
         }
@@ -480,7 +471,7 @@ namespace System.Windows.Data
             {
                 if (b.Converter != null)
                 {
-                    value = b.Converter.ConvertBack(value, sourceType, b.ConverterParameter, b.ConverterCulture ?? CultureInfo.CurrentCulture);
+                    value = b.Converter.ConvertBack(value, sourceType, b.ConverterParameter, CultureInfo.CurrentCulture);
                 }
                 value = ChangeType(value, sourceType);
                 if (leafDependencyProperty != null)
@@ -496,14 +487,6 @@ namespace System.Windows.Data
                     catch (TargetInvocationException e)
                     {
                         throw e.InnerException;
-                    }
-                }
-                if (b.ValidatesOnDataErrors && leafObject is IDataErrorInfo && leafClrProperty != null)
-                {
-                    error = ((IDataErrorInfo)leafObject)[leafClrProperty.Name];
-                    if (string.IsNullOrEmpty(error))
-                    {
-                        error = null;
                     }
                 }
             }
@@ -540,11 +523,6 @@ namespace System.Windows.Data
             {
                 Validation.Errors(fe).Add(new ValidationError(error, exception, this));
             }
-        }
-
-        public void UpdateSource()
-        {
-            UpdateSource(target.GetValue(targetProperty));
         }
     }
 }

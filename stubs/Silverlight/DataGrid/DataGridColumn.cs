@@ -308,7 +308,7 @@ namespace System.Windows.Controls
             object value = ControlSupport.ReadPath(item, binding.PathText);
             if (binding.Converter != null)
             {
-                value = binding.Converter.Convert(value, typeof(object), binding.ConverterParameter, binding.ConverterCulture ?? CultureInfo.CurrentCulture);
+                value = binding.Converter.Convert(value, typeof(object), binding.ConverterParameter, CultureInfo.CurrentCulture);
             }
             return value;
         }
