@@ -25,21 +25,10 @@ namespace System.Windows.Controls
     {
         public SelectionChangedEventArgs(IList removedItems, IList addedItems)
         {
-            if (removedItems == null)
-            {
-                throw new ArgumentNullException("removedItems");
-            }
-            if (addedItems == null)
-            {
-                throw new ArgumentNullException("addedItems");
-            }
-            RemovedItems = removedItems;
             AddedItems = addedItems;
         }
 
         public IList AddedItems { get; private set; }
-
-        public IList RemovedItems { get; private set; }
     }
 
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);

@@ -699,11 +699,5 @@ namespace System.Windows.Media
         {
             return ((UIElement)reference).GetVisualChildren().ElementAt(childIndex);
         }
-
-        public static DependencyObject GetParent(DependencyObject reference)
-        {
-            UIElement element = reference as UIElement;
-            return element == null ? null : element.VisualParent;
-        }
     }
 }

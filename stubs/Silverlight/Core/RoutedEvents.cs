@@ -123,11 +123,6 @@ namespace System.Windows.Input
 
         public Key Key { get; private set; }
 
-        public int PlatformKeyCode
-        {
-            get { return (int)Key; }
-        }
-
         public bool Handled
         {
             get { return InternalHandled; }
