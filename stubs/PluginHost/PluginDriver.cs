@@ -159,16 +159,16 @@ namespace PluginHost
                     Show(args.Length > 0 ? Find(args[0]) : null);
                     break;
                 case "click":
-                    UserAction(() => Click(Find(Tail(rest, 0))));
+                    UserAction(() => Click(Enabled(Find(Tail(rest, 0)))));
                     break;
                 case "type":
-                    UserAction(() => Type(Find(Arg(args, 0)), Tail(rest, 1)));
+                    UserAction(() => Type(Enabled(Find(Arg(args, 0))), Tail(rest, 1)));
                     break;
                 case "key":
-                    UserAction(() => Key(Find(Arg(args, 0)), Arg(args, 1)));
+                    UserAction(() => Key(Enabled(Find(Arg(args, 0))), Arg(args, 1)));
                     break;
                 case "select":
-                    UserAction(() => Select(Find(Arg(args, 0)), Tail(rest, 1)));
+                    UserAction(() => Select(Enabled(Find(Arg(args, 0))), Tail(rest, 1)));
                     break;
                 case "set":
                     UserAction(() => SetProperty(Find(Arg(args, 0)), Arg(args, 1), Tail(rest, 2)));
@@ -321,6 +321,18 @@ namespace PluginHost
         }
 
         // ---- user actions ----
+
+        /// <summary>
+        /// A disabled control takes no click, typing, key or selection.
+        /// </summary>
+        static FrameworkElement Enabled(FrameworkElement element)
+        {
+            if (element is Control && !((Control)element).IsEnabled)
+            {
+                throw new DriverException((element.GetType().Name + " " + element.Name).Trim() + " is disabled");
+            }
+            return element;
+        }
 
         static void Click(FrameworkElement element)
         {
@@ -575,7 +587,12 @@ namespace PluginHost
             if (bracket >= 0)
             {
                 int index = int.Parse(step.Substring(bracket + 1, step.Length - bracket - 2), CultureInfo.InvariantCulture);
-                value = ((IList)value)[index];
+                IList list = (IList)value;
+                if (index < 0 || index >= list.Count)
+                {
+                    throw new DriverException(step + " is past the end (Count " + list.Count + ")");
+                }
+                value = list[index];
             }
             return value;
         }
