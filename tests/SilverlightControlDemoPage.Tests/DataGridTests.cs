@@ -79,6 +79,14 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
+        public void Job01_CellEditCommitsOnEnterAndEscapeCancels()
+        {
+            PluginDriver driver = Open("Basic DataGrid", "select DataGrid #2", "type DataGrid FirstName=Zora", "key DataGrid Enter", "type DataGrid Rating=61", "key DataGrid Escape");
+            Assert.StartsWith("Zora | Clark | #FF008000 | 74 |", Rows(driver, "DataGrid")[2]);
+            Assert.Equal(new object[] { "Zora", 74 }, new[] { driver.Get("DataGrid", "SelectedItem.FirstName"), driver.Get("DataGrid", "SelectedItem.Rating") });
+        }
+
+        [Fact]
         public void Job02_LoadMovesFirstFiveToTheEnd()
         {
             PluginDriver driver = Open("Star Columns", "click btnGetItemsForStarColumns");
@@ -283,9 +291,9 @@ namespace SilverlightControlDemoPage.Tests
         [Fact]
         public void Job23_EditShowsErrorsAndEscapeRestores()
         {
-            PluginDriver driver = OpenNew(20, "select dataGridForAddNewRow #7", "type dataGridForAddNewRow LowercaseString=Lower 7");
+            PluginDriver driver = OpenNew(20, "select dataGridForAddNewRow #7", "type dataGridForAddNewRow LowercaseString=Lower 7", "key dataGridForAddNewRow Enter");
             Assert.Contains("Errors=\"Uppercase letters are not allowed.\"", Show(driver)[0]);
-            Run(driver, "type dataGridForAddNewRow Positive=-3", "type dataGridForAddNewRow Negative=4", "type dataGridForAddNewRow Uppercase=upper");
+            Run(driver, "type dataGridForAddNewRow Positive=-3", "type dataGridForAddNewRow Negative=4", "type dataGridForAddNewRow Uppercase=upper", "key dataGridForAddNewRow Enter");
             Assert.Equal(new[] { Item.LowercaseStringError, Item.UppercaseStringError, Item.PositiveIntError, Item.NegativeIntError }, (IEnumerable<string>)New(driver, "ValidationErrors"));
 
             driver.Run("key dataGridForAddNewRow Escape");

@@ -63,6 +63,8 @@ namespace System.Windows.Controls
         private object currentItem;
         private object editingItem;
         private bool editingNew;
+        private DataGridBoundColumn editingColumn;
+        private string editingText;
         private string conversionError;
 
         /// <summary>
@@ -150,6 +152,7 @@ namespace System.Windows.Controls
                 grid.observedSource.CollectionChanged += grid.OnSourceCollectionChanged;
             }
             grid.editingItem = null;
+            grid.editingColumn = null;
             grid.conversionError = null;
             grid.ValidationErrors.Clear();
             grid.UnloadRows();
@@ -449,7 +452,7 @@ namespace System.Windows.Controls
 
         /// <summary>
         /// What a click on a cell does: the row's item is selected, the cell is focused and becomes current
-        /// (column null: keep the current column, else the first shown one). A row being edited is committed first.
+        /// (column null: keep the current column, else the first shown one). A cell or row being edited is committed first.
         /// </summary>
         internal bool SelectCell(int rowIndex, DataGridColumn column)
         {
@@ -458,6 +461,11 @@ namespace System.Windows.Controls
                 return false;
             }
             object item = items[rowIndex];
+            column = column ?? currentColumn ?? ShownColumns().FirstOrDefault();
+            if (editingColumn != null && editingColumn != column && !CommitCell())
+            {
+                return false;
+            }
             if (editingItem != null && !ReferenceEquals(editingItem, item) && !CommitEdit())
             {
                 return false;
@@ -467,7 +475,6 @@ namespace System.Windows.Controls
             {
                 return false;
             }
-            column = column ?? currentColumn ?? ShownColumns().FirstOrDefault();
             DataGridCell cell = column == null ? null : rows[rowIndex].GetCell(column);
             if (cell == null || !cell.Focus())
             {
@@ -595,8 +602,8 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Types TEXT into the cell and ends the cell edit: the bound property is set (converted to its type),
-        /// then the cell errors are collected. False when the text did not convert or the edit could not begin.
+        /// Types TEXT into the cell, which shows it; the item gets it only when the cell edit commits (Enter, or
+        /// moving to another cell or row). False when the edit could not begin.
         /// </summary>
         internal bool EditCell(int rowIndex, string columnHeader, string text)
         {
@@ -609,9 +616,35 @@ namespace System.Windows.Controls
             {
                 return false;
             }
-            conversionError = DataGridItemValues.Write(editingItem, column.BindingPath, text);
+            editingColumn = column;
+            editingText = text;
+            TextBlock shown = column.GetCellContent(editingItem) as TextBlock;
+            if (shown != null)
+            {
+                shown.Text = text;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Ends the cell edit: the bound property is set (converted to its type), the cell shows the item's value
+        /// again and the cell errors are collected. False, the cell staying in edit, when the text did not convert.
+        /// </summary>
+        private bool CommitCell()
+        {
+            if (editingColumn == null)
+            {
+                return true;
+            }
+            conversionError = DataGridItemValues.Write(editingItem, editingColumn.BindingPath, editingText);
             Validate(false);
-            return conversionError == null;
+            if (conversionError != null)
+            {
+                return false;
+            }
+            FindRow(editingItem).RefreshCell(editingColumn);
+            editingColumn = null;
+            return true;
         }
 
         private void Validate(bool includeRow)
@@ -643,14 +676,18 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Commits the row edit (CommitNew/CommitEdit on the view, else IEditableObject.EndEdit); refused, the row
-        /// staying in edit, while the cells or the row (IDataErrorInfo.Error) have errors.
+        /// Commits the cell edit, then the row edit (CommitNew/CommitEdit on the view, else IEditableObject.EndEdit);
+        /// refused, the row staying in edit, while the cells or the row (IDataErrorInfo.Error) have errors.
         /// </summary>
         internal bool CommitEdit()
         {
             if (editingItem == null)
             {
                 return true;
+            }
+            if (!CommitCell())
+            {
+                return false;
             }
             Validate(true);
             if (ValidationErrors.Count > 0)
@@ -679,7 +716,8 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Cancels the row edit: the new item is dropped (CancelNew) or the item rolled back (CancelEdit).
+        /// Cancels the cell edit (the cell shows the item's value again) and the row edit: the new item is dropped
+        /// (CancelNew) or the item rolled back (CancelEdit).
         /// </summary>
         internal bool CancelEdit()
         {
@@ -688,6 +726,8 @@ namespace System.Windows.Controls
                 return false;
             }
             object item = editingItem;
+            FindRow(item).RefreshCell(editingColumn);
+            editingColumn = null;
             editingItem = null;
             conversionError = null;
             ValidationErrors.Clear();
