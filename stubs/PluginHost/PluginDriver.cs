@@ -159,7 +159,7 @@ namespace PluginHost
                     Show(args.Length > 0 ? Find(args[0]) : null);
                     break;
                 case "click":
-                    UserAction(() => Click(Find(Tail(rest, 0))));
+                    UserAction(() => Click(Tail(rest, 0)));
                     break;
                 case "type":
                     UserAction(() => Type(Find(Arg(args, 0)), Tail(rest, 1)));
@@ -322,8 +322,20 @@ namespace PluginHost
 
         // ---- user actions ----
 
-        static void Click(FrameworkElement element)
+        void Click(string name)
         {
+            // `click GRID/COLUMN` clicks the header of that column (header or bound property) of a DataGrid.
+            int slash = name.LastIndexOf('/');
+            DataGrid grid = slash > 0 ? Find(name.Substring(0, slash)) as DataGrid : null;
+            if (grid != null)
+            {
+                if (!grid.SortBy(name.Substring(slash + 1)))
+                {
+                    throw new DriverException("cannot sort " + name);
+                }
+                return;
+            }
+            FrameworkElement element = Find(name);
             ButtonBase button = element as ButtonBase;
             if (button == null)
             {

@@ -87,6 +87,16 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
+        public void Job01_HeaderClicksSortAscendingThenDescending()
+        {
+            PluginDriver driver = Open("Basic DataGrid", "click DataGrid/FirstName", "click DataGrid/FirstName");
+            Func<string> names = () => string.Join(",", Rows(driver, "DataGrid").Select(r => r.Split(" | ")[0]));
+            Assert.Equal("Jonas,Ines,Hugo,Greta,Felix,Elena,Dana,Cyril,Bruno,Alba", names());
+            Run(driver, "click DataGrid/Rating", "click DataGrid/FirstName");
+            Assert.Equal("Alba,Bruno,Cyril,Dana,Elena,Felix,Greta,Hugo,Ines,Jonas", names());
+        }
+
+        [Fact]
         public void Job02_LoadMovesFirstFiveToTheEnd()
         {
             PluginDriver driver = Open("Star Columns", "click btnGetItemsForStarColumns");

@@ -58,6 +58,7 @@ namespace System.Windows.Controls
         private readonly DataGridColumnCollection columns;
         private readonly List<object> items = new List<object>();
         private readonly List<DataGridRow> rows = new List<DataGridRow>();
+        private readonly SortDescriptionCollection listSort = new SortDescriptionCollection();
         private INotifyCollectionChanged observedSource;
         private DataGridColumn currentColumn;
         private object currentItem;
@@ -153,6 +154,7 @@ namespace System.Windows.Controls
             }
             grid.editingItem = null;
             grid.editingColumn = null;
+            grid.listSort.Clear();
             grid.conversionError = null;
             grid.ValidationErrors.Clear();
             grid.UnloadRows();
@@ -192,6 +194,11 @@ namespace System.Windows.Controls
             if (source != null)
             {
                 List<object> list = source.Cast<object>().ToList();
+                if (listSort.Count > 0 && !(source is ICollectionView))
+                {
+                    Func<object, object> key = item => ControlSupport.ReadPath(item, listSort[0].PropertyName);
+                    list = (listSort[0].Direction == ListSortDirection.Ascending ? list.OrderBy(key) : list.OrderByDescending(key)).ToList();
+                }
                 for (int i = 0; i < list.Count; i++)
                 {
                     InsertRow(i, list[i]);
@@ -211,6 +218,31 @@ namespace System.Windows.Controls
             {
                 Select(selected);
             }
+        }
+
+        /// <summary>
+        /// What a click on a column header does: the rows are sorted by the column's bound property, ascending, or
+        /// descending when they were sorted so ascending; through the SortDescriptions of an ICollectionView source.
+        /// False when the column is not bound or a row edit cannot commit.
+        /// </summary>
+        internal bool SortBy(string columnHeader)
+        {
+            DataGridBoundColumn column = FindColumn(columnHeader) as DataGridBoundColumn;
+            if (column == null || string.IsNullOrEmpty(column.BindingPath) || !CommitEdit())
+            {
+                return false;
+            }
+            ICollectionView view = ItemsSource as ICollectionView;
+            SortDescriptionCollection sorts = view != null ? view.SortDescriptions : listSort;
+            bool ascending = !sorts.Contains(new SortDescription(column.BindingPath, ListSortDirection.Ascending));
+            sorts.Clear();
+            sorts.Add(new SortDescription(column.BindingPath, ascending ? ListSortDirection.Ascending : ListSortDirection.Descending));
+            if (view == null)
+            {
+                UnloadRows();
+                LoadRows();
+            }
+            return true;
         }
 
         private void InsertRow(int index, object item)
