@@ -58,11 +58,14 @@ namespace System.Windows.Controls
         private readonly DataGridColumnCollection columns;
         private readonly List<object> items = new List<object>();
         private readonly List<DataGridRow> rows = new List<DataGridRow>();
+        private readonly SortDescriptionCollection listSort = new SortDescriptionCollection();
         private INotifyCollectionChanged observedSource;
         private DataGridColumn currentColumn;
         private object currentItem;
         private object editingItem;
         private bool editingNew;
+        private DataGridBoundColumn editingColumn;
+        private string editingText;
         private string conversionError;
 
         /// <summary>
@@ -150,6 +153,8 @@ namespace System.Windows.Controls
                 grid.observedSource.CollectionChanged += grid.OnSourceCollectionChanged;
             }
             grid.editingItem = null;
+            grid.editingColumn = null;
+            grid.listSort.Clear();
             grid.conversionError = null;
             grid.ValidationErrors.Clear();
             grid.UnloadRows();
@@ -189,6 +194,11 @@ namespace System.Windows.Controls
             if (source != null)
             {
                 List<object> list = source.Cast<object>().ToList();
+                if (listSort.Count > 0 && !(source is ICollectionView))
+                {
+                    Func<object, object> key = item => ControlSupport.ReadPath(item, listSort[0].PropertyName);
+                    list = (listSort[0].Direction == ListSortDirection.Ascending ? list.OrderBy(key) : list.OrderByDescending(key)).ToList();
+                }
                 for (int i = 0; i < list.Count; i++)
                 {
                     InsertRow(i, list[i]);
@@ -208,6 +218,31 @@ namespace System.Windows.Controls
             {
                 Select(selected);
             }
+        }
+
+        /// <summary>
+        /// What a click on a column header does: the rows are sorted by the column's bound property, ascending, or
+        /// descending when they were sorted so ascending; through the SortDescriptions of an ICollectionView source.
+        /// False when the column is not bound or a row edit cannot commit.
+        /// </summary>
+        internal bool SortBy(string columnHeader)
+        {
+            DataGridBoundColumn column = FindColumn(columnHeader) as DataGridBoundColumn;
+            if (column == null || string.IsNullOrEmpty(column.BindingPath) || !CommitEdit())
+            {
+                return false;
+            }
+            ICollectionView view = ItemsSource as ICollectionView;
+            SortDescriptionCollection sorts = view != null ? view.SortDescriptions : listSort;
+            bool ascending = !sorts.Contains(new SortDescription(column.BindingPath, ListSortDirection.Ascending));
+            sorts.Clear();
+            sorts.Add(new SortDescription(column.BindingPath, ascending ? ListSortDirection.Ascending : ListSortDirection.Descending));
+            if (view == null)
+            {
+                UnloadRows();
+                LoadRows();
+            }
+            return true;
         }
 
         private void InsertRow(int index, object item)
@@ -449,7 +484,7 @@ namespace System.Windows.Controls
 
         /// <summary>
         /// What a click on a cell does: the row's item is selected, the cell is focused and becomes current
-        /// (column null: keep the current column, else the first shown one). A row being edited is committed first.
+        /// (column null: keep the current column, else the first shown one). A cell or row being edited is committed first.
         /// </summary>
         internal bool SelectCell(int rowIndex, DataGridColumn column)
         {
@@ -458,6 +493,11 @@ namespace System.Windows.Controls
                 return false;
             }
             object item = items[rowIndex];
+            column = column ?? currentColumn ?? ShownColumns().FirstOrDefault();
+            if (editingColumn != null && editingColumn != column && !CommitCell())
+            {
+                return false;
+            }
             if (editingItem != null && !ReferenceEquals(editingItem, item) && !CommitEdit())
             {
                 return false;
@@ -467,7 +507,6 @@ namespace System.Windows.Controls
             {
                 return false;
             }
-            column = column ?? currentColumn ?? ShownColumns().FirstOrDefault();
             DataGridCell cell = column == null ? null : rows[rowIndex].GetCell(column);
             if (cell == null || !cell.Focus())
             {
@@ -595,8 +634,8 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Types TEXT into the cell and ends the cell edit: the bound property is set (converted to its type),
-        /// then the cell errors are collected. False when the text did not convert or the edit could not begin.
+        /// Types TEXT into the cell, which shows it; the item gets it only when the cell edit commits (Enter, or
+        /// moving to another cell or row). False when the edit could not begin.
         /// </summary>
         internal bool EditCell(int rowIndex, string columnHeader, string text)
         {
@@ -609,9 +648,35 @@ namespace System.Windows.Controls
             {
                 return false;
             }
-            conversionError = DataGridItemValues.Write(editingItem, column.BindingPath, text);
+            editingColumn = column;
+            editingText = text;
+            TextBlock shown = column.GetCellContent(editingItem) as TextBlock;
+            if (shown != null)
+            {
+                shown.Text = text;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Ends the cell edit: the bound property is set (converted to its type), the cell shows the item's value
+        /// again and the cell errors are collected. False, the cell staying in edit, when the text did not convert.
+        /// </summary>
+        private bool CommitCell()
+        {
+            if (editingColumn == null)
+            {
+                return true;
+            }
+            conversionError = DataGridItemValues.Write(editingItem, editingColumn.BindingPath, editingText);
             Validate(false);
-            return conversionError == null;
+            if (conversionError != null)
+            {
+                return false;
+            }
+            FindRow(editingItem).RefreshCell(editingColumn);
+            editingColumn = null;
+            return true;
         }
 
         private void Validate(bool includeRow)
@@ -643,14 +708,18 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Commits the row edit (CommitNew/CommitEdit on the view, else IEditableObject.EndEdit); refused, the row
-        /// staying in edit, while the cells or the row (IDataErrorInfo.Error) have errors.
+        /// Commits the cell edit, then the row edit (CommitNew/CommitEdit on the view, else IEditableObject.EndEdit);
+        /// refused, the row staying in edit, while the cells or the row (IDataErrorInfo.Error) have errors.
         /// </summary>
         internal bool CommitEdit()
         {
             if (editingItem == null)
             {
                 return true;
+            }
+            if (!CommitCell())
+            {
+                return false;
             }
             Validate(true);
             if (ValidationErrors.Count > 0)
@@ -679,7 +748,8 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Cancels the row edit: the new item is dropped (CancelNew) or the item rolled back (CancelEdit).
+        /// Cancels the cell edit (the cell shows the item's value again) and the row edit: the new item is dropped
+        /// (CancelNew) or the item rolled back (CancelEdit).
         /// </summary>
         internal bool CancelEdit()
         {
@@ -688,6 +758,8 @@ namespace System.Windows.Controls
                 return false;
             }
             object item = editingItem;
+            FindRow(item).RefreshCell(editingColumn);
+            editingColumn = null;
             editingItem = null;
             conversionError = null;
             ValidationErrors.Clear();
