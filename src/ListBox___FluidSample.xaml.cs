@@ -161,10 +161,10 @@ namespace SilverlightControlDemoPage
                         lm.Items.Remove(item);
                         return;
                     }
-                    StopT3(o);
+                    StopT(o);
                 });
             });
-            // Starts immediately and repeats every 30 ms until StopT3.
+            // Starts immediately and repeats every 30 ms until StopT.
             t3.Change(0, 30);
         }
 
@@ -229,14 +229,10 @@ namespace SilverlightControlDemoPage
 
         /// <summary>
         /// Disposes the timer that ticked: a timer made with a callback alone passes itself as the
-        /// state. A later visit replaces t while an earlier timer may still tick, so t is not used.
+        /// state. A later visit replaces t and t3 while an earlier timer may still tick, so neither
+        /// field is used.
         /// </summary>
         static void StopT(object timer)
-        {
-            ((Timer)timer).Dispose();
-        }
-
-        static void StopT3(object timer)
         {
             ((Timer)timer).Dispose();
         }
