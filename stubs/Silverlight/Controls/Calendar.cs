@@ -250,23 +250,18 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Raises a date selection change: the old date removed, the new one added.
+        /// Raises a date selection change: the new date added.
         /// </summary>
         internal static void RaiseDateChanged(EventHandler<SelectionChangedEventArgs> handler, Control source, DependencyPropertyChangedEventArgs e)
         {
             if (handler != null)
             {
-                List<object> removed = new List<object>();
                 List<object> added = new List<object>();
-                if (e.OldValue != null)
-                {
-                    removed.Add(e.OldValue);
-                }
                 if (e.NewValue != null)
                 {
                     added.Add(e.NewValue);
                 }
-                handler(source, new SelectionChangedEventArgs(removed, added) { OriginalSource = source });
+                handler(source, new SelectionChangedEventArgs(new List<object>(), added) { OriginalSource = source });
             }
         }
 
