@@ -18,8 +18,7 @@ namespace SilverlightControlDemoPage
         {
             string xamlCode = "";
             xamlCode += "<Border BorderThickness=\"1\" BorderBrush=\"Black\">\n";
-            // The escaped quote around 1 is shown to the reader exactly as it is written here.
-            xamlCode += "   <TextBlock Text=\"Border Thickness = \"1\">\n";
+            xamlCode += "   <TextBlock Text=\"Border Thickness = 1\"/>\n";
             xamlCode += "</Border>\n\n";
 
             xamlCode += "<Border BorderThickness=\"1\" BorderBrush=\"Red\">\n";

@@ -12,14 +12,14 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Display text only; the second sample shows the IsThreeStates attribute exactly as
+        /// Display text only; the second sample shows the IsThreeState attribute exactly as
         /// written here.
         /// </summary>
         public string GetXamlCode()
         {
             string xamlCode = "";
             xamlCode += "<CheckBox Content=\"Default\" /> \n\n";
-            xamlCode += "<CheckBox Content=\"Red\" Background=\"Red\" IsThreeStates=\"True\" /> \n\n";
+            xamlCode += "<CheckBox Content=\"Red\" Background=\"Red\" IsThreeState=\"True\" /> \n\n";
             xamlCode += "<CheckBox Content=\"Disabled\" IsEnabled=\"False\" /> \n\n";
             xamlCode += "<CheckBox>\n";
             xamlCode += "   <Image Source=\"Resources/mixlogo.jpg\" />\n";

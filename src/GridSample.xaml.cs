@@ -25,8 +25,8 @@ namespace SilverlightControlDemoPage
             stringToConvert += "      <ColumnDefinition Width=\"100\"/>\n";
             stringToConvert += "   </Grid.ColumnDefinitions>\n";
             stringToConvert += "   <Grid.RowDefinitions>\n";
-            stringToConvert += "      <RowDefinition Width=\"100\"/>\n";
-            stringToConvert += "      <RowDefinition Width=\"100\"/>\n";
+            stringToConvert += "      <RowDefinition Height=\"100\"/>\n";
+            stringToConvert += "      <RowDefinition Height=\"100\"/>\n";
             stringToConvert += "   </Grid.RowDefinitions>\n";
             stringToConvert += "   <Rectangle  Grid.Row=\"0\" Grid.Column=\"0\" Fill=\"Red\"/>\n";
             stringToConvert += "   <Rectangle  Grid.Row=\"0\" Grid.Column=\"1\" Fill=\"Green\"/>\n";

@@ -24,9 +24,9 @@ namespace SilverlightControlDemoPage
             stringToConvert += "      <ColumnDefinition Width=\"100\"/>\n";
             stringToConvert += "   </Grid.ColumnDefinitions>\n";
             stringToConvert += "   <Grid.RowDefinitions>\n";
-            stringToConvert += "      <RowDefinition Width=\"100\"/>\n";
-            stringToConvert += "      <RowDefinition Width=\"5\"/>\n";
-            stringToConvert += "      <RowDefinition Width=\"100\"/>\n";
+            stringToConvert += "      <RowDefinition Height=\"100\"/>\n";
+            stringToConvert += "      <RowDefinition Height=\"5\"/>\n";
+            stringToConvert += "      <RowDefinition Height=\"100\"/>\n";
             stringToConvert += "   </Grid.RowDefinitions>\n";
             stringToConvert += "   <Rectangle  Grid.Row=\"0\" Grid.Column=\"0\" Fill=\"Red\"/>\n";
             stringToConvert += "   <Rectangle  Grid.Row=\"0\" Grid.Column=\"2\" Fill=\"Green\"/>\n";
@@ -40,7 +40,7 @@ namespace SilverlightControlDemoPage
             // The vertical splitter spans all three rows in the middle column. The c: prefix must
             // match whatever namespace mapping the reader uses for the SDK controls.
             stringToConvert += "   <c:GridSplitter Grid.Row=\"0\" Grid.Column=\"1\" Grid.RowSpan=\"3\"\n";
-            stringToConvert += "         VerticalAlignment=\"Stretch\" VerticalAlignment=\"Stretch\" />\n";
+            stringToConvert += "         HorizontalAlignment=\"Stretch\" VerticalAlignment=\"Stretch\" />\n";
             stringToConvert += "</Grid>";
             return stringToConvert;
         }

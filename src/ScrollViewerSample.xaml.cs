@@ -32,7 +32,7 @@ namespace SilverlightControlDemoPage
             xamlCode += "     </TextBox.Text>\n";
             xamlCode += "  </TextBox>\n";
             xamlCode += "</ScrollViewer>\n\n";
-            xamlCode += "<ScrollViewer  Grid.Row=\"1\" Grid.Column=\"1\" Margin=\"5\">\n";
+            xamlCode += "<ScrollViewer  Grid.Row=\"1\" Grid.Column=\"1\" Margin=\"5\"\n";
             xamlCode += "   HorizontalScrollBarVisibility=\"Visible\">\n";
             xamlCode += "  <TextBox>\n";
             xamlCode += "     <TextBox.Text>\n";

@@ -20,7 +20,7 @@ namespace SilverlightControlDemoPage
         {
             string code =
                 "//Here is the sample:\n" +
-                "<TextBox Text=\"TextBlock\"\n" +
+                "<TextBlock Text=\"TextBlock\"\n" +
                 "   ToolTipService.ToolTip=\"ToolTip of TextBlock\"/>\n\n" +
                 "<TextBox Text=\"TextBox\" >\n" + 
                 "   <ToolTipService.ToolTip>\n" +

@@ -284,6 +284,20 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
+        public void GridSamplesShowMarkupThatLoads()
+        {
+            Grid[] grids = new[] { "Grid", "GridSplitter" }.Select(sample =>
+            {
+                Open(Url + "#" + sample);
+                return (Grid)System.Windows.Markup.XamlReader.Load(S("codeTb", "Text").Replace("<Grid>",
+                    "<Grid xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\" xmlns:c=\"clr-namespace:System.Windows.Controls\">"));
+            }).ToArray();
+            Assert.Equal(100.0, grids[0].RowDefinitions[1].Height.Value);
+            Assert.Equal(5.0, grids[1].RowDefinitions[1].Height.Value);
+            Assert.Equal(System.Windows.HorizontalAlignment.Stretch, ((GridSplitter)grids[1].Children[5]).HorizontalAlignment);
+        }
+
+        [Fact]
         public void ShowOnlySampleControlsAnswerTheUser()
         {
             Open(Url + "#ToggleButton");
