@@ -345,7 +345,7 @@ namespace SilverlightControlDemoPage
             try
             {
                 var queryString = HtmlPage.Document.QueryString;
-                if (queryString.Count > 0)
+                if (queryString.ContainsKey("mode"))
                 {
                     // The value is also copied to the window so the hosting page can read the
                     // mode.

@@ -142,9 +142,11 @@ namespace SilverlightControlDemoPage.Tests
             Assert.IsType<CalendarSample>(Shown());
 
             // An error shown over the page that is already current: the next navigation creates it again.
-            Open(Url + "?foo=1");
-            d.Run("nav Home");
-            Assert.IsType<HomePage>(Shown("content"));
+            Open(Url + "#Slider");
+            ((Grid)d.Find("content")).Children.Clear();
+            d.Run("select lbMenu Calendar");
+            d.Run("select lbMenu Button");
+            Assert.IsType<ButtonSample>(Shown());
         }
 
         [Fact]
@@ -163,9 +165,11 @@ namespace SilverlightControlDemoPage.Tests
             Assert.Equal(r >= 31, d.Get("showOptionsCheckBox", "IsChecked"));
             Assert.Equal(r < 4 ? StylesManager.ValidThemeNames[r] : "Default", S("PageRoot", "stylesManager.ThemeName"));
 
+            // Other parameters without a mode: the page loads as without a query string.
             Open(Url + "?foo=1");
-            Assert.Matches("^Exception The given key .* when trying to parse query string$", S("content", "Children[0]"));
+            Assert.IsType<HomePage>(Shown("content"));
             Assert.Equal(0, d.Get("PageRoot", "_availableSamples.Count"));
+            Assert.False(Has(d.Output, "["));
         }
 
         [Fact]
