@@ -22,10 +22,10 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses {
             set {
                 // Zero and negative values are ignored, so the stored size stays positive. Setting
                 // this property alone refreshes the text box but raises no event.
+                // The previous value is kept so FontSizePropertyChanged can compare it and report
+                // it as OldValue; an ignored value leaves it equal to the current one.
+                fontSizeValueOld = fontSizeValue;
                 if (value > 0.0) {
-                    // The previous value is kept so FontSizePropertyChanged can compare it and
-                    // report it as OldValue.
-                    fontSizeValueOld = fontSizeValue;
                     fontSizeValue = value;
                     UpdateFontSize(value);
                 }
@@ -203,7 +203,7 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses {
                 double decimalPlacesWithoutRest = newFontSize - Math.Floor(newFontSize);
                 if (decimalPlacesWithoutRest == 0.0) {
                     formatIndex = 0;
-                } else if ((decimalPlacesWithoutRest * 10.0 - Math.Floor(decimalPlacesWithoutRest * 10.0) == 0.0)) {
+                } else if (Math.Round(newFontSize, 1) == newFontSize) {
                     formatIndex = 1;
                 } else {
                     formatIndex = 2;
