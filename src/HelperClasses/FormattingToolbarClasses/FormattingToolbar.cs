@@ -94,17 +94,17 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
 
 
         /// <summary>
-        /// The handler is added on every assignment and never removed. Reassigning the same box
-        /// subscribes it twice, and a replaced box keeps updating this toolbar.
+        /// The handler is taken off the previous box before it is added to the new one, so only
+        /// the current box drives this toolbar, and only once.
         /// </summary>
-        public RichTextBox RichTextControl { get { return richTextControl; } set { richTextControl = value; if (RichTextControl != null) RichTextControl.SelectionChanged += RichTextControl_SelectionChanged; } }
+        public RichTextBox RichTextControl { get { return richTextControl; } set { if (richTextControl != null) richTextControl.SelectionChanged -= RichTextControl_SelectionChanged; richTextControl = value; if (RichTextControl != null) RichTextControl.SelectionChanged += RichTextControl_SelectionChanged; } }
         /// <summary>
         /// The TwoWay binding keeps IsChecked and IsBold in step. By the time Click fires, IsBold
         /// already holds the new toggled state, and the handler applies it.
         /// </summary>
-        private ToggleButton BoldToggleButton { get { return boldToggleButton; } set { boldToggleButton = value; if (boldToggleButton != null) { bindingIsBold.Mode = BindingMode.TwoWay; bindingIsBold.Source = this; boldToggleButton.SetBinding(ToggleButton.IsCheckedProperty, bindingIsBold); boldToggleButton.Click += boldToggleButton_Click; } } }
-        private ToggleButton ItalicToggleButton { get { return italicToggleButton; } set { italicToggleButton = value; if (italicToggleButton != null) { bindingIsItalic.Mode = BindingMode.TwoWay; bindingIsItalic.Source = this; italicToggleButton.SetBinding(ToggleButton.IsCheckedProperty, bindingIsItalic); italicToggleButton.Click += italicToggleButton_Click; } } }
-        private ToggleButton UnderlineToggleButton { get { return underlineToggleButton; } set { underlineToggleButton = value; if (underlineToggleButton != null) { bindingIsUnderline.Mode = BindingMode.TwoWay; bindingIsUnderline.Source = this; underlineToggleButton.SetBinding(ToggleButton.IsCheckedProperty, bindingIsUnderline); underlineToggleButton.Click += underlineToggleButton_Click; } } }
+        private ToggleButton BoldToggleButton { get { return boldToggleButton; } set { boldToggleButton = value; if (boldToggleButton != null) { bindingIsBold = new Binding("IsBold"); bindingIsBold.Mode = BindingMode.TwoWay; bindingIsBold.Source = this; boldToggleButton.SetBinding(ToggleButton.IsCheckedProperty, bindingIsBold); boldToggleButton.Click += boldToggleButton_Click; } } }
+        private ToggleButton ItalicToggleButton { get { return italicToggleButton; } set { italicToggleButton = value; if (italicToggleButton != null) { bindingIsItalic = new Binding("IsItalic"); bindingIsItalic.Mode = BindingMode.TwoWay; bindingIsItalic.Source = this; italicToggleButton.SetBinding(ToggleButton.IsCheckedProperty, bindingIsItalic); italicToggleButton.Click += italicToggleButton_Click; } } }
+        private ToggleButton UnderlineToggleButton { get { return underlineToggleButton; } set { underlineToggleButton = value; if (underlineToggleButton != null) { bindingIsUnderline = new Binding("IsUnderline"); bindingIsUnderline.Mode = BindingMode.TwoWay; bindingIsUnderline.Source = this; underlineToggleButton.SetBinding(ToggleButton.IsCheckedProperty, bindingIsUnderline); underlineToggleButton.Click += underlineToggleButton_Click; } } }
 
         /// <summary>
         /// The LostFocus hookup only happens if ValueEditTextBox already exists when the part is
@@ -494,7 +494,7 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
                     {
                         // The Uri is built before the empty checks, so an empty string or a string
                         // invalid for the chosen UriKind throws. The catch then drops the whole
-                        // insert silently.
+                        // insert and tells the user why.
                         Uri uri = new Uri(dialog.UriStringValue, dialog.UriKindValue);
 
                         Hyperlink hyperlink = new Hyperlink();
@@ -519,7 +519,10 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
                             richTextControl.Selection.Insert(hyperlink);
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                    }
                 }
             }
             if (RichTextControl != null)
@@ -583,13 +586,16 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
  
 
                         // The same hyperlink guard applies here, so no UI container is placed
-                        // inside a link. Parse errors are swallowed by the catch below.
+                        // inside a link. Parse errors are shown by the catch below.
                         if (richTextControl != null && IsPositionInHyperlink(richTextControl.Selection.Start) == false)
                         {
                             richTextControl.Selection.Insert(container);
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                    }
                 }
             }
             if (RichTextControl != null)
