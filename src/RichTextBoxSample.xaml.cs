@@ -24,11 +24,13 @@ namespace SilverlightControlDemoPage
             formattingToolbar.RichTextControl = rtx;
 
             // Polls every 100 ms, so the serialized view can trail edits by up to about a tenth of
-            // a second; it keeps running for the life of the control.
+            // a second; it runs while the control is shown.
             timer = new DispatcherTimer();
             timer.Interval = System.TimeSpan.FromMilliseconds(100);
             timer.Tick += new System.EventHandler(timer_Tick);
             timer.Start();
+            Loaded += (s, e) => timer.Start();
+            Unloaded += (s, e) => timer.Stop();
         }
 
         #endregion

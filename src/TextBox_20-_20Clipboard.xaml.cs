@@ -176,8 +176,8 @@ namespace SilverlightControlDemoPage
         }
 
         /// <summary>
-        /// Polls once per second because no clipboard-change event is used here; the timer is never
-        /// stopped, so each Loaded raise adds another running timer.
+        /// Polls once per second because no clipboard-change event is used here; the timer stops
+        /// when the status line leaves the screen, and the next Loaded starts a new one.
         /// </summary>
         private void status_Loaded(object sender, RoutedEventArgs e)
         {
@@ -190,6 +190,7 @@ namespace SilverlightControlDemoPage
                     status.Text = "Clipboard contains text: " + Clipboard.ContainsText().ToString().ToUpper();
                 });
 
+            status.Unloaded += (s, a) => timer.Stop();
             timer.Start();
         }
 

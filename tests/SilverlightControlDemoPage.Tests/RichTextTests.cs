@@ -86,6 +86,13 @@ namespace SilverlightControlDemoPage.Tests
 
             driver.Run("type rtx !");
             Assert.Contains("Text=\"Hi!\"", Serialized());
+
+            // Once another sample is shown, the left one's view is no longer written.
+            TextBox view = (TextBox)driver.Find("rtxSerialized");
+            Do("select lbMenu Slider");
+            view.Text = "";
+            driver.Run("wait 120");
+            Assert.Equal("", view.Text);
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Silverlight's UIElement and FrameworkElement (System.Windows): the element tree, names, Loaded, styles and input events; no layout or rendering.
+// Stand-in for Silverlight's UIElement and FrameworkElement (System.Windows): the element tree, names, Loaded and Unloaded, styles and input events; no layout or rendering.
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
@@ -414,6 +414,10 @@ namespace System.Windows
             {
                 OnBecameLive();
             }
+            else
+            {
+                OnLeftLive();
+            }
             foreach (UIElement child in new List<UIElement>(GetVisualChildren()))
             {
                 child.UpdateLive();
@@ -426,6 +430,10 @@ namespace System.Windows
         internal static Func<DependencyObject, bool> IsLiveUnder = parent => false;
 
         internal virtual void OnBecameLive()
+        {
+        }
+
+        internal virtual void OnLeftLive()
         {
         }
 
@@ -637,6 +645,8 @@ namespace System.Windows
 
         public event RoutedEventHandler Loaded;
 
+        public event RoutedEventHandler Unloaded;
+
         public event EventHandler LayoutUpdated
         {
             add { PluginServices.LayoutUpdatedHandlers.Add(new KeyValuePair<FrameworkElement, EventHandler>(this, value)); }
@@ -821,6 +831,18 @@ namespace System.Windows
         /// </summary>
         internal virtual void OnBecameLiveCore()
         {
+        }
+
+        /// <summary>
+        /// Raises Unloaded at once when the element leaves the shown screen.
+        /// </summary>
+        internal override void OnLeftLive()
+        {
+            RoutedEventHandler handler = Unloaded;
+            if (handler != null)
+            {
+                handler(this, new RoutedEventArgs { OriginalSource = this });
+            }
         }
 
         internal void RaiseLoaded()
