@@ -142,7 +142,8 @@ namespace SilverlightControlDemoPage
         /// Non-sample parts go at once, then work samples leave one per 30 ms tick. Timer callbacks
         /// run on a pool thread, so each removal is marshalled to the UI thread through the
         /// Dispatcher. Four samples take four ticks; the fifth tick finds none and disposes the
-        /// timer.
+        /// timer. Adds still pending from the last AddPortfolioItems are stopped first, so they
+        /// neither refill the page nor add its parts twice.
         /// </summary>
         public static void RemovePortfolioItems(ItemsControl lm)
         {
@@ -150,6 +151,8 @@ namespace SilverlightControlDemoPage
             var elements = PortfolioElements.Where(o => !(o is WorkSample)).ToList();
             foreach (var toRemove in elements)
                 lm.Items.Remove(toRemove);
+            partsTimer.Dispose();
+            t.Dispose();
 
             t3 = new Timer(delegate(object o)
             {
@@ -177,16 +180,17 @@ namespace SilverlightControlDemoPage
         {
             var worksamples = PortfolioElements.Where(o => o is WorkSample).ToList();
             var elements = PortfolioElements.Where(o => !(o is WorkSample)).ToList();
-            Timer timer = new Timer(delegate(object o)
+            partsTimer = new Timer(delegate(object o)
             {
                 lm.Dispatcher.BeginInvoke(delegate
                 {
                     foreach (var toRemove in elements)
                         lm.Items.Add(toRemove);
+                    StopT(o);
                 });
             });
             // Timeout.Infinite as the period makes this timer fire once.
-            timer.Change(delay, Timeout.Infinite);
+            partsTimer.Change(delay, Timeout.Infinite);
 
             t = new Timer(delegate(object o)
             {
@@ -206,6 +210,8 @@ namespace SilverlightControlDemoPage
 
         public static void RemoveContactList(ItemsControl lm)
         {
+            // Contacts still pending from the last AddContactItems would appear on the next page.
+            contactTimer.Dispose();
             // Reverse and ToList buffer the items before removal starts, so the collection is not
             // changed while it is being enumerated; items go from last to first.
             lm.Items.Reverse().ToList().ForEach(item => lm.Items.Remove(item));
@@ -216,15 +222,16 @@ namespace SilverlightControlDemoPage
         /// </summary>
         public static void AddContactItems(ItemsControl lm, int delay)
         {
-            var timer = new Timer(delegate(object o)
+            contactTimer = new Timer(delegate(object o)
             {
                 lm.Dispatcher.BeginInvoke(delegate
                 {
                     foreach (var toAdd in ContactElements)
                         lm.Items.Add(toAdd);
+                    StopT(o);
                 });
             });
-            timer.Change(delay, Timeout.Infinite);
+            contactTimer.Change(delay, Timeout.Infinite);
         }
 
         /// <summary>
@@ -239,12 +246,16 @@ namespace SilverlightControlDemoPage
 
         static Timer t3;
         static Timer t;
+        // The one-shot timers are held here too, else they may be collected before they fire.
+        static Timer partsTimer;
+        static Timer contactTimer;
 
         /// <summary>
         /// parameter must be a Contact; one no longer in the list is ignored. The options apply in
         /// order to the same index. With Add and Remove on Blake at index 1, "added" is inserted at
         /// 1 and then removed, leaving the list unchanged. With Remove and Replace, the replacement
-        /// lands on the contact that moved up into that index.
+        /// lands on the contact that moved up into that index; after the last contact none moves
+        /// up, so nothing is replaced.
         /// </summary>
         internal static void PerformAction(object parameter)
         {
@@ -260,7 +271,7 @@ namespace SilverlightControlDemoPage
                 contacts.ContactsList.Insert(index, new Contact { Name = "added", City = "Redmond", Phone = "555-0100", ImageName = "Resources/a.png" });
             if (actionCommandOptions.Remove)
                 contacts.ContactsList.RemoveAt(index);
-            if (actionCommandOptions.Replace)
+            if (actionCommandOptions.Replace && index < contacts.ContactsList.Count)
                 contacts.ContactsList[index] = new Contact { Name = "replaced", City = "Redmond", Phone = "555-0100", ImageName = "Resources/h.png" };
         }
 

@@ -309,6 +309,8 @@ namespace SilverlightControlDemoPage.Tests
             Run("click portfolioButton");
             Assert.Equal(0, G("contactLayout", "Items.Count"));
             Settle("lm", 8);
+            Run("click portfolioButton", "click portfolioButton");
+            Settle("lm", 8);
         }
 
         [Fact]
@@ -344,6 +346,9 @@ namespace SilverlightControlDemoPage.Tests
             Run("click Add", "click Remove", "click Replace", "click Do action");
             new Contact().CommandAction.Execute(new Contact());
             Assert.Equal(10, list.Count);
+            Run("click Add", "click Replace");
+            list[9].CommandAction.Execute(list[9]);
+            Assert.Equal(9, list.Count);
         }
 
         [Fact]
