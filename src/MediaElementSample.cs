@@ -42,7 +42,11 @@ namespace SilverlightControlDemoPage
         {
             // The slider runs from 0 to 1, so its value is a fraction of the clip length; 0.25 of
             // a 40-second clip seeks to 10 seconds. NaturalDuration has no TimeSpan before the
-            // media opens.
+            // media opens, and then there is nothing to seek.
+            if (!this.mediaElement.NaturalDuration.HasTimeSpan)
+            {
+                return;
+            }
             double change = (sender as Slider).Value * this.mediaElement.NaturalDuration.TimeSpan.Ticks;
             TimeSpan time = new TimeSpan((long)change);
             this.mediaElement.Position = time;
@@ -75,9 +79,12 @@ namespace SilverlightControlDemoPage
 
         void Stop_Click(object sender, RoutedEventArgs e)
         {
-            // The slider is reset before Stop, which also raises ValueChanged and seeks to zero.
+            // The slider is reset before Stop, which also raises ValueChanged and seeks to zero;
+            // the play toggle then goes back to Play.
             this.timeline.Value = 0.0;
             this.mediaElement.Stop();
+            this.tbPlay.IsChecked = false;
+            this.tbPlay.Content = "Play";
         }
 
         void Mute_Click(object sender, RoutedEventArgs e)
