@@ -101,6 +101,10 @@ namespace SilverlightControlDemoPage
             {
                 txtSelectedDate.Text = cal.SelectedDate.Value.ToString(GetCurrentDateFormat());
             }
+            else
+            {
+                txtSelectedDate.Text = string.Empty;
+            }
         }
 
         private void selectionMode_Changed(object sender, RoutedEventArgs e)

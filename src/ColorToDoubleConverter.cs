@@ -89,8 +89,7 @@ namespace SilverlightControlDemoPage
             } 
             else 
             { 
-                // Values of 0.857 and above give white-ish colors; a slider above 1.0 would push B
-                // past 255.
+                // Values of 0.857 and above give white-ish colors; B reaches 255 at 1.0.
                 resultColor = Color.FromArgb(255, (byte)255, (byte)255, Channel(256 * (sliderValue - 0.857) / 0.143)); 
             } 
 

@@ -766,9 +766,12 @@ namespace SilverlightControlDemoPage
                         people.Add(obj);
                     }
                 }
-                // The oversized rating on the first item gives the Auto-width and star columns a
-                // wide value to size against.
-                people[0].Rating = 1234123;
+                // The oversized rating on the first item, if there is one, gives the Auto-width and
+                // star columns a wide value to size against.
+                if (people.Count > 0)
+                {
+                    people[0].Rating = 1234123;
+                }
                 dataGridForStartColumns.ItemsSource = people;
             }
         }
