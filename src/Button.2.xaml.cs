@@ -18,7 +18,7 @@ namespace SilverlightControlDemoPage
 		{
 			string code =
 			"<ToggleButton Content=\"Default\" /> \n\n" +
-			"<ToggleButton Content=\"Red\" Background=\"Red\" IsThreeStates=\"True\" /> \n\n" +
+			"<ToggleButton Content=\"Red\" Background=\"Red\" IsThreeState=\"True\" /> \n\n" +
 			"<ToggleButton Content=\"Disabled\" IsEnabled=\"False\" /> \n\n" +
 			"<ToggleButton>\n" +
 			"   <Image Source=\"Resources/mixlogo.jpg\" />\n" +

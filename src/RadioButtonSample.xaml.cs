@@ -20,7 +20,7 @@ namespace SilverlightControlDemoPage
         {
             string xamlCode = "";
             xamlCode += "<RadioButton Content=\"Default\" /> \n\n";
-            xamlCode += "<RadioButton Content=\"Red\" Background=\"Red\" IsThreeStates=\"True\" /> \n\n";
+            xamlCode += "<RadioButton Content=\"Red\" Background=\"Red\" IsThreeState=\"True\" /> \n\n";
             xamlCode += "<RadioButton Content=\"Disabled\" IsEnabled=\"False\" /> \n\n";
             xamlCode += "<RadioButton>\n";
             xamlCode += "   <Image Source=\"Resources/mixlogo.jpg\" />\n";
