@@ -61,7 +61,7 @@ namespace SilverlightControlDemoPage.Tests
             Open("Calendar", "set cal SelectedDate 2024-03-15");
             Assert.Equal("03/15/2024 00:00:00", S("txtSelectedDate", "Text"));
             Run("set cal SelectedDate null");
-            Assert.Equal("03/15/2024 00:00:00", S("txtSelectedDate", "Text"));
+            Assert.Equal("", S("txtSelectedDate", "Text"));
         }
 
         [Fact]
