@@ -326,6 +326,13 @@ namespace SilverlightControlDemoPage.Tests
             public string Missing;
         }
 
+        public struct Mark
+        {
+            public string Label;
+            public double Value;
+            public List<int> Items;
+        }
+
         [Fact]
         public void SerializerWritesValuesAsAttributesAndTreesAsElements()
         {
@@ -342,6 +349,9 @@ namespace SilverlightControlDemoPage.Tests
                 Assert.Equal("b", (string)button.Attribute("Content"));
                 Assert.Empty(holder.Nodes().OfType<XText>());
                 Assert.Equal("1.5", serializer.SerializeObject(1.5).Nodes().OfType<XText>().Single().Value);
+                Assert.Equal("2", (string)serializer.SerializeObject("ab").Attribute("Length"));
+                Assert.Equal("Null", (string)serializer.SerializeObject(new Mark { Value = 0.123456 }).Attribute("Label"));
+                Assert.Equal("0.1235", (string)serializer.SerializeObject(new Mark { Value = 0.123456, Items = new List<int>() }).Attribute("Value"));
             }
             finally
             {
@@ -366,6 +376,12 @@ namespace SilverlightControlDemoPage.Tests
             {
                 return FindClosestParentType(type, types);
             }
+
+            public TestSerializer Ignore(Type type, params string[] names)
+            {
+                IgnoredTypeAttributeNames.Add(type, new List<string>(names));
+                return this;
+            }
         }
 
         [Fact]
@@ -376,6 +392,10 @@ namespace SilverlightControlDemoPage.Tests
             Assert.Equal(typeof(ValueType), serializer.Closest(typeof(double), typeof(IFormattable), typeof(ValueType)));
             Assert.Equal(typeof(IList), serializer.Closest(typeof(List<int>), typeof(IEnumerable), typeof(IList)));
             Assert.Equal(typeof(IList), serializer.Closest(typeof(List<int>), typeof(IList), typeof(IEnumerable)));
+            Assert.Equal(typeof(Control), serializer.Closest(typeof(Button), typeof(UIElement), typeof(Control), typeof(object)));
+            Assert.Equal(typeof(Control), serializer.Closest(typeof(Button), typeof(object), typeof(Control), typeof(UIElement)));
+            XElement button = new TestSerializer().Ignore(typeof(UIElement), "Opacity", "Visibility").SerializeObject(new Button());
+            Assert.Null(button.Attribute("Opacity") ?? button.Attribute("Visibility"));
 
             Assert.Throws<SerializerBase.SerializerAmbiguityException>(
                 () => new TestSerializer().Attribute(typeof(IComparable), o => "c").SerializeObject(new Holder()));

@@ -90,7 +90,7 @@ namespace Jolt.Test.Serializers
                 {
                     // Members whose declared type derives from FrameworkElement are left out,
                     // which keeps parent and child controls from being walked back up the tree.
-                    if (pi.CanRead && !pi.PropertyType.IsSubclassOf(typeof(FrameworkElement)))
+                    if (pi.CanRead && pi.GetIndexParameters().Length == 0 && !pi.PropertyType.IsSubclassOf(typeof(FrameworkElement)))
                     {
                         object value = pi.GetValue(o, null);
                         attributes.Add(pi.Name, value);
@@ -257,7 +257,7 @@ namespace Jolt.Test.Serializers
             
             if(value is double) value = Math.Round((double)value, (int)digits);
             else if(value is float) value = (float)Math.Round((float)value, (int)digits);
-            else if (value is int)
+            else if (value == null || value is int)
             {
                 // do nothing
             }
@@ -269,8 +269,8 @@ namespace Jolt.Test.Serializers
                 foreach (PropertyInfo pi in pis)
                 {
                     // Only members that can both be read and written back are visited, because the
-                    // rounded copy has to be stored again.
-                    if (pi.CanRead && pi.CanWrite)
+                    // rounded copy has to be stored again; indexers are skipped.
+                    if (pi.CanRead && pi.CanWrite && pi.GetIndexParameters().Length == 0)
                     {
                         object tempProperty = pi.GetValue(value, null);
                         RoundDoubles(ref tempProperty, digits, level + 1);
@@ -341,7 +341,7 @@ namespace Jolt.Test.Serializers
                         {
                             // A narrower class replaces a wider one found earlier, whatever the
                             // order of the keys.
-                            if (closestClass == null || toCheck.IsInstanceOfType(closestClass))
+                            if (closestClass == null || closestClass.IsAssignableFrom(toCheck))
                                 closestClass = toCheck;
                         }
                         if (toCheck.IsInterface)
@@ -412,8 +412,8 @@ namespace Jolt.Test.Serializers
             return this.CheckIgnoredTypeAttributeName(type, attributeName, ignoredTypeAttributeNamesDictionary, true);
         }
         /// <summary>
-        /// On an inherited hit the default overload adds the type with only this name, so a later
-        /// lookup of another name on that type no longer checks the parent's list.
+        /// On an inherited hit the default overload adds the type with a copy of the parent's names,
+        /// so a later lookup of any of them on that type hits directly.
         /// </summary>
         protected bool CheckIgnoredTypeAttributeName(Type type, string attributeName, Dictionary<Type, List<string>> ignoredTypeAttributeNamesDictionary, bool addTypeIfFound)
         {
@@ -433,7 +433,7 @@ namespace Jolt.Test.Serializers
                         if (addTypeIfFound)
                         {
                             // if type does not exists, create it
-                            ignoredTypeAttributeNamesDictionary.Add(type, new List<string>() { attributeName });
+                            ignoredTypeAttributeNamesDictionary.Add(type, new List<string>(ignoredTypeAttributeNamesDictionary[closestParent]));
                         }
                     }
                 }
