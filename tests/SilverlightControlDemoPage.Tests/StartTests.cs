@@ -290,9 +290,10 @@ namespace SilverlightControlDemoPage.Tests
         [Fact]
         public void GridSamplesShowMarkupThatLoads()
         {
+            Open(Url);
             Grid[] grids = new[] { "Grid", "GridSplitter" }.Select(sample =>
             {
-                Open(Url + "#" + sample);
+                d.Run("select lbMenu " + sample);
                 return (Grid)System.Windows.Markup.XamlReader.Load(S("codeTb", "Text").Replace("<Grid>",
                     "<Grid xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\" xmlns:c=\"clr-namespace:System.Windows.Controls\">"));
             }).ToArray();
