@@ -94,11 +94,11 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
                 // a Panel.
                 if (ValueEditTextBox.Parent is Panel)
                 {
-                    Panel temp = ValueEditTextBox.Parent as Panel;
-                    temp.Children.Remove(ValueEditTextBox);
+                    Panel parentPanel = ValueEditTextBox.Parent as Panel;
+                    parentPanel.Children.Remove(ValueEditTextBox);
                     ValueEditBorder = new Border();
                     ValueEditBorder.Child = ValueEditTextBox;
-                    temp.Children.Add(ValueEditBorder);
+                    parentPanel.Children.Add(ValueEditBorder);
                     // The Border takes over the text box's grid cell, z-order and margin, and the
                     // text box's own values are cleared so the margin is not applied twice.
                     ValueEditBorder.SetValue(Grid.ColumnProperty, ValueEditTextBox.GetValue(Grid.ColumnProperty));
@@ -143,19 +143,18 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
 
                 foreach (Color val in values)
                 {
-                    var v = new ComboBoxItem();
-                    var temp2 = new Border(){ Background = new SolidColorBrush(val), 
+                    var comboBoxItem = new ComboBoxItem();
+                    var border = new Border(){ Background = new SolidColorBrush(val), 
                                               Tag = val,
                                               MinHeight = 10,
                                               MinWidth = 100 };
-                    Border temp3 = temp2;
                     // A transparent fill would show as empty, so it gets a text label.
                     if (val == Colors.Transparent)
                     {
-                        temp3.Child = new TextBlock() { Text = "Transparent" };
+                        border.Child = new TextBlock() { Text = "Transparent" };
                     }
-                    v.Content = temp3;
-                    ValueSelectorComboBox.Items.Add(v);
+                    comboBoxItem.Content = border;
+                    ValueSelectorComboBox.Items.Add(comboBoxItem);
                 }
             }
         }
@@ -175,14 +174,14 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
             if (e.Key == Key.Enter || e.Key == Key.Back)
             {
                 e.Handled = true;
-                TextBox temp = sender as TextBox;
-                Color temp2;
-                bool tryParse = TryParseColor(temp.Text, out temp2);
+                TextBox textBox = sender as TextBox;
+                Color parsedColor;
+                bool tryParse = TryParseColor(textBox.Text, out parsedColor);
                 // Backspace, or text that does not parse, re-commits the current colour, which
                 // also repaints the swatch.
                 if (tryParse && e.Key == Key.Enter)
                 {
-                    ColorValueInternal = temp2;
+                    ColorValueInternal = parsedColor;
                 }
                 else
                 {
@@ -195,27 +194,27 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
 
         void ValueEditTextBox_GotFocus(object sender, RoutedEventArgs e)
         {
-            TextBox temp = sender as TextBox;
-            temp.Background = new SolidColorBrush(Colors.White);
+            TextBox textBox = sender as TextBox;
+            textBox.Background = new SolidColorBrush(Colors.White);
             // While focused, the box shows the colour's text form on white so it can be edited; on
             // losing focus it turns transparent and empties again so the Border colour shows
             // through.
-            temp.Text = ColorValue.ToString();
-            temp.SelectAll();
+            textBox.Text = ColorValue.ToString();
+            textBox.SelectAll();
         }
 
         void ValueEditTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            TextBox temp = sender as TextBox;
-            temp.Background = new SolidColorBrush(Colors.Transparent);
-            if (temp != null)
-                temp.Text = "";
+            TextBox textBox = sender as TextBox;
+            textBox.Background = new SolidColorBrush(Colors.Transparent);
+            if (textBox != null)
+                textBox.Text = "";
         }
 
         void ValueSelectorComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox temp = sender as ComboBox;
-            ComboBoxItem selectedItem = temp.SelectedItem as ComboBoxItem;
+            ComboBox comboBox = sender as ComboBox;
+            ComboBoxItem selectedItem = comboBox.SelectedItem as ComboBoxItem;
             if (selectedItem != null && selectedItem.Content is Border && (selectedItem.Content as Border).Tag is Color)
             {
                 Color color = (Color)(selectedItem.Content as Border).Tag;
@@ -233,9 +232,9 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
         /// </summary>
         void ValueSelectorComboBox_DropDownOpened(object sender, EventArgs e)
         {
-            ComboBox temp = sender as ComboBox;
-            temp.SelectedItem = null;
-            foreach(ComboBoxItem item in temp.Items)
+            ComboBox comboBox = sender as ComboBox;
+            comboBox.SelectedItem = null;
+            foreach(ComboBoxItem item in comboBox.Items)
             {
                 Border borderItem = item.Content as Border;
                 if (borderItem != null && borderItem.Tag is Color && ColorValue == (Color)borderItem.Tag)
@@ -252,8 +251,8 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
         /// </summary>
         void ValueSelectorComboBox_DropDownClosed(object sender, EventArgs e)
         {
-            ComboBox temp = sender as ComboBox;
-            temp.SelectedItem = null;
+            ComboBox comboBox = sender as ComboBox;
+            comboBox.SelectedItem = null;
         }
 
         /// <summary>

@@ -112,11 +112,10 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
 
                 foreach (string val in values)
                 {
-                    var v = new ComboBoxItem();
-                    var temp2 = new TextBlock(){ Text = val, Tag = val, FontFamily = new FontFamily(val) };
-                    TextBlock temp3 = temp2;
-                    v.Content = temp3;
-                    ValueSelectorComboBox.Items.Add(v);
+                    var comboBoxItem = new ComboBoxItem();
+                    var textBlock = new TextBlock(){ Text = val, Tag = val, FontFamily = new FontFamily(val) };
+                    comboBoxItem.Content = textBlock;
+                    ValueSelectorComboBox.Items.Add(comboBoxItem);
                 }
             }
         }
@@ -133,11 +132,11 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
             if (e.Key == Key.Enter || e.Key == Key.Back)
             {
                 e.Handled = true;
-                TextBox temp = sender as TextBox;
+                TextBox textBox = sender as TextBox;
                 if (e.Key == Key.Enter)
                 {
                     // Any typed text is taken as a family name and is not validated.
-                    FontFamilyValueInternal = new FontFamily(temp.Text);
+                    FontFamilyValueInternal = new FontFamily(textBox.Text);
                 }
                 else
                 {
@@ -152,12 +151,12 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
 
         void ValueEditTextBox_GotFocus(object sender, RoutedEventArgs e)
         {
-            TextBox temp = sender as TextBox;
+            TextBox textBox = sender as TextBox;
             // Editing uses the default UI font so the typed name stays readable whatever family is
             // current.
-            temp.FontFamily = new FontFamily("Portable User Interface");
-            temp.Text = FontFamilyValue.ToString();
-            temp.SelectAll();
+            textBox.FontFamily = new FontFamily("Portable User Interface");
+            textBox.Text = FontFamilyValue.ToString();
+            textBox.SelectAll();
         }
 
         void ValueEditTextBox_LostFocus(object sender, RoutedEventArgs e)
@@ -168,8 +167,8 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
 
         void ValueSelectorComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox temp = sender as ComboBox;
-            ComboBoxItem selectedItem = temp.SelectedItem as ComboBoxItem;
+            ComboBox comboBox = sender as ComboBox;
+            ComboBoxItem selectedItem = comboBox.SelectedItem as ComboBoxItem;
             if (selectedItem != null && selectedItem.Content is TextBlock && (selectedItem.Content as TextBlock).Tag is string)
             {
                 string sfontFamilyValue = (string)(selectedItem.Content as TextBlock).Tag;
@@ -187,9 +186,9 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
         /// </summary>
         void ValueSelectorComboBox_DropDownOpened(object sender, EventArgs e)
         {
-            ComboBox temp = sender as ComboBox;
-            temp.SelectedItem = null;
-            foreach (ComboBoxItem item in temp.Items)
+            ComboBox comboBox = sender as ComboBox;
+            comboBox.SelectedItem = null;
+            foreach (ComboBoxItem item in comboBox.Items)
             {
                 TextBlock textBlockItem = item.Content as TextBlock;
                 if (textBlockItem != null && textBlockItem.Tag is string && FontFamilyValue.ToString() == (textBlockItem.Tag as string))
@@ -206,8 +205,8 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
         /// </summary>
         void ValueSelectorComboBox_DropDownClosed(object sender, EventArgs e)
         {
-            ComboBox temp = sender as ComboBox;
-            temp.SelectedItem = null;
+            ComboBox comboBox = sender as ComboBox;
+            comboBox.SelectedItem = null;
         }
 
         void UpdateFontFamily(FontFamily newFontFamily)

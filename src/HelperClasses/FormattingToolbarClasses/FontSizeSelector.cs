@@ -99,12 +99,11 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses {
             if (ValueSelectorComboBox != null) {
                 ValueSelectorComboBox.Items.Clear();
                 foreach (var val in values) {
-                    double v1 = (double)val;
                     ComboBoxItem cbItem = new ComboBoxItem();
                     // The label is the rounded whole number, but Tag holds the exact double used
                     // for selection and comparison.
-                    var item = new TextBlock() { Text = string.Format("{0:F0}", v1), Tag = v1 };
-                    cbItem.Content = item;
+                    var textBlock = new TextBlock() { Text = string.Format("{0:F0}", val), Tag = val };
+                    cbItem.Content = textBlock;
 
                     ValueSelectorComboBox.Items.Add(cbItem);
                 }
@@ -165,7 +164,7 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses {
                     // Skipping an equal value keeps a selection of the current size from raising a
                     // redundant event.
                     if (newValue != FontSizeValue) {
-                        FontSizeValueInternal = (double)newValue;
+                        FontSizeValueInternal = newValue;
                     }
                 }
             }

@@ -379,8 +379,7 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
         {
             if (RichTextControl != null)
             {
-                FontFamily newValue = e.NewValue;
-                RichTextControl.Selection.ApplyPropertyValue(Inline.FontFamilyProperty, newValue);
+                RichTextControl.Selection.ApplyPropertyValue(Inline.FontFamilyProperty, e.NewValue);
                 RichTextControl.Focus();
             }
         }
@@ -389,8 +388,7 @@ namespace SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses
         {
             if (RichTextControl != null)
             {
-                double newValue = e.NewValue;
-                RichTextControl.Selection.ApplyPropertyValue(Inline.FontSizeProperty, newValue);
+                RichTextControl.Selection.ApplyPropertyValue(Inline.FontSizeProperty, e.NewValue);
                 RichTextControl.Focus();
             }
         }

@@ -31,9 +31,9 @@ namespace Jolt.Test.Serializers
 
             if (o != null && o is InlineCollection)
             {
-                    foreach (Inline block in (o as InlineCollection))
+                    foreach (Inline inline in (o as InlineCollection))
                     {
-                        results.Add(this.SerializeObject(block));
+                        results.Add(this.SerializeObject(inline));
                     }
             }
 

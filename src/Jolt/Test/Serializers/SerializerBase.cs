@@ -471,7 +471,7 @@ namespace Jolt.Test.Serializers
             {
                 result = o.ToString();
                 // the full type name is returned by the default ToString, refuse to serialize such objects
-                if (result.ToString() == o.GetType().FullName.ToString()) result = null;
+                if (result.ToString() == o.GetType().FullName) result = null;
             }
             else
             {
