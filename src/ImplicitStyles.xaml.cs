@@ -37,7 +37,7 @@ namespace SilverlightControlDemoPage
         {
             // This string duplicates the page's layout markup, with single-quoted attributes, for
             // display. Changes to the real layout markup do not show up here by themselves.
-            string xaml =
+            return
 @"<UserControl x:Class='SilverlightControlDemoPage.ImplicitStylesSample'
     xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' 
     xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' 
@@ -333,7 +333,6 @@ namespace SilverlightControlDemoPage
         </Grid>
     </ScrollViewer>
 </UserControl>";
-            return xaml;
         }
 
         #endregion
@@ -642,7 +641,7 @@ namespace SilverlightControlDemoPage
             // A template parsed by XamlReader.Load needs the presentation namespace declared on
             // its root element. It gives the Button the same template as the markup-defined style,
             // showing Background through the TemplateBinding.
-            string controlTemplateString = @"<ControlTemplate  xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" ><Border Background='{TemplateBinding Background}'><ContentPresenter/></Border></ControlTemplate>";
+            string controlTemplateString = @"<ControlTemplate " + Xmlns + @"><Border Background='{TemplateBinding Background}'><ContentPresenter/></Border></ControlTemplate>";
             ControlTemplate controlTemplate = XamlReader.Load(controlTemplateString) as ControlTemplate;
             style.Setters.Add(new Setter(Button.TemplateProperty, controlTemplate));
             style.Setters.Add(new Setter(Button.BackgroundProperty, new SolidColorBrush(Colors.Blue)));
@@ -664,7 +663,7 @@ namespace SilverlightControlDemoPage
             {
                 // The yellow StackPanel style sits inside the template's own Grid. It reaches only
                 // the StackPanel built by this template, not elements outside it.
-                controlTemplateString = @"<ControlTemplate  xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" ><Grid><Grid.Resources><Style TargetType='StackPanel'><Setter Property='Background' Value='Yellow'/></Style></Grid.Resources><StackPanel Width='100' Height='100'/></Grid></ControlTemplate>";
+                controlTemplateString = @"<ControlTemplate " + Xmlns + @"><Grid><Grid.Resources><Style TargetType='StackPanel'><Setter Property='Background' Value='Yellow'/></Style></Grid.Resources><StackPanel Width='100' Height='100'/></Grid></ControlTemplate>";
                 // Setting Template replaces the button's whole visual tree with a new instance
                 // parsed from the string.
                 btnControlTemplate.Template = XamlReader.Load(controlTemplateString) as ControlTemplate;
@@ -674,7 +673,7 @@ namespace SilverlightControlDemoPage
             {
                 // This template has the same shape as the one declared in markup, just without the
                 // scoped style.
-                controlTemplateString = @"<ControlTemplate  xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" ><Grid><StackPanel Width='100' Height='100'/></Grid></ControlTemplate>";
+                controlTemplateString = @"<ControlTemplate " + Xmlns + @"><Grid><StackPanel Width='100' Height='100'/></Grid></ControlTemplate>";
                 btnControlTemplate.Template = XamlReader.Load(controlTemplateString) as ControlTemplate;
                 ((Button)sender).Content = "Add StackPanel Style to Template(Yellow)";
             }
@@ -700,7 +699,7 @@ namespace SilverlightControlDemoPage
             {
                 // TargetType is set so the ContentPresenter can take its content from the
                 // ContentControl. The yellow style is scoped to the Grid that wraps the presenter.
-                controlTemplateString = @"<ControlTemplate TargetType='ContentControl' xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" ><Grid><Grid.Resources><Style TargetType='StackPanel'><Setter Property='Background' Value='Yellow'/></Style></Grid.Resources><ContentPresenter/></Grid></ControlTemplate>";
+                controlTemplateString = @"<ControlTemplate TargetType='ContentControl'" + Xmlns + @"><Grid><Grid.Resources><Style TargetType='StackPanel'><Setter Property='Background' Value='Yellow'/></Style></Grid.Resources><ContentPresenter/></Grid></ControlTemplate>";
                 contentControl.Template = XamlReader.Load(controlTemplateString) as ControlTemplate;
                 ((Button)sender).Content = "Remove StackPanel Style from Template";
             }
@@ -708,7 +707,7 @@ namespace SilverlightControlDemoPage
             {
                 // Back to the bare presenter template declared in markup. The StackPanel content
                 // itself stays the same object.
-                controlTemplateString = @"<ControlTemplate TargetType='ContentControl' xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" ><ContentPresenter/></ControlTemplate>";
+                controlTemplateString = @"<ControlTemplate TargetType='ContentControl'" + Xmlns + @"><ContentPresenter/></ControlTemplate>";
                 contentControl.Template = XamlReader.Load(controlTemplateString) as ControlTemplate;
                 ((Button)sender).Content = "Add StackPanel Style to Template(Yellow)";
             }
