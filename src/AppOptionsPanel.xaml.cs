@@ -28,7 +28,7 @@ namespace SilverlightControlDemoPage
             // early until this is true.
             controlsInitialized = true;
 
-            mainContentStackPanel = (PageRoot as UserControl).FindName("rootStackPanel") as StackPanel;
+            mainContentStackPanel = PageRoot.FindName("rootStackPanel") as StackPanel;
             this.mainContent = mainContentStackPanel.Children[0] as ScrollViewer;
             unParentedPopup = new Popup();
             parentedPopup = new Popup();
@@ -215,10 +215,10 @@ namespace SilverlightControlDemoPage
         private void Blur_Checked(object sender, RoutedEventArgs e)
         {
             currentEffect = new BlurEffect();
-            Binding xBinding = new Binding("Radius");
-            xBinding.Mode = BindingMode.TwoWay;
-            xBinding.Source = currentEffect;
-            BlurSlider.SetBinding(Slider.ValueProperty, xBinding);
+            Binding radius = new Binding("Radius");
+            radius.Mode = BindingMode.TwoWay;
+            radius.Source = currentEffect;
+            BlurSlider.SetBinding(Slider.ValueProperty, radius);
 
             ApplyEffects();
         }

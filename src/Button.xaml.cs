@@ -108,7 +108,7 @@ namespace SilverlightControlDemoPage
             }
             else
             {
-                btnTest1.CommandParameter = string.IsNullOrEmpty(txtCommandParameter.Text) ? (Object)string.Empty : (Object)txtCommandParameter.Text;
+                btnTest1.CommandParameter = string.IsNullOrEmpty(txtCommandParameter.Text) ? string.Empty : txtCommandParameter.Text;
             }
         }
 
@@ -195,7 +195,7 @@ namespace SilverlightControlDemoPage
                 // ElementName binding.
                 if (ckbSetCommandParameter.IsChecked.Value)
                 {
-                    btnTest1.CommandParameter = string.IsNullOrEmpty(txtCommandParameter.Text) ? (Object)string.Empty : (Object)txtCommandParameter.Text;
+                    btnTest1.CommandParameter = string.IsNullOrEmpty(txtCommandParameter.Text) ? string.Empty : txtCommandParameter.Text;
                 }
             }
         }

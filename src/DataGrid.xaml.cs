@@ -38,7 +38,7 @@ namespace SilverlightControlDemoPage
 
             // Keeps the column list box in step when columns are added or removed by the buttons
             // below.
-            dataGridForStartColumns.Columns.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(dataGridForStarColumnsItems_CollectionChanged);
+            dataGridForStartColumns.Columns.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(dataGridForStartColumns_ColumnsChanged);
 
         }
 
@@ -49,7 +49,7 @@ namespace SilverlightControlDemoPage
         /// <returns>String representation of the XAML.</returns>
         public string GetXamlCode()
         {
-            string str =
+            return
 @"<UserControl
     x:Class='SilverlightControlDemoPage.DataGridSample'
     xmlns='http://schemas.microsoft.com/client/2007' 
@@ -525,7 +525,6 @@ namespace SilverlightControlDemoPage
         </controls:TabControl>
     </Grid>
 </UserControl>";
-            return str;
         }
 
         private void dataGridForStartColumns_Loaded(object sender, RoutedEventArgs e)
@@ -533,7 +532,7 @@ namespace SilverlightControlDemoPage
             RefreshDataGridColumnsToListBox();
         }
 
-        private void dataGridForStarColumnsItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void dataGridForStartColumns_ColumnsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             RefreshDataGridColumnsToListBox();
         }
@@ -845,7 +844,7 @@ namespace SilverlightControlDemoPage
                 // A new delegate over the same method compares equal to the one added earlier, so
                 // this detaches the handler from the previously current row before another row
                 // gets one.
-                currentRow.RemoveHandler(UIElement.KeyDownEvent, new KeyEventHandler(currentCell_KeyDown));
+                currentRow.RemoveHandler(UIElement.KeyDownEvent, new KeyEventHandler(currentRow_KeyDown));
             }
 
             // Both a current column and a selected item are needed to locate the cell content and
@@ -860,11 +859,11 @@ namespace SilverlightControlDemoPage
                 currentRow.Focus();
                 // handledEventsToo is true so the start time is still recorded when the grid or
                 // cell has already marked the KeyDown as handled.
-                currentRow.AddHandler(DataGridRow.KeyDownEvent, new KeyEventHandler(currentCell_KeyDown), true);
+                currentRow.AddHandler(DataGridRow.KeyDownEvent, new KeyEventHandler(currentRow_KeyDown), true);
             }
         }
 
-        private void currentCell_KeyDown(object sender, KeyEventArgs e)
+        private void currentRow_KeyDown(object sender, KeyEventArgs e)
         {
             if (cbIsHandledSetToTrue.IsChecked.Value)
             {
@@ -913,8 +912,8 @@ namespace SilverlightControlDemoPage
                 // whose name matches the current column's header, which works because every header
                 // equals its bound property name.
                 DataGridColumn col = dataGridForRowCopy.Columns[1];
-                string binding = dataGridForRowCopy.CurrentColumn.Header.ToString();
-                col.ClipboardContentBinding = new Binding(binding);
+                string propertyName = dataGridForRowCopy.CurrentColumn.Header.ToString();
+                col.ClipboardContentBinding = new Binding(propertyName);
             }
         }
 

@@ -41,7 +41,7 @@ namespace SilverlightControlDemoPage
         public string GetXamlCode()
         {
             // Returned as text for display; nothing here parses it.
-            string data = @"
+            return @"
 <Grid x:Name='LayoutRoot' Background='#FF222222'>
 
     <local:LayoutManager x:Name='lm' Height='400' HorizontalAlignment='Center' VerticalAlignment='Center' Width='600' >
@@ -94,7 +94,6 @@ namespace SilverlightControlDemoPage
 
 
 </Grid>'";
-            return data;
         }
 
         string currentPage = "Portfolio";
@@ -147,14 +146,13 @@ namespace SilverlightControlDemoPage
         /// </summary>
         public static void RemovePortfolioItems(ItemsControl lm)
         {
-            var worksamples = PortfolioElements.Where(o => o is WorkSample).ToList();
             var elements = PortfolioElements.Where(o => !(o is WorkSample)).ToList();
             foreach (var toRemove in elements)
                 lm.Items.Remove(toRemove);
             partsTimer.Dispose();
-            t.Dispose();
+            samplesAddTimer.Dispose();
 
-            t3 = new Timer(delegate(object o)
+            samplesRemoveTimer = new Timer(delegate(object o)
             {
                 lm.Dispatcher.BeginInvoke(delegate
                 {
@@ -164,11 +162,11 @@ namespace SilverlightControlDemoPage
                         lm.Items.Remove(item);
                         return;
                     }
-                    StopT(o);
+                    StopTimer(o);
                 });
             });
-            // Starts immediately and repeats every 30 ms until StopT.
-            t3.Change(0, 30);
+            // Starts immediately and repeats every 30 ms until StopTimer.
+            samplesRemoveTimer.Change(0, 30);
         }
 
         /// <summary>
@@ -184,15 +182,15 @@ namespace SilverlightControlDemoPage
             {
                 lm.Dispatcher.BeginInvoke(delegate
                 {
-                    foreach (var toRemove in elements)
-                        lm.Items.Add(toRemove);
-                    StopT(o);
+                    foreach (var toAdd in elements)
+                        lm.Items.Add(toAdd);
+                    StopTimer(o);
                 });
             });
             // Timeout.Infinite as the period makes this timer fire once.
             partsTimer.Change(delay, Timeout.Infinite);
 
-            t = new Timer(delegate(object o)
+            samplesAddTimer = new Timer(delegate(object o)
             {
                 lm.Dispatcher.BeginInvoke(delegate
                 {
@@ -202,10 +200,10 @@ namespace SilverlightControlDemoPage
                         lm.Items.Add(item);
                         return;
                     }
-                    StopT(o);
+                    StopTimer(o);
                 });
             });
-            t.Change(delay, 30);
+            samplesAddTimer.Change(delay, 30);
         }
 
         public static void RemoveContactList(ItemsControl lm)
@@ -228,7 +226,7 @@ namespace SilverlightControlDemoPage
                 {
                     foreach (var toAdd in ContactElements)
                         lm.Items.Add(toAdd);
-                    StopT(o);
+                    StopTimer(o);
                 });
             });
             contactTimer.Change(delay, Timeout.Infinite);
@@ -236,16 +234,16 @@ namespace SilverlightControlDemoPage
 
         /// <summary>
         /// Disposes the timer that ticked: a timer made with a callback alone passes itself as the
-        /// state. A later visit replaces t and t3 while an earlier timer may still tick, so neither
-        /// field is used.
+        /// state. A later visit replaces samplesAddTimer and samplesRemoveTimer while an earlier
+        /// timer may still tick, so neither field is used.
         /// </summary>
-        static void StopT(object timer)
+        static void StopTimer(object timer)
         {
             ((Timer)timer).Dispose();
         }
 
-        static Timer t3;
-        static Timer t;
+        static Timer samplesRemoveTimer;
+        static Timer samplesAddTimer;
         // The one-shot timers are held here too, else they may be collected before they fire.
         static Timer partsTimer;
         static Timer contactTimer;

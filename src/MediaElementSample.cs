@@ -47,9 +47,8 @@ namespace SilverlightControlDemoPage
             {
                 return;
             }
-            double change = (sender as Slider).Value * this.mediaElement.NaturalDuration.TimeSpan.Ticks;
-            TimeSpan time = new TimeSpan((long)change);
-            this.mediaElement.Position = time;
+            double ticks = (sender as Slider).Value * this.mediaElement.NaturalDuration.TimeSpan.Ticks;
+            this.mediaElement.Position = new TimeSpan((long)ticks);
 
             // Seeking while playing keeps playback going, so the play button is forced to its
             // checked Pause state to match.

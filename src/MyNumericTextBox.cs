@@ -34,16 +34,16 @@ namespace SilverlightControlDemoPage
         {
             // Char.IsDigit accepts Unicode decimal digits, not only 0-9; an empty string counts as
             // numeric.
-            bool flag = true;
+            bool numeric = true;
   
             for(int i=0; i < str.Length; i++)
                 if( !Char.IsDigit(str[i]) )
                 {
-                    flag = false;
+                    numeric = false;
                     break;
                 }
 
-            return flag;
+            return numeric;
         }           
     }
 }

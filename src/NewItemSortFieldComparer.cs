@@ -19,7 +19,7 @@ namespace SilverlightControlDemoPage
 
         /// <summary>
         /// Constructor for NewItemSortFieldComparer which will ensure all side effects
-        /// related to the underlying ICollecTionView is set up properly
+        /// related to the underlying ICollectionView is set up properly
         /// for this comparer instance.
         /// </summary>
         /// <param name="collectionView">The collectionView this comparer serve for</param>

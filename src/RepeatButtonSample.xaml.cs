@@ -11,7 +11,7 @@ namespace SilverlightControlDemoPage
         /// One click counter per button; all start at zero and last as long as this control
         /// instance.
         /// </summary>
-        private int i, red, blue, green, yellow;
+        private int normal, red, blue, green, yellow;
 
         public RepeatButtonSample()
         {
@@ -38,8 +38,8 @@ namespace SilverlightControlDemoPage
         /// </summary>
         private void rbtn_Click(object sender, RoutedEventArgs e)
         {
-            i++;
-            tbCountNormal.Text = i.ToString();
+            normal++;
+            tbCountNormal.Text = normal.ToString();
         }
 
         private void redBtn_Click(object sender, RoutedEventArgs e)

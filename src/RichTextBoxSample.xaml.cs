@@ -51,8 +51,7 @@ namespace SilverlightControlDemoPage
         /// </summary>
         public string GetXamlCode()
         {
-            string xamlCode = "";
-            return xamlCode;
+            return "";
         }
 
         #endregion

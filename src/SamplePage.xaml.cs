@@ -85,9 +85,9 @@ namespace SilverlightControlDemoPage
                         currSample is PopupSample &&
                         (rootTab.SelectedItem as TabItem).Name == "demoTab")
             {
-                Popup Sample = (Popup)((PopupSample)currSample).FindName("rootPopup");
-                Sample.IsOpen = false;
-                Sample.IsOpen = true;
+                Popup popup = (Popup)((PopupSample)currSample).FindName("rootPopup");
+                popup.IsOpen = false;
+                popup.IsOpen = true;
             }
         }
 

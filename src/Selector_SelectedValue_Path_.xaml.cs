@@ -24,7 +24,7 @@ namespace SilverlightControlDemoPage
       {
          // The returned text is for display only and is never parsed, so the single-quoted
          // attributes and nested quotes inside it need not form valid markup.
-         string xaml =
+         return
  @"
 <Grid x:Name='LayoutRoot' Background='Orange'>
     <Grid.Resources>
@@ -97,7 +97,6 @@ namespace SilverlightControlDemoPage
 
     </StackPanel>
 </Grid>";
-         return xaml;
       }
 
       /// <summary>

@@ -113,7 +113,6 @@ namespace SilverlightControlDemoPage
         {
             foreach (var caretBrushTextBoxEntry in _dictionaryCaretBrushTextBoxInfo)
             {
-                var caretBrushTextBoxKey = caretBrushTextBoxEntry.Key;
                 var caretBrushTextBoxValue = caretBrushTextBoxEntry.Value;
 
                 var textBox              = caretBrushTextBoxValue.textBoxControl;
@@ -135,19 +134,19 @@ namespace SilverlightControlDemoPage
             // meaningful.
             if (Parent != null)
             {
-                foreach (var textBlockChild in _textBoxGrid.Children)
+                foreach (var child in _textBoxGrid.Children)
                 {
                     // Top-left corner of each child in grid coordinates; the bounds span from the
                     // leftmost left edge to the rightmost right edge.
-                    var corner = textBlockChild.TransformToVisual(_textBoxGrid).Transform(new Point());
+                    var corner = child.TransformToVisual(_textBoxGrid).Transform(new Point());
 
                     if (double.IsNaN(_gridXMin) || corner.X < _gridXMin)
                     {
                         _gridXMin = corner.X;
                     }
-                    if (double.IsNaN(_gridXMax) || corner.X + (textBlockChild as FrameworkElement).ActualWidth > _gridXMax)
+                    if (double.IsNaN(_gridXMax) || corner.X + (child as FrameworkElement).ActualWidth > _gridXMax)
                     {
-                        _gridXMax = corner.X + (textBlockChild as FrameworkElement).ActualWidth;
+                        _gridXMax = corner.X + (child as FrameworkElement).ActualWidth;
                     }
                 }
             }
@@ -170,7 +169,6 @@ namespace SilverlightControlDemoPage
                 // time trees.
                 foreach (var caretBrushTextBoxEntry in _dictionaryCaretBrushTextBoxInfo)
                 {
-                    var caretBrushTextBoxKey = caretBrushTextBoxEntry.Key;
                     var caretBrushTextBoxValue = caretBrushTextBoxEntry.Value;
 
                     var textBox = caretBrushTextBoxValue.textBoxControl;

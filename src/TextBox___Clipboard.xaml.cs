@@ -22,11 +22,9 @@ namespace SilverlightControlDemoPage
 
         public string GetXamlCode()
         {
-            string xamlCode;
-
             // Markup uses single-quoted attributes so the whole block fits in one verbatim string
             // without doubling quotes.
-            xamlCode = @"
+            return @"
 <Grid x:Name='LayoutRoot' Background='Beige'>
     <Grid.RowDefinitions>
         <RowDefinition Height='Auto' />
@@ -64,7 +62,6 @@ namespace SilverlightControlDemoPage
         <TextBlock x:Name='log' />
     </ScrollViewer>
 </Grid>";
-            return xamlCode;
         }
 
         /// <summary>

@@ -16,14 +16,13 @@ namespace SilverlightControlDemoPage
 		/// </summary>
 		public string GetXamlCode()
 		{
-			string code =
+			return
 			"<ToggleButton Content=\"Default\" /> \n\n" +
 			"<ToggleButton Content=\"Red\" Background=\"Red\" IsThreeState=\"True\" /> \n\n" +
 			"<ToggleButton Content=\"Disabled\" IsEnabled=\"False\" /> \n\n" +
 			"<ToggleButton>\n" +
 			"   <Image Source=\"Resources/mixlogo.jpg\" />\n" +
 			"</ToggleButton>";
-			return code;
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace SilverlightControlDemoPage
 
         public string GetXamlCode()
         {
-            string code =
+            return
                 "//Here is the sample:\n" +
                 "<TextBlock Text=\"TextBlock\"\n" +
                 "   ToolTipService.ToolTip=\"ToolTip of TextBlock\"/>\n\n" +
@@ -38,7 +38,6 @@ namespace SilverlightControlDemoPage
                 "      <Image Source=\"Resources/mixlogo.jpg\" />\n" +
                 "   </ToolTipService.ToolTip>\n" +
                 "</CheckBox>";
-            return code;
         }
     }
 

@@ -23,7 +23,7 @@ namespace SilverlightControlDemoPage
             // A verbatim string, so each doubled quote becomes one quote in the output and line
             // breaks are kept as written; the leading newline and trailing indentation are part of
             // the returned text.
-            string code = @"
+            return @"
 // need to declare the extended dll
 xmlns:c=""clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls""
 // using the TreeView
@@ -92,7 +92,6 @@ xmlns:c=""clr-namespace:System.Windows.Controls;assembly=System.Windows.Controls
     <c:TreeViewItem Header=""TreeViewItem 4"" />
 </c:TreeView>
             ";
-            return code;
         }
     }
 }
