@@ -13,7 +13,7 @@ using Xunit;
 namespace SilverlightControlDemoPage.Tests
 {
     /// <summary>
-    /// The DataGrid sample's jobs (C23), driven as the user does; the new-item view and grid validation under them.
+    /// The DataGrid sample's jobs, driven as the user does; the new-item view and grid validation under them.
     /// </summary>
     public class DataGridTests
     {
@@ -69,7 +69,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job01_RowDetailsOfSelectedRow()
+        public void RowDetailsOfSelectedRow()
         {
             PluginDriver driver = Open("Basic DataGrid", "select DataGrid #2");
             IList<string> shown = driver.Run("show DataGrid");
@@ -79,7 +79,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job01_CellEditCommitsOnEnterAndEscapeCancels()
+        public void CellEditCommitsOnEnterAndEscapeCancels()
         {
             PluginDriver driver = Open("Basic DataGrid", "select DataGrid #2", "type DataGrid FirstName=Zora", "key DataGrid Enter", "type DataGrid Rating=61", "key DataGrid Escape");
             Assert.StartsWith("Zora | Clark | #FF008000 | 74 |", Rows(driver, "DataGrid")[2]);
@@ -87,7 +87,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job01_HeaderClicksSortAscendingThenDescending()
+        public void HeaderClicksSortAscendingThenDescending()
         {
             PluginDriver driver = Open("Basic DataGrid", "click DataGrid/FirstName", "click DataGrid/FirstName");
             Func<string> names = () => string.Join(",", Rows(driver, "DataGrid").Select(r => r.Split(" | ")[0]));
@@ -97,7 +97,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job02_LoadMovesFirstFiveToTheEnd()
+        public void LoadMovesFirstFiveToTheEnd()
         {
             PluginDriver driver = Open("Star Columns", "click btnGetItemsForStarColumns");
             List<string> rows = Rows(driver, StarGrid);
@@ -106,7 +106,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job03_ColumnSizingAndCurrentCell()
+        public void ColumnSizingAndCurrentCell()
         {
             PluginDriver driver = Open("Star Columns", "click btnGetItemsForStarColumns", "select lbColumns LastName");
             Assert.Equal(DataGridLengthUnitType.Star, driver.Get("cboUnitType", "SelectedItem"));
@@ -122,7 +122,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job04_SetWidth()
+        public void SetColumnWidth()
         {
             PluginDriver driver = Open("Star Columns", "select lbColumns FirstName", "select cboUnitType Pixel", "set txtValue Text 150", "click btnSetColumnWidth");
             Run(driver, "set txtValue Text ", "click btnSetColumnWidth");
@@ -134,7 +134,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job05_MaxAndMinWidth()
+        public void MaxAndMinWidth()
         {
             PluginDriver driver = Open("Star Columns", "select lbColumns FirstName", "set txtMaxWidth Text 150", "click btnMaxWidth", "set txtMinWidth Text 30", "click btnMinWidth");
             Assert.Equal(150.0, Star(driver, "Columns[0].MaxWidth"));
@@ -145,7 +145,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job06_AddColumnAtDisplayIndex()
+        public void AddColumnAtDisplayIndex()
         {
             PluginDriver driver = Open("Star Columns", "set txtValue Text 50", "select cboUnitType Pixel", "click btnAddColumn");
             Assert.Equal(new object[] { "column1", 0, 1 }, new[] { Star(driver, "Columns[6].Header"), Star(driver, "Columns[6].DisplayIndex"), Star(driver, "Columns[0].DisplayIndex") });
@@ -154,7 +154,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job07_RemoveColumnByDisplayIndex()
+        public void RemoveColumnByDisplayIndex()
         {
             PluginDriver driver = Open("Star Columns", "set txtRemoveColumn Text 2", "click btnRemoveColumn", "set txtRemoveColumn Text 9", "click btnRemoveColumn");
             Assert.Equal(5, Star(driver, "Columns.Count"));
@@ -163,7 +163,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job08_FrozenColumns()
+        public void FrozenColumns()
         {
             PluginDriver driver = Open("Star Columns", "set txtFrozenColumn Text 2", "click btnFrozen");
             Assert.Equal(2, Star(driver, "FrozenColumnCount"));
@@ -172,7 +172,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job09_FlowDirection()
+        public void GridFlowDirection()
         {
             PluginDriver driver = Open("Star Columns", "click btnFlowDirection");
             Assert.Equal("RightToLeft", Text(driver, "txtFlowDirection"));
@@ -180,7 +180,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job10_ResizeAndVisibilityBoxes()
+        public void ResizeAndVisibilityBoxes()
         {
             PluginDriver driver = Open("Star Columns", "click btnGetItemsForStarColumns", "select lbColumns LastName", "click cbCanUserResize", "click cbVisibility");
             Assert.Equal(false, Star(driver, "Columns[1].CanUserResize"));
@@ -193,14 +193,14 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job11_HeadersVisibility()
+        public void GridHeadersVisibility()
         {
             PluginDriver driver = Open("Star Columns", "select cboDGHeadersVisibility All", "click btnDGHeadersVisibility");
             Assert.Equal(DataGridHeadersVisibility.All, Star(driver, "HeadersVisibility"));
         }
 
         [Fact]
-        public void Job12_PrintColumnSummary()
+        public void PrintColumnSummary()
         {
             PluginDriver driver = Open("Star Columns", "click Print column summary");
             string[] lines = Text(driver, "printTextBox").Split('\n');
@@ -209,21 +209,21 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job13_UnboundedStarColumnIs10000Pixels()
+        public void UnboundedStarColumnIs10000Pixels()
         {
             PluginDriver driver = Open("Star Columns - Infinite");
             Assert.Equal("10000 pixels", Text(driver, "tbDisplayWidthOfDG"));
         }
 
         [Fact]
-        public void Job14_RowCopyLoad()
+        public void RowCopyLoad()
         {
             PluginDriver driver = Open("Row Copy", "click btnGetItemsForRowCopy");
             Assert.Equal(100, Rows(driver, "dataGridForRowCopy").Count);
         }
 
         [Fact]
-        public void Job15_CopyFollowsTheClipboardMode()
+        public void CopyFollowsTheClipboardMode()
         {
             PluginDriver driver = Open("Row Copy", "click btnGetItemsForRowCopy", "select dataGridForRowCopy #1", "key dataGridForRowCopy Ctrl+C", "key txtOutput Ctrl+V");
             string row = "Bruno\tBruno Baker, 105 Oak Avenue\tBruno Baker, 105 Oak Avenue\t01/12/2010 00:00:00\tTrue\t37\r\n";
@@ -236,7 +236,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job16_CopyKeyIsTimedUnlessHandled()
+        public void CopyKeyIsTimedUnlessHandled()
         {
             PluginDriver driver = Open("Row Copy", "click btnGetItemsForRowCopy", "select dataGridForRowCopy #1", "key dataGridForRowCopy Ctrl+C");
             string time = Text(driver, "timeText");
@@ -248,7 +248,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job17_LastNameClipboardBinding()
+        public void LastNameClipboardBinding()
         {
             const string Path = "Columns[1].ClipboardContentBinding.Path.Path";
             PluginDriver driver = Open("Row Copy", "click btnSetSelectedColumnAsLastNameClipboardContentBinding");
@@ -260,7 +260,7 @@ namespace SilverlightControlDemoPage.Tests
         [Theory]
         [InlineData("Row Copy", "btnPutDataGridIntoScrollViewerForRowCopy", "dataGridForRowCopy", "scrollViewForRowCopy", "panelRowCopy")]
         [InlineData("MouseWheel", "btnPutDataGridIntoScrollViewer", "dataGridForMouseWheel", "scrollViewForMouseWheel", "panelMouseWheel")]
-        public void Job18_ScrollViewerWrap(string tab, string button, string grid, string scrollViewer, string panel)
+        public void ScrollViewerWrap(string tab, string button, string grid, string scrollViewer, string panel)
         {
             PluginDriver driver = Open(tab, "click " + button);
             ScrollViewer viewer = (ScrollViewer)driver.Get(grid, "Parent");
@@ -273,7 +273,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job19_MouseWheelItemsWithNestedGrids()
+        public void MouseWheelItemsWithNestedGrids()
         {
             PluginDriver driver = Open("MouseWheel", "set txtItemsCountForMouseWheel Text 3", "click btnGetItemsForMouseWheel", "select dataGridForMouseWheel #1");
             Assert.Equal(3, Rows(driver, "dataGridForMouseWheel").Count);
@@ -281,7 +281,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job20_21_FlowDirectionAndScrollBar()
+        public void FlowDirectionAndScrollBar()
         {
             PluginDriver driver = Open("MouseWheel", "select cboFlowDirection RightToLeft", "click btnSetFlowDirection", "select cboScrollBarVisibilities Hidden", "click btnSetVerticalScrollbar");
             Assert.Equal(FlowDirection.RightToLeft, driver.Get("dataGridForMouseWheel", "FlowDirection"));
@@ -289,7 +289,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job22_LoadAddNewRowItems()
+        public void LoadAddNewRowItems()
         {
             PluginDriver driver = OpenNew(20);
             Assert.Equal(new object[] { true, true }, new[] { driver.Get("groupingBox", "IsEnabled"), driver.Get("btnSetNewItemPlaceholderPosition", "IsEnabled") });
@@ -299,7 +299,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job23_EditShowsErrorsAndEscapeRestores()
+        public void EditShowsErrorsAndEscapeRestores()
         {
             PluginDriver driver = OpenNew(20, "select dataGridForAddNewRow #7", "type dataGridForAddNewRow LowercaseString=Lower 7", "key dataGridForAddNewRow Enter");
             Assert.Contains("Errors=\"Uppercase letters are not allowed.\"", Show(driver)[0]);
@@ -312,7 +312,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job24_NewItemGoesToItsSortedPlace()
+        public void NewItemGoesToItsSortedPlace()
         {
             PluginDriver driver = OpenNew(5, "click sortingBox",
                 "select dataGridForAddNewRow #5", "type dataGridForAddNewRow Lowercase=lower 35");
@@ -323,7 +323,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job25_GroupAndSort()
+        public void GroupAndSort()
         {
             PluginDriver driver = OpenNew(20, "click sortingBox");
             List<string> sorted = Rows(driver, NewGrid).Select(r => r.Split(" | ")[0]).ToList();
@@ -340,7 +340,7 @@ namespace SilverlightControlDemoPage.Tests
         }
 
         [Fact]
-        public void Job26_ReadOnlyAndDetails()
+        public void ReadOnlyAndDetails()
         {
             PluginDriver driver = OpenNew(4, "click isReadOnlyBox", "select dataGridForAddNewRow #1");
             Assert.Equal(true, New(driver, "IsReadOnly"));
@@ -358,7 +358,7 @@ namespace SilverlightControlDemoPage.Tests
         static readonly Predicate<string> AddNewItem = l => l.Contains("\"add new item...\"");
 
         [Fact]
-        public void Job27_PlaceholderStyleAndPosition()
+        public void PlaceholderStyleAndPosition()
         {
             PluginDriver driver = OpenNew(2, "click placeholderStyleBox");
             Assert.Contains(Show(driver), AddNewItem);

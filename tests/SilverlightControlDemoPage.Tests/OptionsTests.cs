@@ -12,7 +12,7 @@ using Xunit;
 namespace SilverlightControlDemoPage.Tests
 {
     /// <summary>
-    /// The options panel and the themes (jobs A7-A17), driven as the user does, and the rules under them.
+    /// The options panel and the themes, driven as the user does, and the rules under them.
     /// </summary>
     public class OptionsTests
     {
@@ -255,7 +255,7 @@ namespace SilverlightControlDemoPage.Tests
 
             Assert.Equal(0.0, to(Colors.Black));
             Assert.Equal(Color.FromArgb(255, 0, 127, 255), back(0.5));
-            // Pure red is caught by the R == 255 band first (jobs D15).
+            // Pure red is caught by the R == 255 band first.
             Assert.Equal(0.714, to(Colors.Red));
             Assert.Equal(1.0, to(Colors.White));
             // A value in every band comes back to itself (within one step) after ConvertBack then Convert.

@@ -17,8 +17,8 @@ using Xunit;
 namespace SilverlightControlDemoPage.Tests
 {
     /// <summary>
-    /// The RichTextBox sample, its formatting toolbar, selectors and dialogs (jobs C15, D1-D13), driven as the user
-    /// does, and the serializers' rules (D14).
+    /// The RichTextBox sample, its formatting toolbar, selectors and dialogs, driven as the user does, and the
+    /// serializers' rules.
     /// </summary>
     public class RichTextTests
     {

@@ -12,7 +12,7 @@ using Icon = SilverlightControlDemoPage.HelperClasses.FormattingToolbarClasses.T
 
 namespace SilverlightControlDemoPage.Tests
 {
-    /// <summary>Samples C3, C4, C6, C8, C9, C19 and helpers D15, D16.</summary>
+    /// <summary>The Calendar, DatePicker, ImplicitStyles, ListBox - Fluid, MediaElement and TextAnimation samples, the converters and the alignment icon.</summary>
     public class SamplesTwoTests
     {
         PluginDriver d;
@@ -53,7 +53,7 @@ namespace SilverlightControlDemoPage.Tests
             return d.Get(name, path + ".Color");
         }
 
-        // ---- C3 Calendar, C4 DatePicker ----
+        // ---- Calendar, DatePicker ----
 
         [Fact]
         public void CalendarShowsTheSelectedDate()
@@ -129,7 +129,7 @@ namespace SilverlightControlDemoPage.Tests
             Assert.Equal(0, G("datePickerLong", "BlackoutDates.Count"));
         }
 
-        // ---- C6 ImplicitStyles ----
+        // ---- ImplicitStyles ----
 
         [Fact]
         public void AddedTextBlockTakesTheLeftPanelStyle()
@@ -267,7 +267,7 @@ namespace SilverlightControlDemoPage.Tests
             Assert.Equal(true, G("popup", "IsOpen"));
         }
 
-        // ---- C8 ListBox - Fluid ----
+        // ---- ListBox - Fluid ----
 
         void Fluid()
         {
@@ -363,7 +363,7 @@ namespace SilverlightControlDemoPage.Tests
             Assert.NotNull(d.Find("added"));
         }
 
-        // ---- C9 MediaElement, C19 TextAnimation ----
+        // ---- MediaElement, TextAnimation ----
 
         [Fact]
         public void MediaPlaysAndPauses()
@@ -421,7 +421,7 @@ namespace SilverlightControlDemoPage.Tests
             Assert.Equal(TextHintingMode.Animated, TextOptions.GetTextHintingMode(box));
         }
 
-        // ---- D15, D16 ----
+        // ---- Converters, alignment icon ----
 
         [Fact]
         public void ColorToBrushConvertsOnlyColors()

@@ -11,7 +11,7 @@ using Xunit;
 namespace SilverlightControlDemoPage.Tests
 {
     /// <summary>
-    /// The start and the page's navigation (jobs A1-A6, A18-A21), the sample page (B1-B4), the show-only samples (C1).
+    /// The start and the page's navigation, the sample page, the show-only samples.
     /// </summary>
     public class StartTests
     {
